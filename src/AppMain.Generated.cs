@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.Utils;
+using Interfaces = System;
+namespace FreeVideoToApp
+{
+
+	public sealed partial class Main : DvsMain
+	{
+		#region Fields
+		#region Private Fields
+		private bool startConversion;
+		private DVDVideoSoft.Utils.PresetCollection presets;
+		private DVDVideoSoft.AppFxApi.IAVConverter converter;
+		private DVDVideoSoft.AppFxApi.IMediaTagsWriter tagsWriter;
+		private DVDVideoSoft.AppFxApi.IAppExtender extender;
+		private Interfaces::Boolean isFirstShow; 
+		private System.Object syncObject;
+		private Interfaces::String currentFileName;
+		private System.Resources.ResourceManager resourceManager;
+		private System.Resources.ResourceManager localResourceManager;
+		private DVDVideoSoft.DialogForms.FormProgress progressForm;
+		private OptionsForm optionsForm;
+		private DVDVideoSoft.DialogForms.NameFormatForm nameFormatForm;
+		private DVDVideoSoft.DialogForms.TagsForm tagsForm;
+		private DVDVideoSoft.PresetEditor.IPresetEditor presetEditor;
+		private DVDVideoSoft.Utils.AudioFilePlayer audioPlayer;
+		private DVDVideoSoft.AppFxApi.IProgressDlg progressDlg;
+		private DVDVideoSoft.Utils.PropsProvider appProps;
+		private DVDVideoSoft.Utils.PropsProvider optionsProps;
+		private DVDVideoSoft.Utils.PropsProvider nameFormatProps;
+		private DVDVideoSoft.Utils.PropsProvider tagsProps;
+		private System.Collections.Generic.IList<DVDVideoSoft.Utils.ConversionItem> conversionItems;
+		private FreeVideoToApp.Main.FormLayout formLayout;
+		private System.Windows.Forms.ToolTip toolTip;
+		private Interfaces::Int32 totalFiles; 
+		private Interfaces::Int32 currentFileIndex; 
+		private Interfaces::Int32 convertedFiles; 
+		private Interfaces::Boolean isConverting; 
+		private Interfaces::Boolean isCancelled; 
+		private Interfaces::Int32 failedFiles; 
+		private System.Collections.Generic.IList<System.Windows.Forms.Control> relocatedControls;
+		private System.ComponentModel.IContainer components;
+		private System.Windows.Forms.TextBox txtOutputFolder;
+		private System.Windows.Forms.Button btnBrowse;
+		private System.Windows.Forms.Button btnOpenOutputFolder;
+		private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog;
+		private System.Windows.Forms.Button btnAddFiles;
+		private System.Windows.Forms.OpenFileDialog openFileDialog;
+		private DVDVideoSoft.Controls.SkinListView lvFiles;
+		private System.Windows.Forms.ColumnHeader columnFile;
+		private System.Windows.Forms.ColumnHeader columnDetails;
+		private System.Windows.Forms.Button btnRemove;
+		private System.Windows.Forms.Button btnClear;
+		private System.Windows.Forms.Button btnMoveUp;
+		private System.Windows.Forms.Button btnMoveDown;
+		private System.Windows.Forms.Label lblFiles;
+		private System.Windows.Forms.Label lblOutputFolder;
+		private System.Windows.Forms.ContextMenuStrip contextMenu;
+		private System.Windows.Forms.ToolStripMenuItem menuItem1;
+		private System.Windows.Forms.ToolStripMenuItem menuItem2;
+		private System.Windows.Forms.ToolStripMenuItem menuItem3;
+		private System.Windows.Forms.ToolStripMenuItem menuItem4;
+		private System.Windows.Forms.ToolStripSeparator menuSeparator1;
+		private System.Windows.Forms.ToolStripSeparator menuSeparator2;
+		private System.Windows.Forms.ToolStripMenuItem menuItem5;
+		private System.Windows.Forms.SaveFileDialog saveFileDialog;
+		private System.Windows.Forms.ToolStripMenuItem menuItem6;
+		private System.Windows.Forms.OpenFileDialog openListDialog;
+		private System.Windows.Forms.ToolStripSeparator menuSeparator3;
+		private System.Windows.Forms.ToolStripMenuItem menuItem7;
+		private System.Windows.Forms.ComboBox cmbCategory;
+		private DVDVideoSoft.Controls.DoubleCombo cmbPreset;
+		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button button2;
+		private System.Windows.Forms.Button button3;
+		private System.Windows.Forms.Timer timer1;
+		private System.Windows.Forms.Button button4;
+		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label label2;
+		private System.Windows.Forms.ToolStripMenuItem menuItem8;
+		private System.Windows.Forms.ToolTip toolTip2;
+		private System.Windows.Forms.Timer timer2;
+		private System.Windows.Forms.ToolStripMenuItem menuItem9;
+		private System.Windows.Forms.ToolStripSeparator menuSeparator4;
+		private System.Windows.Forms.ToolStripSeparator menuSeparator5;
+		private System.Windows.Forms.ToolStripMenuItem menuItem10;
+		private System.Windows.Forms.ToolStripMenuItem menuItem11;
+		#endregion
+		#region Public Fields
+		public static readonly Interfaces::String iTunesPlaylistEnabled_PN;
+		public static readonly Interfaces::String LastOutputFolder_PN;
+		public static readonly Interfaces::String LastPresetIndex_PN;
+		public static readonly Interfaces::String LastCategoryIndex_PN;
+		#endregion
+		#endregion
+		#region Methods
+		#region Private Methods
+		
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Init(Interfaces::Boolean configurationRequired) {
+			if (Log.IsTraceEnabled)
+				Log.Trace(StringTable.Get(236));
+			base.Init(configurationRequired);
+			Icon = FreeVideoToApp.Properties.Resources.FormIcon;
+			Text = controller.PropMan[App_Title_PN];
+			// Initialisation cannot go on without presets, and the failure is reported as
+			// InitException.
+			if (presets == null)
+				throw new InitException((string)GetInitErrorMessage());
+			if (Log != null)
+				LoadSettings();
+			if (Log.IsTraceEnabled)
+				Log.Trace(StringTable.Get(256));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void LoadSettings() {
+			extender = propman.GetCodeObject(StringTable.Get(276)) as DVDVideoSoft.AppFxApi.IAppExtender;
+			// A DummyExtender stands in when no add-on loads, so later calls on extender need no
+			// null check.
+			if (extender == null)
+				extender = new DVDVideoSoft.AppFxApi.DummyExtender();
+			OnExtenderLoaded();
+
+			appProps = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastPresetIndex_PN, 0);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastCategoryIndex_PN, 0);
+
+			// Only a real add-on is initialised; the dummy gets no Init call.
+			if (!(extender is DVDVideoSoft.AppFxApi.DummyExtender)) {
+				if (Log.IsTraceEnabled)
+					Log.Trace(StringTable.Get(302));
+				extender.Init(Log, this, locMgr, appProps, appRegKey);
+			}
+
+			txtOutputFolder.Tag = true;
+			// The stored folder, or the profile folder when none is stored, is given the ending
+			// checked below before it is shown.
+			Interfaces::String outputFolder = registry.GetValue(LastOutputFolder_PN, appPersonalProfileDir);
+			if (!outputFolder.EndsWith(StringTable.Get(350)))
+				outputFolder = outputFolder + StringTable.Get(356);
+			// When nothing is stored yet, the profile folder is put into appProps so a value
+			// exists to save on exit.
+			if (!registry.IsValueExists(LastOutputFolder_PN))
+				appProps.Set(LastOutputFolder_PN, appPersonalProfileDir);
+			txtOutputFolder.Text = outputFolder;
+			txtOutputFolder_TextChanged(txtOutputFolder, new System.EventArgs());
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastOutputFolder_PN, GetDefaultOutputFolder());
+
+			optionsProps = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(OptionsForm.SaveiTunesPlaylist_PN, 1);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(OptionsForm.ConvertShutdown_PN, 0);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(DVDVideoSoft.AppFxApi.Defs.PN.CurrentTheme.ToString(), DvsMain.DefaultThemeId);
+		}
+		
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Main_Load(System.Object sender, System.EventArgs e) {
+			if (Log.IsTraceEnabled)
+				Log.Trace(StringTable.Get(362));
+			locMgr.ApplyCultureForAll(null);
+			if (Log.IsTraceEnabled)
+				Log.Trace(StringTable.Get(392));
+			extender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.ModifyForm.ToString(), this, null, DVDVideoSoft.Utils.NativeMethods.IsThemeActive() != 0);
+
+			// The details column gets 1.3 times the measured text width, for example 100 px
+			// becomes 130 px.
+			lvFiles.Columns[1].Width = (int)(lvFiles.CreateGraphics().MeasureString(StringTable.Get(466), lvFiles.Font).Width * 1.3);
+			// The file column takes the rest, less 4 px; a 500 px list with a 130 px details
+			// column leaves 366 px.
+			lvFiles.Columns[0].Width = lvFiles.Width - lvFiles.Columns[1].Width - 4;
+
+			// Layout is set up once, and Adjust runs only if Init succeeded.
+			if (!formLayout.Initialized) {
+				formLayout.Init(this);
+				if (formLayout.Initialized)
+					formLayout.Adjust(themeLoader.IsBorderless, true);
+			}
+
+			currentTheme = registry.GetValue(DvsMain.CurrentTheme_RN, DvsMain.DefaultThemeId);
+			// The saved theme is tried first, then the default; if neither loads, SetTheme is
+			// skipped but controls are still refreshed.
+			if (availableThemes.Contains(currentTheme) && themeLoader.Load(currentTheme))
+				SetTheme(true);
+			else if (availableThemes.Contains(DvsMain.DefaultThemeId) && themeLoader.Load(DvsMain.DefaultThemeId))
+				SetTheme(true);
+			RefreshControls();
+
+			// The add-on is given the progress form only when one exists.
+			if (GetProgressForm() != null) {
+				if (Log.IsTraceEnabled)
+					Log.Trace(StringTable.Get(486));
+				extender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SetProgressForm.ToString(), this, GetProgressForm(), null);
+			}
+			if (Log.IsTraceEnabled)
+				Log.Trace(StringTable.Get(570));
+		}
+		
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GetCommandLineFiles(System.Collections.Generic.IList<Interfaces::String> files) {
+			System.Collections.Generic.List<Interfaces::String> args = new System.Collections.Generic.List<Interfaces::String>();
+			args.InsertRange(0, System.Environment.GetCommandLineArgs());
+			files.Clear();
+			// Element 0 of GetCommandLineArgs is the program path, so only the entries from index
+			// 1 onward are taken as input files.
+			for (System.Int32 i = 1; i < args.Count; i += 1) 
+				files.Add(args[i]);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Main_Shown(System.Object sender, System.EventArgs e) {
+			// Only the first Shown event reads the command line; later ones return at once.
+			if (!isFirstShow)
+				return;
+			isFirstShow = false;
+
+			System.Collections.Generic.List<Interfaces::String> files = new System.Collections.Generic.List<Interfaces::String>();
+			GetCommandLineFiles(files);
+			// This follows the argument count, not the files actually added, so conversion is
+			// still started when none of the given paths exists.
+			startConversion = files.Count > 0;
+			// Any exception while adding ends the loop silently, and the files after the failing
+			// one are not added.
+			try {
+				foreach (Interfaces::String file in files) {
+					if (File.Exists(file))
+						AddFileToList(file);
+				}
+			}
+			catch {
+			}
+			if (lvFiles.Items.Count > 0)
+				lvFiles.Items[lvFiles.Items.Count - 1].Selected = true;
+			UpdateLayout(formLayout);
+			// The handler is called with null sender and event args, so it must not rely on
+			// either.
+			if (startConversion)
+				btnEncode_Click(null, null);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnFormClosing(System.Object sender, System.Windows.Forms.FormClosingEventArgs e) {
+			if (Log.IsTraceEnabled)
+				Log.Trace(StringTable.Get(600));
+			extender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SaveState.ToString(), null, null, null);
+			// The handler runs on the current text before the settings are written.
+			txtOutputFolder_TextChanged(txtOutputFolder, new System.EventArgs());
+			if (appProps != null) {
+				// SelectedIndex is -1 when nothing is selected, and that value is stored as is.
+				appProps.Set(LastCategoryIndex_PN, cmbCategory.SelectedIndex);
+				appProps.Set(LastPresetIndex_PN, cmbPreset.SelectedIndex);
+				((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).SaveTo(new DVDVideoSoft.Utils.RegistryPropsWriter(appRegKey));
+			}
+			showOfferScreen = false;
+			// The base handler runs last, after the state has been saved.
+			base.OnFormClosing(sender, e);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private System.Collections.Generic.IList<System.Windows.Forms.Control> GetRelocatedControls() {
+			// The list is built once and cached, so add-on controls are read only on the first
+			// call.
+			if (relocatedControls == null) {
+				relocatedControls = new System.Collections.Generic.List<System.Windows.Forms.Control>();
+				relocatedControls.Add(txtOutputFolder);
+				relocatedControls.Add(lblOutputFolder);
+				if (extender != null) {
+					System.Collections.Generic.IList<System.Windows.Forms.Control> extenderControls = extender.Get(DVDVideoSoft.AppFxApi.Defs.PN.RelocatedControls.ToString()) as System.Collections.Generic.IList<System.Windows.Forms.Control>;
+					// An add-on that returns no list, or another type, adds no controls.
+					if (extenderControls != null) 
+						foreach (System.Windows.Forms.Control control in extenderControls) 
+							relocatedControls.Add(control);
+				} // if
+			}
+			return relocatedControls;
+		}
+		#endregion
+		#endregion
+	}
+}

@@ -1,0 +1,294 @@
+namespace FreeVideoToApp
+{
+	using System;
+	using System.Drawing;
+	using System.Windows.Forms;
+	using System.Resources;
+	using System.ComponentModel;
+	using System.Reflection;
+	using System.Collections.Generic;
+	using System.Runtime.CompilerServices;
+	using System.Text;
+	
+	using DVDVideoSoft.Utils;
+	using DVDVideoSoft.AppFxApi;
+	using DVDVideoSoft.AppFx;
+	using DVDVideoSoft.DialogForms;
+	using DVDVideoSoft.Controls;
+		
+	public sealed partial class Main : DvsMain
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void OnWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			if(Log.IsTraceEnabled)Log.Trace("Start");
+
+			dfJBOht5Ys.RemoveLastProcessString();
+			this.Text = GetAppTitleWithVersion();
+
+			// A cancelled run only clears the progress dialog; no sound, log result or completion
+			// action follows.
+			if(e.Cancelled)
+			{
+				GetProgressDlg().HideAndClear();
+				showOfferScreen = false;
+				return;
+			}
+
+			showOfferScreen = true;
+
+			int errorCnt = 0;
+			// Only non-null entries count as errors.
+			foreach(BasicErrorInfo errorInfo in GetFileOperator().ErrorInfos)
+			{
+				if(errorInfo != null)errorCnt++;
+			}
+
+			StringBuilder sb = new StringBuilder();
+			Functions.FinishSound finishSound;
+
+			if(errorCnt <= 0)
+			{
+				finishSound = Functions.FinishSound.Success;
+				sb.Append(Environment.NewLine);
+				if(Log.IsInfoEnabled) Log.Info(sb.ToString());
+			}
+			else
+			{
+				finishSound = Functions.FinishSound.Stopped;
+				sb.AppendFormat("Conversion complete with {0} errors" + Environment.NewLine + "Log: {1}", errorCnt.ToString(), DVDVideoSoft.AppFx.Log.LogFile);
+				if(Log.IsErrorEnabled) Log.Error(sb.ToString());
+			}
+
+			Functions.PlayFinishSound(finishSound);
+
+			if(Log.IsTraceEnabled)Log.Trace("Conversion complete");
+
+			VSrBMtYWOf.DoAction(Defs.ACT.OnAllItemsComplete.ToString(), null, new Point(GetSrcFileInfo().VideoWidth, GetSrcFileInfo().VideoHeight), null);
+
+			if(Log.IsTraceEnabled) Log.Trace("Closing app");
+
+			VSrBMtYWOf.DoAction(Defs.ACT.PostConvert.ToString(), this, GetOnConvertStatus(), errorCnt);
+
+			// check if the computer must be shut down
+			if(Wy6BlNERdc.Get(OptionsForm.ConvertShutdown_PN, 0) == 1)
+			{
+				GetProgressDlg().HideAndClear();
+
+				if(Log.IsTraceEnabled) Log.Trace("Remove temp files");
+
+				Functions.Shutdown(false, true);
+
+				SetMaxProgress(50);
+				return;
+			}
+
+			// No errors gives success; fewer errors than items means partial success; as many or
+			// more means every item failed.
+			if(errorCnt == 0)
+			{
+				GetProgressDlg().AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
+			}
+			else if(errorCnt < JZoBREdmKA.Items.Count)
+			{
+				GetProgressDlg().AddProcessString(
+					PRGSTR_Buffering,
+					FormProgress.CommonIcons.Info, 
+					GetProgressDlg().GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Current)
+				);
+			}
+			else
+			{
+				GetProgressDlg().AddProcessString(
+					PRGSTR_CompleteWithErrors,
+					FormProgress.CommonIcons.Error, 
+					GetProgressDlg().GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Error)
+				);
+			}
+
+			GetProgressDlg().DisplayMode = ProgressDisplayMode.Completed;
+
+			if(q)
+			{
+				GetProgressDlg().HideAndClear();
+
+				if(Log.IsTraceEnabled)Log.Trace("Progress hidden");
+
+				SetMaxProgress(0);
+			}
+
+			if(Log.IsTraceEnabled) Log.Trace("End");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void SetMaxProgress(int maxProgress)
+		{
+			if(InvokeRequired)
+			{
+				Invoke(new VoidIntDelegate(SetMaxProgress), new object[] {maxProgress});
+			}
+			else
+			{
+				muGBSAfGBE = 0;
+				yT1BpUkoNS = maxProgress;
+
+				dJiW22LPCe.Enabled = true;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void LoadCategoriesAndPresets()
+		{
+			int categoryIndex = f6MWbhpl43.SelectedIndex;
+
+			f6MWbhpl43.Items.Clear();
+
+			foreach (string category in RdjBwxNrbt.Categories)
+			{
+				string localizedName = t.GetString(category);
+				f6MWbhpl43.Items.Add(string.IsNullOrEmpty(localizedName) ? category : localizedName);
+			}
+
+			// -1 means nothing is selected yet, as on first load, so the saved index is tried; its
+			// fallback is the current -1 itself.
+			if(categoryIndex == -1)
+			{
+				categoryIndex = u.Get<int>(LastCategoryIndex_PN, f6MWbhpl43.SelectedIndex);
+			}
+
+			// A saved index can point past a shorter list, e.g. 7 when only 5 categories load;
+			// both cases go to the default category.
+			if(categoryIndex >= f6MWbhpl43.Items.Count || categoryIndex == -1)
+			{
+				f6MWbhpl43.SelectedIndex = LoadCategory(RdjBwxNrbt.DefaultCategory);
+			}
+			else
+			{
+				f6MWbhpl43.SelectedIndex = categoryIndex;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void LoadCategory(int categoryIndex)
+		{
+			// An index past the end wraps to the first category rather than failing; -1 still
+			// means no category and leaves the presets as they are.
+			if(categoryIndex >= RdjBwxNrbt.Categories.Count)
+			{
+				categoryIndex = 0;
+			}
+
+			if(categoryIndex == -1)
+			{
+				return;
+			}
+
+			int presetIndex = ab.SelectedIndex;
+
+			IList<Preset> presets = RdjBwxNrbt.Presets;
+			List<Preset> uiPresets = new List<Preset>();
+			string category = RdjBwxNrbt.Categories[categoryIndex];
+			foreach (Preset preset in presets)
+			{
+				if( category == preset.Category)
+				{
+					uiPresets.Add(preset);
+				}
+			}
+		
+			ab.SetItems(GuiLib.CreateCustomItemsList(uiPresets));
+
+			// The old preset position is kept by number, not by preset, so after a category change
+			// it picks whatever preset now sits there.
+			if(presetIndex < ab.Items.Count && presetIndex != -1)
+			{
+				ab.SelectedIndex = presetIndex;
+			}
+			else if(ab.Items.Count > 0)
+			{
+				// With no usable current position, the saved preset index is used, then the first
+				// item; an empty list leaves the selection alone.
+				int lastPresetIndex = u.Get<int>(LastPresetIndex_PN, 0);
+
+				if(lastPresetIndex != -1 && lastPresetIndex < ab.Items.Count)
+				{
+					ab.SelectedIndex = lastPresetIndex;
+				}
+				else
+				{
+					ab.SelectedIndex = 0;
+				}
+			}
+
+			ab.Refresh();
+		}
+
+		/// <summary>
+		/// Maps a category key to its position in the combo box, which holds localized names where
+		/// a translation exists; returns -1 when not found.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		int LoadCategory(string category)
+		{
+			string s = t.GetString(category);
+
+			if(!string.IsNullOrEmpty(s))
+			{
+				category = s;
+			}
+
+			return f6MWbhpl43.Items.IndexOf(category);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void InitControls()
+		{
+			try
+			{
+				Assembly assembly = typeof(Main).Assembly;
+
+				a1NWwNR1am.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button1.png"));
+				X0JWKafkZF.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button2.png"));
+				yhFWq3DMF5.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button3.png"));
+				ac.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button4.png"));
+			}
+			catch
+			{
+			}
+
+			if(!FormattingFunctions.IsTrueValue(propman[DvsMain.App_TagsEditingEnabled_EN]))
+			{
+				bkdBHUZu4n.Visible = false;
+			}
+
+			x.Filter = GetInputFileFilter();
+
+			// An empty filter falls back to all video formats so the open dialog always has one.
+			if(string.IsNullOrEmpty(x.Filter))
+			{
+				x.Filter = VideoDefs.AllVideoFormatsFileDialogFilter;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void InitFormats()
+		{
+			tw5BxG3Z1c = NativeMethods.IsThemeActive() == 0;
+
+			f6MWbhpl43.Items.Clear();
+
+			foreach (string category in RdjBwxNrbt.Categories)
+			{
+				string localizedName = t.GetString(category);
+				f6MWbhpl43.Items.Add(string.IsNullOrEmpty(localizedName) ? category : localizedName);
+			}
+
+			// The handler is attached only after the list is filled, so filling it does not raise
+			// it.
+			f6MWbhpl43.SelectedIndexChanged += new EventHandler(CbFormatsSelectedIndexChanged);
+
+			LoadCategoriesAndPresets();
+		}
+	}
+
+}

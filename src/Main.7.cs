@@ -1,0 +1,295 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using DVDVideoSoft.Utils;
+using DVDVideoSoft.Controls;
+using DVDVideoSoft.DialogForms;
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.AVConverter;
+using DVDVideoSoft.VideoUtils;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.PresetEditor;
+using DVDVideoSoft.AppFxApi.Defs;
+
+namespace FreeVideoToApp {
+	#region Main
+	public sealed partial class Main : DvsMain {
+		#region Event handlers
+		/// <summary>
+		/// Opens the preset editor over the shared property set and, if the user accepts, saves the
+		/// presets, then rebuilds the category list and restores the earlier selection.
+		/// </summary>
+		void buttonEdit_Click(object sender, EventArgs e) {
+			IPresetEditor presetEditor = CreatePresetEditor();
+			Preset preset;
+
+			if (null == presetEditor) {
+				return;
+			}
+
+			// Both indexes are captured before the editor runs, because clearing and refilling the
+			// category list below resets the selection.
+			int currentPresetIndex = f6MWbhpl43.SelectedIndex;
+			int currentItemIndex = ab.SelectedIndex;
+
+			xCDB3XagkG.Set((string)presetEditor.VideoFormatsPN, GetAppExtender().SupportedVideoFormats);
+			xCDB3XagkG.Set((string)presetEditor.VideoCodecsPN, GetAppExtender().SupportedVideoCodecs);
+
+			// The extender is published only when a real one is loaded and is never replaced once
+			// the key is present.
+			if (false == (VSrBMtYWOf is DummyExtender) && false == xCDB3XagkG.ContainsKey((string)presetEditor.AppExtenderPN)) {
+				xCDB3XagkG.Set((string)presetEditor.AppExtenderPN, VSrBMtYWOf);
+			}
+
+			xCDB3XagkG.Set((string)presetEditor.VideoExtensionsPN, GetAppExtender().VideoExtensions);
+
+			presetEditor.Presets = RdjBwxNrbt;
+
+			Preset selectedPreset;
+
+			if (null != ab.SelectedItem) {
+				CustomListItem<CustomListItemRow> listItem = ab.SelectedItem as CustomListItem<CustomListItemRow>;
+				selectedPreset = listItem.Object as Preset;
+			} else {
+				selectedPreset = new Preset();
+			}
+
+			if (presetEditor.ShowModal(this, this.xCDB3XagkG, selectedPreset, out preset)) {
+				this.RdjBwxNrbt = (PresetCollection)presetEditor.Presets;
+				RdjBwxNrbt.Save();
+
+				RememberCategoryIndex(f6MWbhpl43.SelectedIndex);
+
+				f6MWbhpl43.Items.Clear();
+
+				foreach (string category in RdjBwxNrbt.Categories) {
+					f6MWbhpl43.Items.Add(category);
+				}
+
+				// The edit can remove categories, so an index past the new end falls back to the
+				// first category.
+				if (currentPresetIndex >= f6MWbhpl43.Items.Count) {
+					currentPresetIndex = 0;
+				}
+
+				PrepareCategorySelection();
+				f6MWbhpl43.SelectedIndex = currentPresetIndex;
+
+				// Index 0 takes the else branch too, which yields the same result: 0 when items
+				// exist, otherwise -1 to clear the selection.
+				if (currentItemIndex < ab.Items.Count && currentItemIndex > 0) {
+					ab.SelectedIndex = currentItemIndex;
+				} else {
+					ab.SelectedIndex = ab.Items.Count > 0 ? 0 : -1;
+				}
+
+				ab.Refresh();
+				f6MWbhpl43.Refresh();
+			}
+
+			// A preset from the editor is applied even when the dialog was not accepted.
+			if (null != preset) {
+				ApplyPreset(preset);
+			}
+		}
+
+		void timerITunesPlaylistProcesser_Tick(object sender, EventArgs e) {
+			// Adds the timer interval on each tick, so the playlist is processed once the
+			// accumulated time exceeds the threshold.
+			muGBSAfGBE += (sender as Timer).Interval;
+	
+			if (muGBSAfGBE > yT1BpUkoNS) {
+				ProcessITunesPlaylist();
+			}
+		}
+
+		void Main_OnActivated(object sender, EventArgs e) {
+			if(Log.IsDebugEnabled) {
+				Log.Debug(Bits.GetString(4152));
+			}
+
+			// An empty setting, or one matching either of the two listed values, reports iTunes as
+			// not installed and skips the installation check.
+			string iTunesPlaylistEnabled = propman[iTunesPlaylistEnabled_PN];
+
+			if (string.IsNullOrEmpty(iTunesPlaylistEnabled) || iTunesPlaylistEnabled == Bits.GetString(4200) || iTunesPlaylistEnabled == Bits.GetString(4214)) {
+				Wy6BlNERdc.Set(OptionsForm.ITunesInstalled_PN, false);
+			} else {
+				Wy6BlNERdc.Set(OptionsForm.ITunesInstalled_PN, IsITunesInstalled());
+			}
+
+			Wy6BlNERdc.Set(PN.AvailableThemes.ToString(), this.availableThemes);
+			Wy6BlNERdc.Set(PN.CurrentTheme.ToString(), null != this.themeLoader ? this.themeLoader.Name : "");
+			Wy6BlNERdc.Set(PN.CurrentCulture.ToString(), this.locMgr.CurrentCulture);
+			Wy6BlNERdc.Set(PN.VersionStr.ToString(), this.versionStr);
+
+			GetOptionsForm();
+
+			if(Log.IsTraceEnabled) {
+				Log.Trace(Bits.GetString(4220));
+			}
+
+			// The before and after actions always fire as a pair, whether the dialog is accepted
+			// or cancelled; settings are written to the registry only on OK.
+			VSrBMtYWOf.DoAction(ACT.BeforeConfigurationChanged.ToString(), this, u, null);
+
+			if (DialogResult.OK == GetOptionsForm().ShowModal(Wy6BlNERdc)) {
+				((IPropsSaveToHelper)Wy6BlNERdc).SaveTo(new RegistryPropsWriter(appRegKey));
+			}
+
+			if(Log.IsTraceEnabled) {
+				Log.Trace(Bits.GetString(4326));
+			}
+
+			VSrBMtYWOf.DoAction(ACT.ConfigurationChanged.ToString(), this, u, null);
+
+			if(Log.IsDebugEnabled) {
+				Log.Debug(Bits.GetString(4420));
+			}
+		}
+
+	void buttonSaveAs_Click(object sender, EventArgs e) {
+		GetSaveFileDialog().Extension = GetSelectedOutputFormat();
+	
+		GetSaveFileDialog().ShowDialog(this);
+	}
+
+	void buttonConvert_Click(object sender, EventArgs e) {
+		IList<ConversionItem> convItems = GetConversionItems(true);
+
+		if (GetQueueForm().ShowModal(this, convItems)) {
+			StartConversion(convItems);
+		}
+	}
+
+		#region OnClosing
+		void Main_OnClosing(object sender, System.ComponentModel.CancelEventArgs e) {
+		}
+		#endregion
+
+		#region PayPalBuyNow
+		private void PayPalBuyNow_Click(object sender, EventArgs e) {
+			Process p = new Process();
+			p.StartInfo.FileName = Functions.GetAppPath(this.appAsmName);
+
+			// When the companion application exists, it is launched with the UI culture name and
+			// the web page is not opened.
+			if (File.Exists(p.StartInfo.FileName)) {
+				p.StartInfo.Arguments = System.Threading.Thread.CurrentThread.CurrentUICulture.Name;
+				p.Start();
+				return;
+			}
+
+			StringBuilder payPalUrl = new StringBuilder(Programs.CompanyRootUrl);
+			string dvsLocaleId = LocaleUtils.GetDvsLocaleId(System.Threading.Thread.CurrentThread.CurrentUICulture.Name, false);
+
+			// The locale segment is added only when the culture maps to a locale id, so the base
+			// URL is still opened otherwise.
+			if (false == string.IsNullOrEmpty(dvsLocaleId)) {
+				payPalUrl.AppendFormat(Bits.GetString(4468), dvsLocaleId);
+			}
+
+			payPalUrl.Append(Programs.GetProgramPageUrlSubstring(Programs.ID.FreeDVDVideoConverter));
+
+			Process.Start(payPalUrl.ToString());
+		}
+		#endregion
+
+		#region listViewPayload_OnItemSelectionChanged
+		private void listViewPayload_OnItemSelectionChanged(object sender, EventArgs e) {
+			foreach (ListViewItem item in JZoBREdmKA.Items) {
+				item.Checked = true;
+			}
+		}
+		#endregion
+
+		#region listViewPayload_OnKeyDown
+		private void listViewPayload_OnKeyDown(object sender, EventArgs e) {
+			ad.Stop();
+			RefreshInputList();
+		}
+		#endregion
+
+		#region listViewPayload_OnMouseDown
+		private void listViewPayload_OnMouseDown(object sender, MouseEventArgs e) {
+			if(0 == JZoBREdmKA.SelectedIndices.Count) {
+				if(JZoBREdmKA.Items.Count > 0) {
+					SelectListItem(JZoBREdmKA.SelectedIndices, JZoBREdmKA.Items.Count - 1);
+				}
+			}
+		}
+		#endregion
+
+		#region buttonPlayFile_OnClick
+		private void buttonPlayFile_OnClick(object sender, EventArgs e) {
+			string sourceFilePath;
+			bool playable;
+
+			ListViewItem listViewItem;
+
+			// Assumes at least one item is selected; with none, indexing SelectedIndices throws.
+			listViewItem = JZoBREdmKA.Items[JZoBREdmKA.SelectedIndices[0]];
+			sourceFilePath = (string)GetItemFilePath(listViewItem);
+
+			// Only non-video files count as playable and toggle between play and stop; a video
+			// file is always reopened and leaves the button text unchanged after a successful
+			// open.
+			playable = !VideoDefs.IsVideoFormat(sourceFilePath);
+
+			if(playable) {
+				if(tEJBJ3RVOl.IsOpen) {
+					tEJBJ3RVOl.Close();
+					HJqWaV9vI2.Text = DVDVideoSoft.AppFx.Strings.ButtonTextPlay;
+					return;
+				}
+			} else {
+				if(tEJBJ3RVOl.IsOpen) {
+					tEJBJ3RVOl.Close();
+				}
+			}
+
+			tEJBJ3RVOl.Open(sourceFilePath);
+
+			// If the file fails to open, the button is reset to Play so it does not stay showing
+			// Stop.
+			if(false == tEJBJ3RVOl.IsOpen) {
+				HJqWaV9vI2.Text = DVDVideoSoft.AppFx.Strings.ButtonTextPlay;
+				return;
+			}
+
+			tEJBJ3RVOl.Play(false);
+
+			if(playable) {
+				HJqWaV9vI2.Text = DVDVideoSoft.AppFx.Strings.ButtonTextStop;
+			}
+		}
+		#endregion
+
+		#region RestartApp
+		void Main_OnRestartApp(object sender, EventArgs e) {
+			Restart(true);
+		}
+		#endregion
+
+		#region RefreshApp
+		void Main_OnRefreshApp(object sender, EventArgs e) {
+		}
+		#endregion
+		#endregion
+
+		protected override void Dispose(bool disposing)
+		{
+			// The field is disposed only on an explicit dispose, not when called from a finalizer.
+			if (disposing)
+				if (y86B5sLsoj != null)
+					y86B5sLsoj.Dispose();
+
+			base.Dispose(disposing);
+		}
+
+	}
+	#endregion
+}

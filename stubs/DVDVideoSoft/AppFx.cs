@@ -142,7 +142,7 @@ namespace DVDVideoSoft.AppFx
 		protected string appAsmName;
 		protected string versionStr;
 		protected string currentTheme;
-		protected LocalizationManager locMgr;
+		protected internal LocalizationManager locMgr;
 		protected ThemeLoader themeLoader;
 		protected List<string> availableThemes;
 		protected AppFxCore appFx = new AppFxCore();

@@ -52,6 +52,7 @@ namespace DVDVideoSoft.DialogForms
 	public abstract class OptionsFormBase : LocalizableForm
 	{
 		protected PropsProvider provider;
+		protected OptionsFormBase(DvsMain owner) { throw new NotImplementedException(); }
 		public event ValueChangedHandler CultureChanged;
 		public event ValueChangedHandler AppThemeChanged;
 		public event EventHandler CheckUpdatesClicked;

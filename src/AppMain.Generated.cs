@@ -15,50 +15,50 @@ namespace FreeVideoToApp
 		#region Fields
 		#region Private Fields
 		private bool startConversion;
-		private DVDVideoSoft.Utils.PresetCollection presets;
-		private DVDVideoSoft.AppFxApi.IAVConverter converter;
-		private DVDVideoSoft.AppFxApi.IMediaTagsWriter tagsWriter;
-		private DVDVideoSoft.AppFxApi.IAppExtender extender;
+		private DVDVideoSoft.Utils.PresetCollection RdjBwxNrbt;
+		private DVDVideoSoft.AppFxApi.IAVConverter C9VBKBKKE6;
+		private DVDVideoSoft.AppFxApi.IMediaTagsWriter r;
+		private DVDVideoSoft.AppFxApi.IAppExtender VSrBMtYWOf;
 		private Interfaces::Boolean isFirstShow; 
 		private System.Object syncObject;
 		private Interfaces::String currentFileName;
 		private System.Resources.ResourceManager resourceManager;
-		private System.Resources.ResourceManager localResourceManager;
-		private DVDVideoSoft.DialogForms.FormProgress progressForm;
-		private OptionsForm optionsForm;
-		private DVDVideoSoft.DialogForms.NameFormatForm nameFormatForm;
-		private DVDVideoSoft.DialogForms.TagsForm tagsForm;
-		private DVDVideoSoft.PresetEditor.IPresetEditor presetEditor;
-		private DVDVideoSoft.Utils.AudioFilePlayer audioPlayer;
-		private DVDVideoSoft.AppFxApi.IProgressDlg progressDlg;
-		private DVDVideoSoft.Utils.PropsProvider appProps;
-		private DVDVideoSoft.Utils.PropsProvider optionsProps;
+		private System.Resources.ResourceManager t;
+		private DVDVideoSoft.DialogForms.FormProgress VafBaocLdd;
+		private OptionsForm qToBi3wqds;
+		private DVDVideoSoft.DialogForms.NameFormatForm JrUBVGwvna;
+		private DVDVideoSoft.DialogForms.TagsForm owXBQgnofA;
+		private DVDVideoSoft.PresetEditor.IPresetEditor NLVBYdLmMf;
+		private DVDVideoSoft.Utils.AudioFilePlayer tEJBJ3RVOl;
+		private DVDVideoSoft.AppFxApi.IProgressDlg dfJBOht5Ys;
+		private DVDVideoSoft.Utils.PropsProvider u;
+		private DVDVideoSoft.Utils.PropsProvider Wy6BlNERdc;
 		private DVDVideoSoft.Utils.PropsProvider nameFormatProps;
-		private DVDVideoSoft.Utils.PropsProvider tagsProps;
-		private System.Collections.Generic.IList<DVDVideoSoft.Utils.ConversionItem> conversionItems;
-		private FreeVideoToApp.Main.FormLayout formLayout;
-		private System.Windows.Forms.ToolTip toolTip;
+		private DVDVideoSoft.Utils.PropsProvider p7SB0FAH5D;
+		private System.Collections.Generic.IList<DVDVideoSoft.Utils.ConversionItem> JmeBLLMD0p;
+		private FreeVideoToApp.Main.LayoutAdjuster hQTB6Z37qQ;
+		private System.Windows.Forms.ToolTip WYvBnWD683;
 		private Interfaces::Int32 totalFiles; 
-		private Interfaces::Int32 currentFileIndex; 
+		private Interfaces::Int32 YtIB1jYrmm; 
 		private Interfaces::Int32 convertedFiles; 
 		private Interfaces::Boolean isConverting; 
 		private Interfaces::Boolean isCancelled; 
 		private Interfaces::Int32 failedFiles; 
 		private System.Collections.Generic.IList<System.Windows.Forms.Control> relocatedControls;
-		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.TextBox txtOutputFolder;
+		private System.ComponentModel.IContainer y86B5sLsoj;
+		private System.Windows.Forms.TextBox KJABZZmUOn;
 		private System.Windows.Forms.Button btnBrowse;
 		private System.Windows.Forms.Button btnOpenOutputFolder;
-		private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog;
+		private System.Windows.Forms.FolderBrowserDialog VLXBr0UhPh;
 		private System.Windows.Forms.Button btnAddFiles;
-		private System.Windows.Forms.OpenFileDialog openFileDialog;
-		private DVDVideoSoft.Controls.SkinListView lvFiles;
+		private System.Windows.Forms.OpenFileDialog x;
+		private DVDVideoSoft.Controls.SkinListView JZoBREdmKA;
 		private System.Windows.Forms.ColumnHeader columnFile;
 		private System.Windows.Forms.ColumnHeader columnDetails;
-		private System.Windows.Forms.Button btnRemove;
-		private System.Windows.Forms.Button btnClear;
-		private System.Windows.Forms.Button btnMoveUp;
-		private System.Windows.Forms.Button btnMoveDown;
+		private System.Windows.Forms.Button NoDBsLkVEA;
+		private System.Windows.Forms.Button v;
+		private System.Windows.Forms.Button a1NWwNR1am;
+		private System.Windows.Forms.Button X0JWKafkZF;
 		private System.Windows.Forms.Label lblFiles;
 		private System.Windows.Forms.Label lblOutputFolder;
 		private System.Windows.Forms.ContextMenuStrip contextMenu;
@@ -69,23 +69,23 @@ namespace FreeVideoToApp
 		private System.Windows.Forms.ToolStripSeparator menuSeparator1;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator2;
 		private System.Windows.Forms.ToolStripMenuItem menuItem5;
-		private System.Windows.Forms.SaveFileDialog saveFileDialog;
+		private System.Windows.Forms.SaveFileDialog Y54WEQj836;
 		private System.Windows.Forms.ToolStripMenuItem menuItem6;
-		private System.Windows.Forms.OpenFileDialog openListDialog;
+		private System.Windows.Forms.OpenFileDialog cxvWdwH9rq;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator3;
 		private System.Windows.Forms.ToolStripMenuItem menuItem7;
-		private System.Windows.Forms.ComboBox cmbCategory;
-		private DVDVideoSoft.Controls.DoubleCombo cmbPreset;
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Button button2;
-		private System.Windows.Forms.Button button3;
-		private System.Windows.Forms.Timer timer1;
-		private System.Windows.Forms.Button button4;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label label2;
+		private System.Windows.Forms.ComboBox f6MWbhpl43;
+		private DVDVideoSoft.Controls.DoubleCombo ab;
+		private System.Windows.Forms.Button bkdBHUZu4n;
+		private System.Windows.Forms.Button HJqWaV9vI2;
+		private System.Windows.Forms.Button yhFWq3DMF5;
+		private System.Windows.Forms.Timer ad;
+		private System.Windows.Forms.Button ac;
+		private System.Windows.Forms.Label EmIBtgJpA4;
+		private System.Windows.Forms.Label FlBWNHPBQL;
 		private System.Windows.Forms.ToolStripMenuItem menuItem8;
 		private System.Windows.Forms.ToolTip toolTip2;
-		private System.Windows.Forms.Timer timer2;
+		private System.Windows.Forms.Timer dJiW22LPCe;
 		private System.Windows.Forms.ToolStripMenuItem menuItem9;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator4;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator5;
@@ -111,35 +111,37 @@ namespace FreeVideoToApp
 			Text = controller.PropMan[App_Title_PN];
 			// Initialisation cannot go on without presets, and the failure is reported as
 			// InitException.
-			if (presets == null)
+			if (RdjBwxNrbt == null)
 				throw new InitException((string)GetInitErrorMessage());
 			if (Log != null)
 				LoadSettings();
+			InitControls();
+			InitFormats();
 			if (Log.IsTraceEnabled)
 				Log.Trace(StringTable.Get(256));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void LoadSettings() {
-			extender = propman.GetCodeObject(StringTable.Get(276)) as DVDVideoSoft.AppFxApi.IAppExtender;
+			VSrBMtYWOf = propman.GetCodeObject(StringTable.Get(276)) as DVDVideoSoft.AppFxApi.IAppExtender;
 			// A DummyExtender stands in when no add-on loads, so later calls on extender need no
 			// null check.
-			if (extender == null)
-				extender = new DVDVideoSoft.AppFxApi.DummyExtender();
+			if (VSrBMtYWOf == null)
+				VSrBMtYWOf = new DVDVideoSoft.AppFxApi.DummyExtender();
 			OnExtenderLoaded();
 
-			appProps = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastPresetIndex_PN, 0);
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastCategoryIndex_PN, 0);
+			u = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)u).AddStorableValue(LastPresetIndex_PN, 0);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)u).AddStorableValue(LastCategoryIndex_PN, 0);
 
 			// Only a real add-on is initialised; the dummy gets no Init call.
-			if (!(extender is DVDVideoSoft.AppFxApi.DummyExtender)) {
+			if (!(VSrBMtYWOf is DVDVideoSoft.AppFxApi.DummyExtender)) {
 				if (Log.IsTraceEnabled)
 					Log.Trace(StringTable.Get(302));
-				extender.Init(Log, this, locMgr, appProps, appRegKey);
+				VSrBMtYWOf.Init(Log, this, locMgr, u, appRegKey);
 			}
 
-			txtOutputFolder.Tag = true;
+			KJABZZmUOn.Tag = true;
 			// The stored folder, or the profile folder when none is stored, is given the ending
 			// checked below before it is shown.
 			Interfaces::String outputFolder = registry.GetValue(LastOutputFolder_PN, appPersonalProfileDir);
@@ -148,15 +150,15 @@ namespace FreeVideoToApp
 			// When nothing is stored yet, the profile folder is put into appProps so a value
 			// exists to save on exit.
 			if (!registry.IsValueExists(LastOutputFolder_PN))
-				appProps.Set(LastOutputFolder_PN, appPersonalProfileDir);
-			txtOutputFolder.Text = outputFolder;
-			txtOutputFolder_TextChanged(txtOutputFolder, new System.EventArgs());
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastOutputFolder_PN, GetDefaultOutputFolder());
+				u.Set(LastOutputFolder_PN, appPersonalProfileDir);
+			KJABZZmUOn.Text = outputFolder;
+			txtOutputFolder_TextChanged(KJABZZmUOn, new System.EventArgs());
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)u).AddStorableValue(LastOutputFolder_PN, GetLastOutFolder());
 
-			optionsProps = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(OptionsForm.SaveiTunesPlaylist_PN, 1);
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(OptionsForm.ConvertShutdown_PN, 0);
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(DVDVideoSoft.AppFxApi.Defs.PN.CurrentTheme.ToString(), DvsMain.DefaultThemeId);
+			Wy6BlNERdc = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)Wy6BlNERdc).AddStorableValue(OptionsForm.SaveiTunesPlaylist_PN, 1);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)Wy6BlNERdc).AddStorableValue(OptionsForm.ConvertShutdown_PN, 0);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)Wy6BlNERdc).AddStorableValue(DVDVideoSoft.AppFxApi.Defs.PN.CurrentTheme.ToString(), DvsMain.DefaultThemeId);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -166,20 +168,20 @@ namespace FreeVideoToApp
 			locMgr.ApplyCultureForAll(null);
 			if (Log.IsTraceEnabled)
 				Log.Trace(StringTable.Get(392));
-			extender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.ModifyForm.ToString(), this, null, DVDVideoSoft.Utils.NativeMethods.IsThemeActive() != 0);
+			VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.ModifyForm.ToString(), this, null, DVDVideoSoft.Utils.NativeMethods.IsThemeActive() != 0);
 
 			// The details column gets 1.3 times the measured text width, for example 100 px
 			// becomes 130 px.
-			lvFiles.Columns[1].Width = (int)(lvFiles.CreateGraphics().MeasureString(StringTable.Get(466), lvFiles.Font).Width * 1.3);
+			JZoBREdmKA.Columns[1].Width = (int)(JZoBREdmKA.CreateGraphics().MeasureString(StringTable.Get(466), JZoBREdmKA.Font).Width * 1.3);
 			// The file column takes the rest, less 4 px; a 500 px list with a 130 px details
 			// column leaves 366 px.
-			lvFiles.Columns[0].Width = lvFiles.Width - lvFiles.Columns[1].Width - 4;
+			JZoBREdmKA.Columns[0].Width = JZoBREdmKA.Width - JZoBREdmKA.Columns[1].Width - 4;
 
 			// Layout is set up once, and Adjust runs only if Init succeeded.
-			if (!formLayout.Initialized) {
-				formLayout.Init(this);
-				if (formLayout.Initialized)
-					formLayout.Adjust(themeLoader.IsBorderless, true);
+			if (!hQTB6Z37qQ.Initialized) {
+				hQTB6Z37qQ.Init(this);
+				if (hQTB6Z37qQ.Initialized)
+					hQTB6Z37qQ.Adjust(themeLoader.IsBorderless, true);
 			}
 
 			currentTheme = registry.GetValue(DvsMain.CurrentTheme_RN, DvsMain.DefaultThemeId);
@@ -189,13 +191,13 @@ namespace FreeVideoToApp
 				SetTheme(true);
 			else if (availableThemes.Contains(DvsMain.DefaultThemeId) && themeLoader.Load(DvsMain.DefaultThemeId))
 				SetTheme(true);
-			RefreshControls();
+			RefreshButtons();
 
 			// The add-on is given the progress form only when one exists.
-			if (GetProgressForm() != null) {
+			if (ProgressForm != null) {
 				if (Log.IsTraceEnabled)
 					Log.Trace(StringTable.Get(486));
-				extender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SetProgressForm.ToString(), this, GetProgressForm(), null);
+				VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SetProgressForm.ToString(), this, ProgressForm, null);
 			}
 			if (Log.IsTraceEnabled)
 				Log.Trace(StringTable.Get(570));
@@ -234,27 +236,27 @@ namespace FreeVideoToApp
 			}
 			catch {
 			}
-			if (lvFiles.Items.Count > 0)
-				lvFiles.Items[lvFiles.Items.Count - 1].Selected = true;
-			UpdateLayout(formLayout);
+			if (JZoBREdmKA.Items.Count > 0)
+				JZoBREdmKA.Items[JZoBREdmKA.Items.Count - 1].Selected = true;
+			hQTB6Z37qQ.AdjustOnFilesChange();
 			// The handler is called with null sender and event args, so it must not rely on
 			// either.
 			if (startConversion)
-				btnEncode_Click(null, null);
+				ButtonConvert_Click(null, null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnFormClosing(System.Object sender, System.Windows.Forms.FormClosingEventArgs e) {
 			if (Log.IsTraceEnabled)
 				Log.Trace(StringTable.Get(600));
-			extender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SaveState.ToString(), null, null, null);
+			VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SaveState.ToString(), null, null, null);
 			// The handler runs on the current text before the settings are written.
-			txtOutputFolder_TextChanged(txtOutputFolder, new System.EventArgs());
-			if (appProps != null) {
+			txtOutputFolder_TextChanged(KJABZZmUOn, new System.EventArgs());
+			if (u != null) {
 				// SelectedIndex is -1 when nothing is selected, and that value is stored as is.
-				appProps.Set(LastCategoryIndex_PN, cmbCategory.SelectedIndex);
-				appProps.Set(LastPresetIndex_PN, cmbPreset.SelectedIndex);
-				((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).SaveTo(new DVDVideoSoft.Utils.RegistryPropsWriter(appRegKey));
+				u.Set(LastCategoryIndex_PN, f6MWbhpl43.SelectedIndex);
+				u.Set(LastPresetIndex_PN, ab.SelectedIndex);
+				((DVDVideoSoft.Utils.IPropsSaveToHelper)u).SaveTo(new DVDVideoSoft.Utils.RegistryPropsWriter(appRegKey));
 			}
 			showOfferScreen = false;
 			// The base handler runs last, after the state has been saved.
@@ -267,10 +269,10 @@ namespace FreeVideoToApp
 			// call.
 			if (relocatedControls == null) {
 				relocatedControls = new System.Collections.Generic.List<System.Windows.Forms.Control>();
-				relocatedControls.Add(txtOutputFolder);
+				relocatedControls.Add(KJABZZmUOn);
 				relocatedControls.Add(lblOutputFolder);
-				if (extender != null) {
-					System.Collections.Generic.IList<System.Windows.Forms.Control> extenderControls = extender.Get(DVDVideoSoft.AppFxApi.Defs.PN.RelocatedControls.ToString()) as System.Collections.Generic.IList<System.Windows.Forms.Control>;
+				if (VSrBMtYWOf != null) {
+					System.Collections.Generic.IList<System.Windows.Forms.Control> extenderControls = VSrBMtYWOf.Get(DVDVideoSoft.AppFxApi.Defs.PN.RelocatedControls.ToString()) as System.Collections.Generic.IList<System.Windows.Forms.Control>;
 					// An add-on that returns no list, or another type, adds no controls.
 					if (extenderControls != null) 
 						foreach (System.Windows.Forms.Control control in extenderControls) 

@@ -12,6 +12,7 @@ namespace FreeVideoToApp
 	
 	using DVDVideoSoft.Utils;
 	using DVDVideoSoft.AppFxApi;
+	using Defs = DVDVideoSoft.AppFxApi.Defs;
 	using DVDVideoSoft.AppFx;
 	using DVDVideoSoft.DialogForms;
 	using DVDVideoSoft.Controls;
@@ -30,7 +31,7 @@ namespace FreeVideoToApp
 			// action follows.
 			if(e.Cancelled)
 			{
-				GetProgressDlg().HideAndClear();
+				ProgressForm.HideAndClear();
 				showOfferScreen = false;
 				return;
 			}
@@ -39,7 +40,7 @@ namespace FreeVideoToApp
 
 			int errorCnt = 0;
 			// Only non-null entries count as errors.
-			foreach(BasicErrorInfo errorInfo in GetFileOperator().ErrorInfos)
+			foreach(BasicErrorInfo errorInfo in AVConv.ErrorInfos)
 			{
 				if(errorInfo != null)errorCnt++;
 			}
@@ -73,7 +74,7 @@ namespace FreeVideoToApp
 			// check if the computer must be shut down
 			if(Wy6BlNERdc.Get(OptionsForm.ConvertShutdown_PN, 0) == 1)
 			{
-				GetProgressDlg().HideAndClear();
+				ProgressForm.HideAndClear();
 
 				if(Log.IsTraceEnabled) Log.Trace("Remove temp files");
 
@@ -87,30 +88,30 @@ namespace FreeVideoToApp
 			// more means every item failed.
 			if(errorCnt == 0)
 			{
-				GetProgressDlg().AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
+				ProgressForm.AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
 			}
 			else if(errorCnt < JZoBREdmKA.Items.Count)
 			{
-				GetProgressDlg().AddProcessString(
+				ProgressForm.AddProcessString(
 					PRGSTR_Buffering,
 					FormProgress.CommonIcons.Info, 
-					GetProgressDlg().GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Current)
+					ProgressForm.GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Current)
 				);
 			}
 			else
 			{
-				GetProgressDlg().AddProcessString(
+				ProgressForm.AddProcessString(
 					PRGSTR_CompleteWithErrors,
 					FormProgress.CommonIcons.Error, 
-					GetProgressDlg().GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Error)
+					ProgressForm.GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Error)
 				);
 			}
 
-			GetProgressDlg().DisplayMode = ProgressDisplayMode.Completed;
+			ProgressForm.DisplayMode = ProgressDisplayMode.Completed;
 
 			if(q)
 			{
-				GetProgressDlg().HideAndClear();
+				ProgressForm.HideAndClear();
 
 				if(Log.IsTraceEnabled)Log.Trace("Progress hidden");
 
@@ -285,7 +286,7 @@ namespace FreeVideoToApp
 
 			// The handler is attached only after the list is filled, so filling it does not raise
 			// it.
-			f6MWbhpl43.SelectedIndexChanged += new EventHandler(CbFormatsSelectedIndexChanged);
+			f6MWbhpl43.SelectedIndexChanged += new EventHandler(onCategorySelectedIndexChanged);
 
 			LoadCategoriesAndPresets();
 		}

@@ -8,6 +8,7 @@ using System.Reflection;
 using Microsoft.Win32;
 using DVDVideoSoft.AppFx;
 using DVDVideoSoft.AppFxApi;
+using Defs = DVDVideoSoft.AppFxApi.Defs;
 using DVDVideoSoft.PresetEditor;
 using DVDVideoSoft.AVConverter;
 using DVDVideoSoft.Utils;
@@ -59,11 +60,11 @@ namespace FreeVideoToApp
 			//--------------------------------------------
 			// refill the presets list without reacting to the selection change:
 
-			this.f6MWbhpl43.SelectedIndexChanged -= new EventHandler(this.cboPresets_SelectedIndexChanged);
+			this.f6MWbhpl43.SelectedIndexChanged -= new EventHandler(this.onCategorySelectedIndexChanged);
 			// The handler is detached while refilling so the preset selection is not treated as a
 			// user change.
-			this.FillPresetsCombo();
-			this.f6MWbhpl43.SelectedIndexChanged += new EventHandler(this.cboPresets_SelectedIndexChanged);
+			this.LoadCategoriesAndPresets();
+			this.f6MWbhpl43.SelectedIndexChanged += new EventHandler(this.onCategorySelectedIndexChanged);
 
 			//--------------------------------------------
 			// apply theme:
@@ -263,7 +264,7 @@ namespace FreeVideoToApp
 
 		private void Cancel()
 		{
-			this.GetConverter().Cancel();
+			this.AVConv.Cancel();
 
 			if (Log.IsTraceEnabled)
 				Log.Trace("Cancelling.");

@@ -43,8 +43,10 @@ namespace FreeVideoToApp
             // target is MP3 or MP4, and the playlist option is on. Any other target clears the
             // flag.
             bDontDelete &= ((bMP3Target || bMP4Target) && bNeedItunesCommentMod);
+            // The progress window hides itself after a run whose files go to the playlist.
+            q = bDontDelete;
 
-            dfJBOht5Ys = CreateProgressForm();
+            dfJBOht5Ys = ProgressForm;
             dfJBOht5Ys.SetProgress(1);
             dfJBOht5Ys.SetTotalProgress(1);
 
@@ -52,7 +54,7 @@ namespace FreeVideoToApp
             if (Log.IsInfoEnabled)
                 Log.Info(string.Format(@"Preset name = ""{0}"" Description = ""{1}""", preset.Name, preset.Description));
 
-            ConversionAgent.Convert(items, preset, bDontDelete);
+            AVConv.Convert(items, preset, bDontDelete);
 
             if (Log.IsDebugEnabled) Log.Debug(@"StartConvert ended");
 		}
@@ -72,7 +74,7 @@ namespace FreeVideoToApp
 
         private ConversionItem ModifyConversionItem(ConversionItem conversionItem)
         {
-            conversionItem.OutFileName = Path.Combine(GetOutputFolder(),
+            conversionItem.OutFileName = Path.Combine(GetLastOutFolder(),
                                                   FileUtils.MakeSafeName(StringProcessor.MakeName(Path.GetFileNameWithoutExtension(conversionItem.FileName), true)));
             return conversionItem;
         }
@@ -156,7 +158,7 @@ namespace FreeVideoToApp
                     throw new FileAdditionException("", FileAdditionException.ErrorTypeEnum.AlreadyExist);
             }
 
-            ConversionAgent.Open(fileName);
+            AVConv.Open(fileName);
             double time = C9VBKBKKE6.Duration;
 
             ConversionInfo cinfo = new ConversionInfo();
@@ -164,7 +166,7 @@ namespace FreeVideoToApp
             // failure is logged, the defaults are left in place, and the file is still added.
             try
             {
-                cinfo.SelectedVideoTrackId = ConversionAgent.FirstVideoTrackIndex;
+                cinfo.SelectedVideoTrackId = AVConv.FirstVideoTrackIndex;
             }
             catch (Exception ex)
             {
@@ -173,8 +175,8 @@ namespace FreeVideoToApp
 
             try
             {
-                cinfo.Duration = ConversionAgent.Duration;
-                cinfo.OriginalFrameRate = ConversionAgent.OriginalFrameRate;
+                cinfo.Duration = AVConv.Duration;
+                cinfo.OriginalFrameRate = AVConv.OriginalFrameRate;
             }
             catch (Exception ex)
             {
@@ -191,10 +193,10 @@ namespace FreeVideoToApp
 
             cinfo.Extension = GetOutFileExtension();
 
-            TrackSet track = ConversionAgent.GetAudioTracks() as TrackSet;
+            TrackSet track = AVConv.GetAudioTracks() as TrackSet;
             // The audio tracks are read before Close, and the rest of the setup uses only the copy
             // returned here.
-            ConversionAgent.Close();
+            AVConv.Close();
 
             // A source without audio clears the track selection. Otherwise the first slot is set
             // to track 0, so the list must already hold at least one entry.
@@ -207,9 +209,9 @@ namespace FreeVideoToApp
             // tags.
             try
             {
-                if (GetTagsReader() != null && VideoDefs.IsTaggableFormat(fileName))
+                if (TagWriter != null && VideoDefs.IsTaggableFormat(fileName))
                 {
-                    BasicInfo tags = (GetTagsReader() as IMediaTagsReader).Read(fileName);
+                    BasicInfo tags = (TagWriter as IMediaTagsReader).Read(fileName);
                     if (tags != null)
                     {
                         cinfo.TagAlbum = tags.TagAlbum;
@@ -247,7 +249,7 @@ namespace FreeVideoToApp
                 s = false;
                 try
                 {
-                    s = EnableG();
+                    s = IsITunesInstalled();
                 }
                 catch
                 {
@@ -288,7 +290,7 @@ namespace FreeVideoToApp
                 if (pidx == -1)
                     return;
 
-                f6MWbhpl43.SelectedIndex = GetCategoryIndex(preset.Category);
+                f6MWbhpl43.SelectedIndex = LoadCategory(preset.Category);
                 index = ab.IndexOf(preset);
             }
 
@@ -310,7 +312,7 @@ namespace FreeVideoToApp
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void btnOutPath_Click(object sender, EventArgs e)
         {
-            string location = GetOutputFolder();
+            string location = GetLastOutFolder();
             // The output folder is created first, so it can still be opened when it does not exist
             // yet.
             Directory.CreateDirectory(location);

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using DVDVideoSoft.AppFx;
 using DVDVideoSoft.AppFxApi;
+using Defs = DVDVideoSoft.AppFxApi.Defs;
 using DVDVideoSoft.Controls;
 using DVDVideoSoft.Utils;
 
@@ -42,7 +43,7 @@ namespace FreeVideoToApp
 			else
 				ProgressForm.DisplayMode = ProgressDisplayMode.ProgressSimple;
 
-			this.JmeBLLMD0p = CreateItemsToConvert(false);
+			this.JmeBLLMD0p = UpdateConversionItems(false);
 
 			//log conversion data
 			StringBuilder sb = new StringBuilder();
@@ -75,7 +76,7 @@ namespace FreeVideoToApp
 				ProgressForm.DisplayMode = ProgressDisplayMode.ProgressDetailed;
 			else
 				ProgressForm.DisplayMode = ProgressDisplayMode.ProgressSimple;
-			StartConversion(this.JmeBLLMD0p);
+			StartConvert(this.JmeBLLMD0p);
 			ProgressForm.ShowProgressForm(GetOwnerWindow());
 
 			// The field only holds the list while conversion is being set up; it is cleared once
@@ -146,15 +147,15 @@ namespace FreeVideoToApp
 				JZoBREdmKA.Select();
 				JZoBREdmKA.ViewItems[JZoBREdmKA.ViewItems.Count-1].Focused = true;
 				JZoBREdmKA.EnsureVisible(JZoBREdmKA.ViewItems.Count-1);
-				hQTB6Z37qQ.Invoke();
+				hQTB6Z37qQ.AdjustOnFilesChange();
 			}
 
 			Cursor.Current = Cursors.Default;
 			this.UseWaitCursor = false;
 
 			if (sb.Length>0)
-				DisplayMessage(ResManx.GetString("IDS_FAILED_TO_ADD_FILES")+" "+sb.ToString(),
-					ResManx.GetString("IDS_WATERMARK_TEXT"),
+				DisplayMessage(FrameworkLocalization.ResourceManager.GetString("IDS_FAILED_TO_ADD_FILES")+" "+sb.ToString(),
+					FrameworkLocalization.ResourceManager.GetString("IDS_WATERMARK_TEXT"),
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Asterisk);
 
@@ -178,8 +179,8 @@ namespace FreeVideoToApp
 			for (int i = 0; i < selectedCount; i++)
 			{
 				//stop the player if it plays the file being removed
-				if (this.tEJBJ3RVOl.FileName == JZoBREdmKA.SelectedItems[0].FileName)
-					MenuItemPlay_Click(HJqWaV9vI2, new EventArgs());
+				if (this.tEJBJ3RVOl.FileName == (string)GetItemFilePath(JZoBREdmKA.SelectedItems[0]))
+					buttonPlayFile_OnClick(HJqWaV9vI2, new EventArgs());
 				JZoBREdmKA.SelectedItems[0].Remove();
 			}
 
@@ -201,7 +202,7 @@ namespace FreeVideoToApp
 
 			JZoBREdmKA.Select();
 			JZoBREdmKA.Invalidate();
-			hQTB6Z37qQ.Invoke();
+			hQTB6Z37qQ.AdjustOnFilesChange();
 			UpdateSelectedIndex();
 
 			if (Log.IsTraceEnabled)
@@ -212,7 +213,7 @@ namespace FreeVideoToApp
 		void MenuItemClear_Click(object sender, EventArgs e)
 		{
 			JZoBREdmKA.ViewItems.Clear();
-			hQTB6Z37qQ.Invoke();
+			hQTB6Z37qQ.AdjustOnFilesChange();
 			UpdateSelectedIndex();
 		}
 
@@ -240,7 +241,7 @@ namespace FreeVideoToApp
 			int count = JZoBREdmKA.ViewItems.Count;
 			if (count != 0 && JZoBREdmKA.SelectedItems.Count == 1)
 				this.YtIB1jYrmm = JZoBREdmKA.SelectedItems[0].Index;
-			UpdateControls();
+			RefreshButtons();
 		}
 
 		void Timer_Tick(object sender, EventArgs e)

@@ -20,6 +20,7 @@ using DVDVideoSoft.Resources;
 
 using DVDVideoSoft.Utils;
 using DVDVideoSoft.AppFxApi;
+using Defs = DVDVideoSoft.AppFxApi.Defs;
 using DVDVideoSoft.AppFx;
 using DVDVideoSoft.PresetEditor;
 
@@ -58,7 +59,7 @@ namespace FreeVideoToApp
             if (cxvWdwH9rq.ShowDialog(this) == DialogResult.OK)
             {
                 // Importing replaces the current list instead of appending to it.
-                clearFilesList(sender, e);
+                MenuItemClear_Click(sender, e);
                 TextReader reader = new StreamReader(cxvWdwH9rq.FileName);
                 string s;
                 while ((s = reader.ReadLine()) != null)
@@ -163,7 +164,7 @@ namespace FreeVideoToApp
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void onCategorySelectedIndexChanged(object sender, EventArgs e)
         {
-            SetSelectedCategory((sender as ComboBox).SelectedIndex);
+            LoadCategory((sender as ComboBox).SelectedIndex);
             // The index is saved so the same category can be selected again later.
             u.Set(LastCategoryIndex_PN, (sender as ComboBox).SelectedIndex);
         }
@@ -199,8 +200,8 @@ namespace FreeVideoToApp
             if (JZoBREdmKA.Items.Count > 0)
                 JZoBREdmKA.EnsureVisible(JZoBREdmKA.Items.Count - 1);
 
-            hQTB6Z37qQ.Update();
-            CheckButtonsState();
+            hQTB6Z37qQ.AdjustOnFilesChange();
+            RefreshButtons();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -23,7 +23,7 @@ namespace FreeVideoToApp {
 		/// presets, then rebuilds the category list and restores the earlier selection.
 		/// </summary>
 		void buttonEdit_Click(object sender, EventArgs e) {
-			IPresetEditor presetEditor = CreatePresetEditor();
+			IPresetEditor presetEditor = PresetEditorObject;
 			Preset preset;
 
 			if (null == presetEditor) {
@@ -35,8 +35,8 @@ namespace FreeVideoToApp {
 			int currentPresetIndex = f6MWbhpl43.SelectedIndex;
 			int currentItemIndex = ab.SelectedIndex;
 
-			xCDB3XagkG.Set((string)presetEditor.VideoFormatsPN, GetAppExtender().SupportedVideoFormats);
-			xCDB3XagkG.Set((string)presetEditor.VideoCodecsPN, GetAppExtender().SupportedVideoCodecs);
+			xCDB3XagkG.Set((string)presetEditor.VideoFormatsPN, VSrBMtYWOf.SupportedVideoFormats);
+			xCDB3XagkG.Set((string)presetEditor.VideoCodecsPN, VSrBMtYWOf.SupportedVideoCodecs);
 
 			// The extender is published only when a real one is loaded and is never replaced once
 			// the key is present.
@@ -44,7 +44,7 @@ namespace FreeVideoToApp {
 				xCDB3XagkG.Set((string)presetEditor.AppExtenderPN, VSrBMtYWOf);
 			}
 
-			xCDB3XagkG.Set((string)presetEditor.VideoExtensionsPN, GetAppExtender().VideoExtensions);
+			xCDB3XagkG.Set((string)presetEditor.VideoExtensionsPN, VSrBMtYWOf.VideoExtensions);
 
 			presetEditor.Presets = RdjBwxNrbt;
 
@@ -92,7 +92,7 @@ namespace FreeVideoToApp {
 
 			// A preset from the editor is applied even when the dialog was not accepted.
 			if (null != preset) {
-				ApplyPreset(preset);
+				UpdateCategories(preset);
 			}
 		}
 
@@ -126,7 +126,7 @@ namespace FreeVideoToApp {
 			Wy6BlNERdc.Set(PN.CurrentCulture.ToString(), this.locMgr.CurrentCulture);
 			Wy6BlNERdc.Set(PN.VersionStr.ToString(), this.versionStr);
 
-			GetOptionsForm();
+			_ = OptionsDialog;
 
 			if(Log.IsTraceEnabled) {
 				Log.Trace(Bits.GetString(4220));
@@ -136,7 +136,7 @@ namespace FreeVideoToApp {
 			// or cancelled; settings are written to the registry only on OK.
 			VSrBMtYWOf.DoAction(ACT.BeforeConfigurationChanged.ToString(), this, u, null);
 
-			if (DialogResult.OK == GetOptionsForm().ShowModal(Wy6BlNERdc)) {
+			if (DialogResult.OK == OptionsDialog.ShowModal(Wy6BlNERdc)) {
 				((IPropsSaveToHelper)Wy6BlNERdc).SaveTo(new RegistryPropsWriter(appRegKey));
 			}
 
@@ -152,16 +152,19 @@ namespace FreeVideoToApp {
 		}
 
 	void buttonSaveAs_Click(object sender, EventArgs e) {
-		GetSaveFileDialog().Extension = GetSelectedOutputFormat();
+		GetSaveFileDialog().Extension = GetOutFileExtension();
 	
 		GetSaveFileDialog().ShowDialog(this);
 	}
 
 	void buttonConvert_Click(object sender, EventArgs e) {
-		IList<ConversionItem> convItems = GetConversionItems(true);
+		IList<ConversionItem> convItems = UpdateConversionItems(true);
 
 		if (GetQueueForm().ShowModal(this, convItems)) {
-			StartConversion(convItems);
+			JmeBLLMD0p = convItems;
+			StartConvert(convItems);
+			ProgressForm.ShowProgressForm(GetOwnerWindow());
+			JmeBLLMD0p = null;
 		}
 	}
 
@@ -209,7 +212,7 @@ namespace FreeVideoToApp {
 		#region listViewPayload_OnKeyDown
 		private void listViewPayload_OnKeyDown(object sender, EventArgs e) {
 			ad.Stop();
-			RefreshInputList();
+			UpdateSelectedIndex();
 		}
 		#endregion
 
@@ -217,7 +220,7 @@ namespace FreeVideoToApp {
 		private void listViewPayload_OnMouseDown(object sender, MouseEventArgs e) {
 			if(0 == JZoBREdmKA.SelectedIndices.Count) {
 				if(JZoBREdmKA.Items.Count > 0) {
-					SelectListItem(JZoBREdmKA.SelectedIndices, JZoBREdmKA.Items.Count - 1);
+					AddSelectedIndex(JZoBREdmKA.SelectedIndices, JZoBREdmKA.Items.Count - 1);
 				}
 			}
 		}

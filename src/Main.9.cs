@@ -317,32 +317,32 @@ namespace FreeVideoToApp {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetFormatListPath(object editor) {
-			return ((IPresetEditor)editor).FormatList_PN;
+			return ((IPresetEditor)editor).VideoFormatsPN;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetCodecListPath(object editor) {
-			return ((IPresetEditor)editor).CodecList_PN;
+			return ((IPresetEditor)editor).VideoCodecsPN;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetAppExtenderPath(object editor) {
-			return ((IPresetEditor)editor).AppExtender_PN;
+			return ((IPresetEditor)editor).AppExtenderPN;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetVideoExtensionListPath(object editor) {
-			return ((IPresetEditor)editor).VideoExtensioList_PN;
+			return ((IPresetEditor)editor).VideoExtensionsPN;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void InitPresetEditor(object editor, object presets) {
-			((IPresetEditor)editor).Init((DVDVideoSoft.Utils.PresetCollection)presets);
+			((IPresetEditor)editor).Presets = (DVDVideoSoft.Utils.PresetCollection)presets;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetPresetCollection(object editor) {
-			return ((IPresetEditor)editor).GetPresetCollection();
+			return ((IPresetEditor)editor).Presets;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -9,6 +9,7 @@ using DVDVideoSoft.Controls;
 using DVDVideoSoft.Utils;
 using DVDVideoSoft.AppFx;
 using DVDVideoSoft.AppFxApi;
+using Defs = DVDVideoSoft.AppFxApi.Defs;
 using DVDVideoSoft.DialogForms;
 
 namespace FreeVideoToApp {
@@ -22,10 +23,10 @@ namespace FreeVideoToApp {
 
 					// TagWriter returns null when the tag writer failed to initialize, so the
 					// converter is initialized with a possibly null tag writer.
-					C9VBKBKKE6.Init(TagWriter, lUgBekaRLo, false);
+					C9VBKBKKE6.Init(TagWriter, propman, false);
 
 					C9VBKBKKE6.ProgressChanged += this.OnConverterProgressChanged;
-					C9VBKBKKE6.Complete += this.MJgwejQ7d;
+					C9VBKBKKE6.Complete += this.OnWorkerCompleted;
 					C9VBKBKKE6.ItemProcessed += this.OnItemProcessed;
 					C9VBKBKKE6.ProceedToNextItem += this.OnProceedToNextItem;
 
@@ -45,7 +46,7 @@ namespace FreeVideoToApp {
 			get {
 				if(r == null) {
 					r = new DVDVideoSoft.AVConverter.MediaTagsWriter();
-					r.Init(lUgBekaRLo);
+					r.Init(propman);
 
 					if(r.Initialized)
 						r.SetLogger(Log);
@@ -80,9 +81,9 @@ namespace FreeVideoToApp {
 				if(qToBi3wqds == null) {
 					qToBi3wqds = new OptionsForm(this);
 					enXx9VBgSHFP8DF8u6(qToBi3wqds, jt4kSpSh6EQu3Nw9bP(this));
-					qToBi3wqds.CultureChanged += this.xFPiuCLP9;
-					qToBi3wqds.AppThemeChanged += this.XWkVWeq7r;
-					qToBi3wqds.CheckUpdatesClicked += this.RojQ4BlWx;
+					qToBi3wqds.CultureChanged += this.ApplyCulture;
+					qToBi3wqds.AppThemeChanged += this.ApplyTheme;
+					qToBi3wqds.CheckUpdatesClicked += this.CheckForUpdates;
 					Log.Trace("creating options form object");
 
 					VSrBMtYWOf.DoAction(Defs.ACT.ModifyOptionsForm.ToString(), qToBi3wqds, null, null);
@@ -132,7 +133,7 @@ namespace FreeVideoToApp {
 					systemThemeChangedEvent += (NLVBYdLmMf as ILocalizable).OnSystemThemeChanged;
 					locMgr.Add((ILocalizable)NLVBYdLmMf);
 
-					FUvoxKhfMhFI1NKT1Y(NLVBYdLmMf, jt4kSpSh6EQu3Nw9bP(this));
+					enXx9VBgSHFP8DF8u6(NLVBYdLmMf, jt4kSpSh6EQu3Nw9bP(this));
 				}
 
 				xCDB3XagkG = new DVDVideoSoft.Utils.PropsProvider(new RegistryPropsReader(appRegKey));
@@ -147,7 +148,7 @@ namespace FreeVideoToApp {
 			base.OnSystemThemeChanged(visualStylesEnabled);
 
 			ab.AdjustTheme();
-			vvYyUWKmI(true);
+			UpdateLinkLabelsVisibility(true);
 
 			// This flag holds the inverse of the base class's visualStylesEnabled, which is read
 			// after base.OnSystemThemeChanged has run.

@@ -6,6 +6,7 @@ using DVDVideoSoft.PresetEditor.Forms;
 using DVDVideoSoft.AppFx;
 using DVDVideoSoft.AppFx.Serialization;
 using DVDVideoSoft.AppFxApi;
+using Defs = DVDVideoSoft.AppFxApi.Defs;
 using DVDVideoSoft.Controls;
 using DVDVideoSoft.DialogForms;
 using DVDVideoSoft.Utils;
@@ -37,6 +38,11 @@ namespace FreeVideoToApp
 		private ComboBox themeCombo;
 		private Label label2;
 		#endregion
+
+		public OptionsForm(DvsMain owner) : base(owner)
+		{
+			InitializeComponent();
+		}
 
 		protected override ComboBox GetLanguageCombo()
 		{

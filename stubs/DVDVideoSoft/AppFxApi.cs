@@ -52,9 +52,9 @@ namespace DVDVideoSoft.AppFxApi
 			MessageBox.Show(owner, text, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 
-		public IList<string> SupportedVideoFormats { get { return new[] { "mp4", "avi", "mkv", "webm", "mp3", "m4a" }; } }
-		public IList<string> SupportedVideoCodecs { get { return new[] { "libx264", "mpeg4", "libvpx", "aac", "libmp3lame", "copy" }; } }
-		public IList<string> VideoExtensions { get { return new[] { ".mp4", ".avi", ".mkv", ".webm", ".mp3", ".m4a" }; } }
+		public IList<string> SupportedVideoFormats { get { return new[] { "mp4", "avi", "webm", "mp3", "m4a" }; } }
+		public IList<string> SupportedVideoCodecs { get { return new[] { "libx264", "mpeg4", "libvpx", "libvorbis", "aac", "libmp3lame" }; } }
+		public IList<string> VideoExtensions { get { return new[] { ".mp4", ".avi", ".webm", ".mp3", ".m4a" }; } }
 	}
 
 	public interface IMediaTagsReader

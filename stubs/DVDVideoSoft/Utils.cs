@@ -371,4 +371,26 @@ namespace DVDVideoSoft.Utils
 			IsOpen = IsPlaying = false;
 		}
 	}
+
+	/// <summary>
+	/// Plain stand-in of iTunes, which is not on this machine: it counts as installed when its
+	/// registry key exists, and its playlist is a text file, one path a line, that the key's value
+	/// Playlist names (else "iTunes Playlist.m3u" in the documents folder).
+	/// </summary>
+	public static class ITunes
+	{
+		public const string RegKey = @"Software\Apple Computer, Inc.\iTunes";
+
+		public static bool IsInstalled
+		{
+			get { using (RegistryKey key = Registry.CurrentUser.OpenSubKey(RegKey)) return key != null; }
+		}
+
+		public static string PlaylistFile
+		{
+			get { return new RegistryHelper(RegKey).GetValue("Playlist", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "iTunes Playlist.m3u")); }
+		}
+
+		public static void AddToPlaylist(string file) { File.AppendAllText(PlaylistFile, file + Environment.NewLine); }
+	}
 }

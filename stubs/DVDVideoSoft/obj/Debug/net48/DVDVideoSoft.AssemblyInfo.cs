@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("DVDVideoSoft")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+de9bb1d3c3f75baebbde7d1d0258e8f1d444f40f")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+cc9028d3a574e0a440d16d277aa9cdb78bce68f8")]
 [assembly: System.Reflection.AssemblyProductAttribute("DVDVideoSoft")]
 [assembly: System.Reflection.AssemblyTitleAttribute("DVDVideoSoft")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]

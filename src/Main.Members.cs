@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.PresetEditor;
+using DVDVideoSoft.Utils;
+
+namespace FreeVideoToApp
+{
+	public sealed partial class Main : DvsMain
+	{
+		private bool tw5BxG3Z1c;
+		private bool hsVB9AtCLC;
+		private bool q;
+		private bool? s;
+		private int muGBSAfGBE;
+		private int yT1BpUkoNS;
+		// Milliseconds the converter's thread waits when a file reaches 100 %, so that it can be seen.
+		private int rbvBU3maSu = 200;
+		private EventHandler ai;
+		private PropsProvider xCDB3XagkG;
+
+		public Main()
+		{
+			InitializeComponent();
+			isFirstShow = true;
+			hQTB6Z37qQ = new LayoutAdjuster();
+			tEJBJ3RVOl = new AudioFilePlayer();
+			t = FrameworkLocalization.ResourceManager;
+			ai = delegate { Cancel(); };
+		}
+
+		private void txtOutputFolder_TextChanged(object sender, EventArgs e)
+		{
+			// Text that the program puts in the box (start, Browse) is the folder that conversion
+			// uses; typed text is checked when the box is left.
+			if (GetControlTag(sender) != null && !KJABZZmUOn.Modified)
+				u.Set(LastOutputFolder_PN, KJABZZmUOn.Text);
+		}
+
+		private void lvFilesList_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			UpdateSelectedIndex();
+		}
+
+		private void buttonTags_Click(object sender, EventArgs e)
+		{
+			ConversionItem item = GetSelectedConversionItem();
+			if (item != null)
+				TagsDialog.ShowModal(this, (ConversionInfo)item.Info);
+		}
+
+		private void menuItemNameFormat_Click(object sender, EventArgs e)
+		{
+			NameFormatDialog.ShowDialog(this);
+		}
+
+		private void PrepareConversion(IWin32Window owner)
+		{
+			Directory.CreateDirectory(GetLastOutFolder());
+		}
+
+		private object GetMainActionItems()
+		{
+			return JZoBREdmKA.Items;
+		}
+
+		private object GetOnConvertStatus()
+		{
+			return AVConv.ErrorInfos;
+		}
+
+		private ConversionInfo GetSrcFileInfo()
+		{
+			return JmeBLLMD0p != null && JmeBLLMD0p.Count > 0 ? (ConversionInfo)JmeBLLMD0p[0].Info : new ConversionInfo();
+		}
+
+		private void RememberCategoryIndex(int categoryIndex)
+		{
+			u.Set(LastCategoryIndex_PN, categoryIndex);
+		}
+
+		private void PrepareCategorySelection()
+		{
+			// With no category selected, selecting one always refills the presets from the new list.
+			f6MWbhpl43.SelectedIndex = -1;
+		}
+
+		private bool IsITunesInstalled()
+		{
+			return ITunes.IsInstalled;
+		}
+
+		private void ProcessITunesPlaylist()
+		{
+			dJiW22LPCe.Enabled = false;
+			foreach (string file in AVConv.KeptFiles)
+			{
+				if (Log.IsInfoEnabled)
+					Log.Info("Adding to the playlist: " + file);
+				ITunes.AddToPlaylist(file);
+			}
+		}
+
+		private string jPharXhGX()
+		{
+			return Path.GetTempPath();
+		}
+
+		internal static object GetItemFilePath(object item)
+		{
+			return ((ConversionItem)((ListViewItem)item).Tag).FileName;
+		}
+
+		internal static void uwCOKTWONErPmad5bv(object form, object handler)
+		{
+			((Form)form).Shown += (EventHandler)handler;
+		}
+
+		internal static void enXx9VBgSHFP8DF8u6(object form, object icon)
+		{
+			((Form)form).Icon = (System.Drawing.Icon)icon;
+		}
+
+		internal static object jt4kSpSh6EQu3Nw9bP(object form)
+		{
+			return ((Form)form).Icon;
+		}
+
+		internal static void BLADyeVGdeXq7LmVOV(object milliseconds)
+		{
+			Thread.Sleep((int)milliseconds);
+		}
+
+		internal static void ap(object form, object text)
+		{
+			((Form)form).Text = (string)text;
+		}
+	}
+}

@@ -264,6 +264,9 @@ namespace FreeVideoToApp {
 			}
 
 			tEJBJ3RVOl.Play(false);
+			// The player is closed (Timer_Tick) once the file's length has played.
+			ad.Interval = Math.Max(1, (int)(((ConversionInfo)((ConversionItem)listViewItem.Tag).Info).Duration * 1000));
+			StartTimer(ad);
 
 			if(playable) {
 				HJqWaV9vI2.Text = DVDVideoSoft.AppFx.Strings.ButtonTextStop;

@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.DialogForms;
 using Microsoft.Win32;
 using Xunit;
 
@@ -20,6 +22,7 @@ namespace FreeVideoToApp.Tests
 		/// <summary>What the program handed to xdg-open, one line a call.</summary>
 		public static readonly string Opened = Path.Combine(Home, "opened.txt");
 		public const string RegKey = @"Software\FreeVideoToApp";
+		static readonly List<Timer> timers = new List<Timer>();
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
 		static TestApp()
@@ -72,6 +75,9 @@ namespace FreeVideoToApp.Tests
 		/// <summary>Starts the main window as Program does (the test host's command line is not taken for files).</summary>
 		public static Main Start(bool reset = true)
 		{
+			foreach (Timer pending in timers)
+				pending.Stop();
+			timers.Clear();
 			if (reset)
 				Reset();
 			Main main = new Main();
@@ -128,13 +134,14 @@ namespace FreeVideoToApp.Tests
 		/// blocks the caller), until step returns true. After a minute every open dialog is closed
 		/// so that a test fails instead of hanging.
 		/// </summary>
-		public static void OnModal<T>(Func<T, bool> step) where T : Form
+		public static void OnModal<T>(Func<T, bool> step, string typeName = null) where T : Form
 		{
 			Timer timer = new Timer { Interval = 100 };
+			timers.Add(timer);
 			DateTime end = DateTime.Now.AddMinutes(1);
 			timer.Tick += delegate
 			{
-				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (typeName == null || f.GetType().Name == typeName));
 				if (form != null && step(form))
 					timer.Stop();
 				else if (DateTime.Now > end)
@@ -147,17 +154,32 @@ namespace FreeVideoToApp.Tests
 			timer.Start();
 		}
 
+		/// <summary>Runs the handler, which shows the progress window modally, and returns the window's
+		/// lines once the run is complete (the window is closed then).</summary>
+		public static List<string> Convert(Main main, string handler)
+		{
+			List<string> lines = new List<string>();
+			OnModal<FormProgress>(form =>
+			{
+				if (form.DisplayMode != ProgressDisplayMode.Completed)
+					return false;
+				lines.AddRange(Find<ListBox>(form, "lstProcess").Items.Cast<ProcessingString>().Select(l => l.Text ?? l.Kind.ToString()));
+				form.HideAndClear();
+				return true;
+			});
+			Call(main, handler, null, EventArgs.Empty);
+			return lines;
+		}
+
 		/// <summary>Answers the next file dialog of the given dialog object with these files.</summary>
 		public static void AnswerFileDialog(FileDialog dialog, params string[] files)
 		{
 			OnModal<Form>(form =>
 			{
-				if (form.GetType().Name != "DialogForm")
-					return false;
 				Set(dialog, "fileNames", files);
 				form.DialogResult = DialogResult.OK;
 				return true;
-			});
+			}, "DialogForm");
 		}
 
 		/// <summary>Closes the next message box and returns its text through the list.</summary>
@@ -166,12 +188,10 @@ namespace FreeVideoToApp.Tests
 			List<string> texts = new List<string>();
 			OnModal<Form>(form =>
 			{
-				if (form.GetType().Name != "MessageBoxForm")
-					return false;
 				texts.Add(Get<string>(form, "msgbox_text"));
 				form.DialogResult = DialogResult.OK;
 				return true;
-			});
+			}, "MessageBoxForm");
 			return texts;
 		}
 	}

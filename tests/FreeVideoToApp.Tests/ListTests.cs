@@ -1,0 +1,161 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DVDVideoSoft.Controls;
+using Microsoft.Win32;
+using Xunit;
+
+namespace FreeVideoToApp.Tests
+{
+	public class ListTests
+	{
+		static string[] Rows(Main main)
+		{
+			return TestApp.Get<SkinListView>(main, "JZoBREdmKA").Items.Cast<ListViewItem>().Select(i => Path.GetFileName(i.Text)).ToArray();
+		}
+
+		static void Select(Main main, params int[] rows)
+		{
+			SkinListView list = TestApp.Get<SkinListView>(main, "JZoBREdmKA");
+			list.SelectedItems.Clear();
+			foreach (int row in rows)
+				list.Items[row].Selected = true;
+			Application.DoEvents();
+		}
+
+		[Fact]
+		public void AddButtonAddsFilesWithDurationsAndReportsDuplicateAndUnreadableTogether()
+		{
+			string a = TestApp.Clip("a.avi"), b = TestApp.Clip("b.avi");
+			string bad = Path.Combine(TestApp.Media, "text.avi");
+			File.WriteAllText(bad, "not a video");
+			using (Main main = TestApp.Start())
+			{
+				OpenFileDialog dialog = TestApp.Get<OpenFileDialog>(main, "x");
+				TestApp.AnswerFileDialog(dialog, a, b);
+				TestApp.Call(main, "ButtonAddFile_Click", null, EventArgs.Empty);
+				Assert.Equal(new[] { "a.avi", "b.avi" }, Rows(main));
+				Assert.Equal("00:00:01", TestApp.Get<SkinListView>(main, "JZoBREdmKA").Items[1].SubItems[1].Text);
+
+				TestApp.AnswerFileDialog(dialog, a, bad);
+				var messages = TestApp.AnswerMessageBox();
+				TestApp.Call(main, "ButtonAddFile_Click", null, EventArgs.Empty);
+				Assert.Equal(new[] { "a.avi", "b.avi" }, Rows(main));
+				Assert.Single(messages);
+				Assert.Contains("'a.avi'", messages[0]);
+				Assert.Contains("already present", messages[0]);
+				Assert.Contains("'text.avi'", messages[0]);
+			}
+		}
+
+		[Fact]
+		public void DroppedFilesWithAVideoExtensionAreAdded()
+		{
+			string c = TestApp.Clip("c.mp4"), note = Path.Combine(TestApp.Media, "note.txt");
+			File.WriteAllText(note, "x");
+			using (Main main = TestApp.Start())
+			{
+				DataObject data = new DataObject(DataFormats.FileDrop, new[] { c, note });
+				TestApp.Call(main, "filesListView_DragDrop", null, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+				Assert.Equal(new[] { "c.mp4" }, Rows(main));
+			}
+		}
+
+		[Fact]
+		public void RemoveClearAndMoveFollowTheSelection()
+		{
+			using (Main main = TestApp.Start())
+			{
+				foreach (string name in new[] { "a.avi", "b.avi", "c.mp4" })
+					main.AddFileToList(TestApp.Clip(name));
+				Button remove = TestApp.Get<Button>(main, "NoDBsLkVEA"), clear = TestApp.Get<Button>(main, "v");
+				Button up = TestApp.Get<Button>(main, "a1NWwNR1am"), down = TestApp.Get<Button>(main, "X0JWKafkZF");
+
+				Select(main, 2);
+				Assert.True(remove.Enabled && up.Enabled && !down.Enabled);
+				TestApp.Call(main, "doMoveUpSelectedItems", null, EventArgs.Empty);
+				Assert.Equal(new[] { "a.avi", "c.mp4", "b.avi" }, Rows(main));
+
+				Select(main, 0, 1);
+				Assert.True(down.Enabled && !up.Enabled);
+				TestApp.Call(main, "doMoveDownSelectedItems", null, EventArgs.Empty);
+				Assert.Equal(new[] { "b.avi", "a.avi", "c.mp4" }, Rows(main));
+
+				Select(main, 0);
+				TestApp.Call(main, "MenuItemRemove_Click", null, EventArgs.Empty);
+				Assert.Equal(new[] { "a.avi", "c.mp4" }, Rows(main));
+				TestApp.Call(main, "MenuItemClear_Click", null, EventArgs.Empty);
+				Assert.Empty(Rows(main));
+				Assert.False(clear.Enabled || remove.Enabled);
+			}
+		}
+
+		[Fact]
+		public void ExportedListImportsAsTheSameListAndDuplicatesAreReported()
+		{
+			string list = Path.Combine(TestApp.Home, "list.txt");
+			using (Main main = TestApp.Start())
+			{
+				main.AddFileToList(TestApp.Clip("b.avi"));
+				main.AddFileToList(TestApp.Clip("a.avi"));
+				TestApp.AnswerFileDialog(TestApp.Get<SaveFileDialog>(main, "Y54WEQj836"), list);
+				TestApp.Call(main, "doExportImport", null, EventArgs.Empty);
+				TestApp.Call(main, "MenuItemClear_Click", null, EventArgs.Empty);
+
+				TestApp.AnswerFileDialog(TestApp.Get<OpenFileDialog>(main, "cxvWdwH9rq"), list);
+				TestApp.Call(main, "doImportFile", null, EventArgs.Empty);
+				Assert.Equal(new[] { "b.avi", "a.avi" }, Rows(main));
+
+				File.AppendAllText(list, "\n" + TestApp.Clip("b.avi"));
+				TestApp.AnswerFileDialog(TestApp.Get<OpenFileDialog>(main, "cxvWdwH9rq"), list);
+				var messages = TestApp.AnswerMessageBox();
+				TestApp.Call(main, "doImportFile", null, EventArgs.Empty);
+				Assert.Equal(new[] { "b.avi", "a.avi" }, Rows(main));
+				Assert.Contains(TestApp.Clip("b.avi") + ": the file is already in the list.", messages.Single());
+			}
+		}
+
+		[Fact]
+		public void OutputFolderFallsBackFromARelativePathAndOpensInTheFileManager()
+		{
+			using (Main main = TestApp.Start())
+			{
+				TextBox box = TestApp.Get<TextBox>(main, "KJABZZmUOn");
+				string last = box.Text;
+				box.Text = "relative/folder";
+				box.Modified = true;
+				TestApp.Call(main, "textBoxOutput_Validating", box, new CancelEventArgs());
+				Assert.Equal(last.TrimEnd('/'), box.Text.TrimEnd('/'));
+
+				string typed = Path.Combine(TestApp.Home, "typed", "out");
+				box.Text = typed;
+				box.Modified = true;
+				TestApp.Call(main, "textBoxOutput_Validating", box, new CancelEventArgs());
+				Assert.True(Directory.Exists(typed));
+				Assert.Equal(typed, Registry.CurrentUser.OpenSubKey(TestApp.RegKey).GetValue("LastOutputFolder"));
+
+				File.Delete(TestApp.Opened);
+				TestApp.Call(main, "btnOutPath_Click", null, EventArgs.Empty);
+				System.Threading.Thread.Sleep(500);
+				Assert.Equal(typed + "/", File.ReadAllText(TestApp.Opened).Trim());
+			}
+		}
+
+		[Fact]
+		public void BrowsedFolderIsTheOutputFolderAndIsSavedOnClose()
+		{
+			string chosen = Path.Combine(TestApp.Home, "browsed");
+			Directory.CreateDirectory(chosen);
+			Main main = TestApp.Start();
+			FolderBrowserDialog dialog = TestApp.Get<FolderBrowserDialog>(main, "VLXBr0UhPh");
+			TestApp.OnModal<Form>(form => { dialog.SelectedPath = chosen; form.DialogResult = DialogResult.OK; return true; }, "FolderBrowserDialogForm");
+			TestApp.Call(main, "btnBrowse_Click", null, EventArgs.Empty);
+			Assert.Equal(chosen + "/", TestApp.Call(main, "GetLastOutFolder"));
+			main = TestApp.Restart(main);
+			Assert.Equal(chosen, TestApp.Get<TextBox>(main, "KJABZZmUOn").Text.TrimEnd('/'));
+			main.Close();
+		}
+	}
+}

@@ -145,8 +145,9 @@ namespace DVDVideoSoft.Controls
 		{
 			e.DrawBackground();
 			CustomListItem<CustomListItemRow> item = e.Index >= 0 ? Items[e.Index] as CustomListItem<CustomListItemRow> : null;
-			if (item != null)
-				for (int row = 0; row < item.Rows.Count; row++)
+			// The closed combo shows the first row only; the drop-down list shows every row.
+			int rows = item == null ? 0 : (e.State & DrawItemState.ComboBoxEdit) != 0 ? 1 : item.Rows.Count;
+			for (int row = 0; row < rows; row++)
 					TextRenderer.DrawText(e.Graphics, item.Rows[row].Text, e.Font, new Point(e.Bounds.X + 2, e.Bounds.Y + row * e.Font.Height), row == 0 ? e.ForeColor : SystemColors.GrayText);
 			e.DrawFocusRectangle();
 		}

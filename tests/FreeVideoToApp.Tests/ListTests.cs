@@ -68,13 +68,17 @@ namespace FreeVideoToApp.Tests
 		{
 			using (Main main = TestApp.Start())
 			{
-				foreach (string name in new[] { "a.avi", "b.avi", "c.mp4" })
+				foreach (string name in new[] { "a.avi", "b.avi", "c.mp4", "d.avi" })
 					main.AddFileToList(TestApp.Clip(name));
 				Button remove = TestApp.Get<Button>(main, "NoDBsLkVEA"), clear = TestApp.Get<Button>(main, "v");
 				Button up = TestApp.Get<Button>(main, "a1NWwNR1am"), down = TestApp.Get<Button>(main, "X0JWKafkZF");
 
-				Select(main, 2);
+				Select(main, 3);
 				Assert.True(remove.Enabled && up.Enabled && !down.Enabled);
+				TestApp.Call(main, "MenuItemRemove_Click", null, EventArgs.Empty);
+				Assert.Equal(new[] { "a.avi", "b.avi", "c.mp4" }, Rows(main));
+
+				Select(main, 2);
 				TestApp.Call(main, "doMoveUpSelectedItems", null, EventArgs.Empty);
 				Assert.Equal(new[] { "a.avi", "c.mp4", "b.avi" }, Rows(main));
 
@@ -83,9 +87,6 @@ namespace FreeVideoToApp.Tests
 				TestApp.Call(main, "doMoveDownSelectedItems", null, EventArgs.Empty);
 				Assert.Equal(new[] { "b.avi", "a.avi", "c.mp4" }, Rows(main));
 
-				Select(main, 0);
-				TestApp.Call(main, "MenuItemRemove_Click", null, EventArgs.Empty);
-				Assert.Equal(new[] { "a.avi", "c.mp4" }, Rows(main));
 				TestApp.Call(main, "MenuItemClear_Click", null, EventArgs.Empty);
 				Assert.Empty(Rows(main));
 				Assert.False(clear.Enabled || remove.Enabled);
@@ -124,14 +125,14 @@ namespace FreeVideoToApp.Tests
 			{
 				TextBox box = TestApp.Get<TextBox>(main, "KJABZZmUOn");
 				string last = box.Text;
-				box.Text = "relative/folder";
 				box.Modified = true;
+				box.Text = "relative/folder";
 				TestApp.Call(main, "textBoxOutput_Validating", box, new CancelEventArgs());
 				Assert.Equal(last.TrimEnd('/'), box.Text.TrimEnd('/'));
 
 				string typed = Path.Combine(TestApp.Home, "typed", "out");
-				box.Text = typed;
 				box.Modified = true;
+				box.Text = typed;
 				TestApp.Call(main, "textBoxOutput_Validating", box, new CancelEventArgs());
 				Assert.True(Directory.Exists(typed));
 				Assert.Equal(typed, Registry.CurrentUser.OpenSubKey(TestApp.RegKey).GetValue("LastOutputFolder"));
@@ -150,7 +151,7 @@ namespace FreeVideoToApp.Tests
 			Directory.CreateDirectory(chosen);
 			Main main = TestApp.Start();
 			FolderBrowserDialog dialog = TestApp.Get<FolderBrowserDialog>(main, "VLXBr0UhPh");
-			TestApp.OnModal<Form>(form => { dialog.SelectedPath = chosen; form.DialogResult = DialogResult.OK; return true; }, "FolderBrowserDialogForm");
+			TestApp.OnModal<Form>(form => { dialog.SelectedPath = chosen; form.DialogResult = DialogResult.OK; return true; }, "DialogForm");
 			TestApp.Call(main, "btnBrowse_Click", null, EventArgs.Empty);
 			Assert.Equal(chosen + "/", TestApp.Call(main, "GetLastOutFolder"));
 			main = TestApp.Restart(main);

@@ -17,7 +17,8 @@ namespace FreeVideoToApp.Tests
 	/// <summary>Starts the real main window in a temporary HOME, makes test media with ffmpeg, drives modal dialogs.</summary>
 	static class TestApp
 	{
-		public static readonly string Home = Path.Combine(Path.GetTempPath(), "fvta-" + Guid.NewGuid().ToString("N"));
+		/// <summary>The test run's HOME (test.runsettings gives it to the test host); emptied at the start of a run.</summary>
+		public static readonly string Home = Environment.GetEnvironmentVariable("HOME");
 		public static readonly string Media = Path.Combine(Home, "media");
 		/// <summary>What the program handed to xdg-open, one line a call.</summary>
 		public static readonly string Opened = Path.Combine(Home, "opened.txt");
@@ -27,8 +28,10 @@ namespace FreeVideoToApp.Tests
 
 		static TestApp()
 		{
+			Assert.EndsWith("FreeVideoToApp.Tests.home", Home);
+			if (Directory.Exists(Home))
+				Directory.Delete(Home, true);
 			Directory.CreateDirectory(Media);
-			Environment.SetEnvironmentVariable("HOME", Home);
 			string bin = Path.Combine(Home, "bin");
 			Directory.CreateDirectory(bin);
 			File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$@\" >> '" + Opened + "'\n");
@@ -99,7 +102,7 @@ namespace FreeVideoToApp.Tests
 		{
 			MethodInfo m = target.GetType().GetMethods(Any).First(x => x.Name == method && x.GetParameters().Length == args.Length);
 			try { return m.Invoke(target, args); }
-			catch (TargetInvocationException ex) { throw ex.InnerException; }
+			catch (TargetInvocationException ex) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw(); throw; }
 		}
 
 		public static T Get<T>(object target, string name)
@@ -176,8 +179,8 @@ namespace FreeVideoToApp.Tests
 		{
 			OnModal<Form>(form =>
 			{
-				Set(dialog, "fileNames", files);
-				form.DialogResult = DialogResult.OK;
+				Get<ComboBox>(dialog, "fileNameComboBox").Text = string.Join(" ", files.Select(f => "\"" + f + "\""));
+				Get<Button>(dialog, "openSaveButton").PerformClick();
 				return true;
 			}, "DialogForm");
 		}

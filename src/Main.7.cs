@@ -197,7 +197,7 @@ namespace FreeVideoToApp {
 
 			payPalUrl.Append(Programs.GetProgramPageUrlSubstring(Programs.ID.FreeDVDVideoConverter));
 
-			Process.Start(payPalUrl.ToString());
+			Desktop.Open(payPalUrl.ToString());
 		}
 		#endregion
 

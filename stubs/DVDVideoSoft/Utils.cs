@@ -243,11 +243,8 @@ namespace DVDVideoSoft.Utils
 			return result;
 		}
 
-		/// <summary>Opens the folder in the desktop's file manager (xdg-open).</summary>
-		public static void OpenDirectory(string path)
-		{
-			Process.Start(new ProcessStartInfo("xdg-open", "\"" + path + "\"") { UseShellExecute = false });
-		}
+		/// <summary>Opens the folder in the desktop's file manager.</summary>
+		public static void OpenDirectory(string path) { Desktop.Open(path); }
 
 		/// <summary>Creates the folder; false when it cannot be created, and then the alternate is created instead.</summary>
 		public static bool CreateDirectoryWithAlternate(string path, string alternate)
@@ -262,6 +259,18 @@ namespace DVDVideoSoft.Utils
 				Directory.CreateDirectory(alternate);
 				return false;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Plain stand-in of the web browser and the file manager: the address or the folder is handed
+	/// to xdg-open (Mono cannot open them through Process.Start, which looks for Windows' shell).
+	/// </summary>
+	public static class Desktop
+	{
+		public static void Open(string target)
+		{
+			Process.Start(new ProcessStartInfo("xdg-open", "\"" + target + "\"") { UseShellExecute = false });
 		}
 	}
 

@@ -56,7 +56,8 @@ namespace FreeVideoToApp.Tests
 		{
 			string path = Path.Combine(Media, name);
 			if (!File.Exists(path))
-				Run("ffmpeg", string.Format("-v error -f lavfi -i testsrc=duration={0}:size=160x120:rate=10 -f lavfi -i sine=duration={0} -shortest -y \"{1}\"", seconds, path));
+				Run("ffmpeg", string.Format("-v error {2}-f lavfi -i sine=duration={0} -shortest -y \"{1}\"", seconds, path,
+					path.EndsWith(".mp3") ? "" : "-f lavfi -i testsrc=duration=" + seconds + ":size=160x120:rate=10 "));
 			return path;
 		}
 

@@ -293,7 +293,7 @@ namespace DVDVideoSoft.AVConverter
 		private Log log;
 
 		/// <summary>Initialized becomes true when ffmpeg and ffprobe can be started.</summary>
-		public void Init(PropMan propman) { initialized = CanStart("ffmpeg") && CanStart("ffprobe"); }
+		public void Init(PropMan propman) { initialized = new AppFxCore().CheckPrerequisites(); }
 
 		public bool Initialized { get { return initialized; } }
 
@@ -341,12 +341,6 @@ namespace DVDVideoSoft.AVConverter
 				TagGenreName = tag("genre"),
 				TagComment = tag("comment")
 			};
-		}
-
-		private static bool CanStart(string tool)
-		{
-			try { return FFmpegTools.Run(tool, "-version", out _, out _) == 0; }
-			catch (Win32Exception) { return false; }
 		}
 	}
 

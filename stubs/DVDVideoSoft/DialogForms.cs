@@ -359,7 +359,7 @@ namespace DVDVideoSoft.DialogForms
 			DialogLayout.Setup(this, string.IsNullOrEmpty(title) ? "Output name format" : title, 400, 184);
 			DialogLayout.AddLabel(this, "lblFormat", "Output file name format:", 12, 10, 376, 20);
 			txtFormat = DialogLayout.Add(this, new TextBox(), "txtFormat", "", 12, 32, 376, 22);
-			txtFormat.TextChanged += delegate { lblExample.Text = "Example: " + Apply(txtFormat.Text, SampleName); };
+			txtFormat.TextChanged += delegate { lblExample.Text = "Example: " + StringProcessor.ApplyFormat(txtFormat.Text, SampleName); };
 			string help = "<name>  the name of the source file";
 			if (showDate)
 				help += Environment.NewLine + "<date>  today's date, e.g. " + DateTime.Now.ToString("yyyy-MM-dd");
@@ -380,14 +380,6 @@ namespace DVDVideoSoft.DialogForms
 				txtFormat.SelectAll();
 			}
 			base.OnVisibleChanged(e);
-		}
-
-		/// <summary>The name as StringProcessor.MakeName makes it with that format.</summary>
-		private static string Apply(string format, string name)
-		{
-			if (format.Trim().Length == 0)
-				format = StringProcessor.DefaultNameFormat;
-			return format.Replace("<name>", name).Replace("<date>", DateTime.Now.ToString("yyyy-MM-dd"));
 		}
 	}
 

@@ -328,7 +328,14 @@ namespace DVDVideoSoft.Utils
 		{
 			if (!applyFormat || RegKey == null)
 				return name;
-			string format = new RegistryHelper(RegKey).GetValue(NameFormat_RN, DefaultNameFormat);
+			return ApplyFormat(new RegistryHelper(RegKey).GetValue(NameFormat_RN, DefaultNameFormat), name);
+		}
+
+		/// <summary>The name put into the format; an empty format is the default one.</summary>
+		public static string ApplyFormat(string format, string name)
+		{
+			if (format.Trim().Length == 0)
+				format = DefaultNameFormat;
 			return format.Replace("<name>", name).Replace("<date>", DateTime.Now.ToString("yyyy-MM-dd"));
 		}
 	}

@@ -172,7 +172,8 @@ namespace FreeVideoToApp
 
 			// The details column gets 1.3 times the measured text width, for example 100 px
 			// becomes 130 px.
-			JZoBREdmKA.Columns[1].Width = (int)(JZoBREdmKA.CreateGraphics().MeasureString(StringTable.Get(466), JZoBREdmKA.Font).Width * 1.3);
+			using (System.Drawing.Graphics graphics = JZoBREdmKA.CreateGraphics())
+				JZoBREdmKA.Columns[1].Width = (int)(graphics.MeasureString(StringTable.Get(466), JZoBREdmKA.Font).Width * 1.3);
 			// The file column takes the rest, less 4 px; a 500 px list with a 130 px details
 			// column leaves 366 px.
 			JZoBREdmKA.Columns[0].Width = JZoBREdmKA.Width - JZoBREdmKA.Columns[1].Width - 4;
@@ -223,25 +224,24 @@ namespace FreeVideoToApp
 
 			System.Collections.Generic.List<Interfaces::String> files = new System.Collections.Generic.List<Interfaces::String>();
 			GetCommandLineFiles(files);
-			// This follows the argument count, not the files actually added, so conversion is
-			// still started when none of the given paths exists.
+			// Conversion starts only when files were given and at least one of them was added.
 			startConversion = files.Count > 0;
-			// Any exception while adding ends the loop silently, and the files after the failing
-			// one are not added.
-			try {
-				foreach (Interfaces::String file in files) {
+			// A file that cannot be added is skipped silently, and the files after it are still
+			// added.
+			foreach (Interfaces::String file in files) {
+				try {
 					if (File.Exists(file))
 						AddFileToList(file);
 				}
-			}
-			catch {
+				catch {
+				}
 			}
 			if (JZoBREdmKA.Items.Count > 0)
 				JZoBREdmKA.Items[JZoBREdmKA.Items.Count - 1].Selected = true;
 			hQTB6Z37qQ.AdjustOnFilesChange();
 			// The handler is called with null sender and event args, so it must not rely on
 			// either.
-			if (startConversion)
+			if (startConversion && JZoBREdmKA.Items.Count > 0)
 				ButtonConvert_Click(null, null);
 		}
 

@@ -93,7 +93,7 @@ namespace FreeVideoToApp
 			else if(errorCnt < JZoBREdmKA.Items.Count)
 			{
 				ProgressForm.AddProcessString(
-					PRGSTR_Buffering,
+					PRGSTR_CompleteWithErrors,
 					FormProgress.CommonIcons.Info, 
 					ProgressForm.GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Current)
 				);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Text;
 using System.Diagnostics;
@@ -24,13 +26,17 @@ namespace FreeVideoToApp
 		// Culture
 		//////////////////////////////////////////////////////////////////////
 
+		private List<Control> hiddenForCulture;
+
 		public override void BeforeSetCulture()
 		{
 			// Hiding controls and suspending layout keeps the form from redrawing once for each
-			// control while texts change.
+			// control while texts change. Only the controls shown now are hidden, so that only they
+			// are shown again.
 			this.SuspendLayout();
 
-			foreach ( Control control in GetReverseRecursiveControlList() )
+			this.hiddenForCulture = GetReverseRecursiveControlList().Where(control => control.Visible).ToList();
+			foreach ( Control control in this.hiddenForCulture )
 				control.Visible = false;
 		}
 
@@ -38,7 +44,7 @@ namespace FreeVideoToApp
 		{
 			// Must pair with BeforeSetCulture; ResumeLayout runs once after all controls are shown
 			// again.
-			foreach ( Control control in GetReverseRecursiveControlList() )
+			foreach ( Control control in this.hiddenForCulture )
 				control.Visible = true;
 
 			this.ResumeLayout();
@@ -257,9 +263,8 @@ namespace FreeVideoToApp
 			if ( this.u == null ||
 			     String.IsNullOrEmpty(this.u.GetString(LastOutputFolder_PN)) )
 				return this.appPersonalProfileDir;
-			// The separator check looks at the folder text box, not at the stored value, so the
-			// stored path may get no separator or a doubled one when the two differ.
-			return this.u.GetString(LastOutputFolder_PN) + (this.KJABZZmUOn.Text.EndsWith(Path.DirectorySeparatorChar.ToString()) ? "" : Path.DirectorySeparatorChar.ToString());
+			// The stored path gets one separator at its end.
+			return this.u.GetString(LastOutputFolder_PN) + (this.u.GetString(LastOutputFolder_PN).EndsWith(Path.DirectorySeparatorChar.ToString()) ? "" : Path.DirectorySeparatorChar.ToString());
 		}
 
 		private void Cancel()

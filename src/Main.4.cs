@@ -88,10 +88,11 @@ namespace FreeVideoToApp
                 item = (ConversionItem)JZoBREdmKA.Items[i].Tag;
 
             ModifyConversionItem(item);
-            // Only the disk is checked here, so an index is appended only when an existing file
-            // would be overwritten. Names claimed earlier in the same pass are checked next.
-            if (File.Exists(item.OutFileName))
-                item.OutFileName = FileUtils.AppendIndexToFileName(item.OutFileName);
+            // Only the disk is checked here, under the preset's extension that the name gets below,
+            // so an index is appended only when an existing file would be overwritten. Names
+            // claimed earlier in the same pass are checked next.
+            if (File.Exists(Path.ChangeExtension(item.OutFileName, ext)))
+                item.OutFileName = FileUtils.AppendIndexToFileName(Path.ChangeExtension(item.OutFileName, ext));
 
             string tName = Path.GetFileNameWithoutExtension(item.OutFileName);
             // Two inputs can share a base name, so a name already taken in this pass gets an index

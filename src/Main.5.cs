@@ -223,7 +223,8 @@ namespace FreeVideoToApp
 			if (conversionItem == null)
 				return;
 
-			int trackId = 0;
+			// The track items stand in the menu in the order of the file's audio tracks.
+			int trackId = menuItem2.DropDownItems.IndexOf((ToolStripItem)sender);
 			ConversionInfo info = (ConversionInfo)conversionItem.Info;
 			info.SelectedAudioTrackIds[0] = trackId;
 			(sender as ToolStripMenuItem).Checked = true;

@@ -62,6 +62,7 @@ namespace FreeVideoToApp
                 MenuItemClear_Click(sender, e);
                 TextReader reader = new StreamReader(cxvWdwH9rq.FileName);
                 string s;
+                using (reader)
                 while ((s = reader.ReadLine()) != null)
                 {
                     try 
@@ -187,6 +188,7 @@ namespace FreeVideoToApp
         {
             string[] files;
             int i;
+            StringBuilder errors = new StringBuilder();
 
             files = (string[])e.Data.GetData(DataFormats.FileDrop);
             for (i = 0; i < files.Length; ++i)
@@ -194,7 +196,19 @@ namespace FreeVideoToApp
                 // The extension is lowercased before the lookup, so Filter must hold lowercase
                 // extensions. Dropped files with other extensions are skipped without any message.
                 if (x.Filter.Contains(Path.GetExtension(files[i]).ToLower()))
-                    AddFileToList(files[i]);
+                {
+                    // A file that cannot be added is reported after the drop, and the rest are
+                    // still added.
+                    try
+                    {
+                        AddFileToList(files[i]);
+                    }
+                    catch (FileAdditionException fae)
+                    {
+                        errors.AppendFormat(global::FreeVideoToApp.FrameworkLocalization.ResourceManager.GetString("errFileName"), files[i]);
+                        errors.Append(fae.ErrorType == FileAdditionException.ErrorTypeEnum.AlreadyExist ? global::FreeVideoToApp.FrameworkLocalization.ResourceManager.GetString("already_exists") : Environment.NewLine);
+                    }
+                }
             }
 
             if (JZoBREdmKA.Items.Count > 0)
@@ -202,6 +216,10 @@ namespace FreeVideoToApp
 
             hQTB6Z37qQ.AdjustOnFilesChange();
             RefreshButtons();
+
+            if (errors.Length > 0)
+                DisplayMessage(global::FreeVideoToApp.FrameworkLocalization.ResourceManager.GetString("IDS_FAILED_TO_ADD_FILES") + " " + errors.ToString(),
+                    global::FreeVideoToApp.FrameworkLocalization.ResourceManager.GetString("IDS_WATERMARK_TEXT"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

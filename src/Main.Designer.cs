@@ -102,8 +102,8 @@ namespace FreeVideoToApp
 				this.menuSeparator4, this.menuItem11, this.menuSeparator5, this.menuItem9 });
 			this.menuItem1.Text = "Play / Stop";
 			this.menuItem1.Click += new System.EventHandler(this.buttonPlayFile_OnClick);
-			this.menuItem2.Text = "Use the first audio track";
-			this.menuItem2.Click += new System.EventHandler(this.AudioTrackMenuItem_Click);
+			this.contextMenu.Opening += new System.ComponentModel.CancelEventHandler(this.contextMenu_Opening);
+			this.menuItem2.Text = "Audio track";
 			this.menuItem3.Text = "Remove";
 			this.menuItem3.Click += new System.EventHandler(this.MenuItemRemove_Click);
 			this.menuItem4.Text = "Clear";

@@ -189,7 +189,8 @@ namespace DVDVideoSoft.AVConverter
 			{
 				RunFfmpeg("-y -nostdin -hide_banner -i " + FFmpegTools.Quote(item.FileName) + " " + maps + " " + preset.Arguments
 					+ " -progress pipe:1 -nostats " + FFmpegTools.Quote(temp), probe.Duration, index, count);
-				output = FileUtils.AppendIndexToFileName(output);
+				if (File.Exists(output))
+					output = FileUtils.AppendIndexToFileName(output);
 				File.Move(temp, output);
 				item.OutFileName = output;
 			}

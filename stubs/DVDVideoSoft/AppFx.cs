@@ -130,8 +130,7 @@ namespace DVDVideoSoft.AppFx
 		public static readonly string DefaultThemeId = "Standard";
 		public static readonly string CurrentTheme_RN = PN.CurrentTheme.ToString();
 
-		protected const string PRGSTR_Buffering = "Conversion complete, but some files failed.";
-		protected const string PRGSTR_CompleteWithErrors = "Conversion failed for every file.";
+		protected const string PRGSTR_CompleteWithErrors = "Conversion completed with errors.";
 
 		protected Controller controller;
 		protected PropMan propman;

@@ -234,12 +234,14 @@ namespace DVDVideoSoft.Utils
 			return name;
 		}
 
-		/// <summary>Returns the path as it is when nothing stands there, else "name (n).ext" with the first free n.</summary>
+		/// <summary>Returns "name (n).ext" with the first n for which nothing stands there.</summary>
 		public static string AppendIndexToFileName(string path)
 		{
-			string result = path;
-			for (int i = 1; File.Exists(result) || Directory.Exists(result); i++)
-				result = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + " (" + i + ")" + Path.GetExtension(path));
+			string result;
+			int i = 0;
+			do
+				result = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + " (" + ++i + ")" + Path.GetExtension(path));
+			while (File.Exists(result) || Directory.Exists(result));
 			return result;
 		}
 

@@ -66,7 +66,7 @@ namespace FreeVideoToApp.Tests
 				var lines = TestApp.Convert(main, "ButtonConvert_Click");
 				Assert.Contains(damaged, lines);
 				Assert.Equal(new[] { "b.mp4" }, Directory.GetFiles(outDir).Select(Path.GetFileName));
-				Assert.Contains("some files failed", lines.Last());
+				Assert.Equal("Conversion completed with errors.", lines.Last());
 				Assert.Equal(Functions.FinishSound.Stopped, Functions.LastFinishSound);
 			}
 		}
@@ -110,12 +110,14 @@ namespace FreeVideoToApp.Tests
 		}
 
 		[Fact]
-		public void FilesOnTheCommandLineAreConvertedAtStart()
+		public void FilesOnTheCommandLineAreConvertedAtStartPastAnUnreadableOne()
 		{
 			TestApp.Reset();
 			string outFile = Path.Combine(TestApp.Home, "FreeVideoToApp", "c.mp4");
 			File.Delete(outFile);
-			ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + typeof(Main).Assembly.Location + "\" \"" + TestApp.Clip("c.mp4") + "\"") { UseShellExecute = false };
+			string unreadable = Path.Combine(TestApp.Media, "unreadable.avi");
+			File.WriteAllText(unreadable, "not a video");
+			ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + typeof(Main).Assembly.Location + "\" \"" + unreadable + "\" \"" + TestApp.Clip("c.mp4") + "\"") { UseShellExecute = false };
 			info.EnvironmentVariables["MONO_IOMAP"] = "all";
 			using (Process program = Process.Start(info))
 			{

@@ -129,29 +129,39 @@ namespace FreeVideoToApp.Tests
 				TestApp.Call(main, "buttonConvert_Click", null, EventArgs.Empty);
 				Assert.Empty(Directory.GetFiles(outDir));
 
+				File.WriteAllText(Path.Combine(outDir, "b.mp4"), "an earlier output");
+
 				TestApp.OnModal<QueueForm>(form =>
 				{
-					Assert.Equal(1, TestApp.Find<ListView>(form, "lvItems").Items.Count);
+					Assert.Equal("b (1).mp4", TestApp.Find<ListView>(form, "lvItems").Items.Cast<ListViewItem>().Single().SubItems[1].Text);
 					TestApp.Find<Button>(form, "btnOK").PerformClick();
 					return true;
 				});
 				TestApp.Convert(main, "buttonConvert_Click");
-				Assert.Equal(new[] { "b.mp4" }, Directory.GetFiles(outDir).Select(Path.GetFileName));
+				Assert.Equal(new[] { "b (1).mp4", "b.mp4" }, Directory.GetFiles(outDir).Select(Path.GetFileName).OrderBy(n => n));
+				Assert.Equal("an earlier output", File.ReadAllText(Path.Combine(outDir, "b.mp4")));
 			}
 		}
 
 		[Fact]
-		public void AudioTrackItemSelectsTheTrackOfTheSelectedFile()
+		public void ChosenAudioTrackIsTheOneConverted()
 		{
-			using (Main main = StartWith(TestApp.Home, 0, 0, "a.avi"))
+			string outDir = Path.Combine(TestApp.Home, "out-track"), clip = Path.Combine(TestApp.Media, "tracks.mkv");
+			TestApp.Run("ffmpeg", "-v error -f lavfi -i testsrc=duration=1:size=160x120:rate=10 -f lavfi -i sine=duration=1 -f lavfi -i sine=duration=1 "
+				+ "-map 0 -map 1 -map 2 -ac:a:1 2 -y \"" + clip + "\"");
+			using (Main main = StartWith(outDir, 0, 0))
 			{
+				main.AddFileToList(clip);
 				Select(main, 0);
-				ConversionInfo info = (ConversionInfo)((ConversionItem)TestApp.Get<SkinListView>(main, "JZoBREdmKA").Items[0].Tag).Info;
-				info.SelectedAudioTrackIds[0] = 1;
-				ToolStripMenuItem item = TestApp.Get<ToolStripMenuItem>(main, "menuItem2");
-				TestApp.Call(main, "AudioTrackMenuItem_Click", item, EventArgs.Empty);
-				Assert.Equal(0, info.SelectedAudioTrackIds[0]);
-				Assert.True(item.Checked);
+				ContextMenuStrip menu = TestApp.Get<ContextMenuStrip>(main, "contextMenu");
+				menu.Show(main, 10, 10);
+				ToolStripMenuItem tracks = TestApp.Get<ToolStripMenuItem>(main, "menuItem2");
+				Assert.Equal(2, tracks.DropDownItems.Count);
+				tracks.DropDownItems[1].PerformClick();
+				menu.Close();
+				Assert.True(((ToolStripMenuItem)tracks.DropDownItems[1]).Checked);
+				TestApp.Convert(main, "ButtonConvert_Click");
+				Assert.Equal("2", TestApp.Probe(Path.Combine(outDir, "tracks.mp4"), "stream=channels"));
 			}
 		}
 

@@ -51,15 +51,17 @@ namespace FreeVideoToApp.Tests
 		}
 
 		[Fact]
-		public void DroppedFilesWithAVideoExtensionAreAdded()
+		public void DroppedFilesWithAVideoExtensionAreAddedAndADuplicateIsReported()
 		{
 			string c = TestApp.Clip("c.mp4"), note = Path.Combine(TestApp.Media, "note.txt");
 			File.WriteAllText(note, "x");
 			using (Main main = TestApp.Start())
 			{
-				DataObject data = new DataObject(DataFormats.FileDrop, new[] { c, note });
+				DataObject data = new DataObject(DataFormats.FileDrop, new[] { c, note, c, TestApp.Clip("a.avi") });
+				var messages = TestApp.AnswerMessageBox();
 				TestApp.Call(main, "filesListView_DragDrop", null, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
-				Assert.Equal(new[] { "c.mp4" }, Rows(main));
+				Assert.Equal(new[] { "c.mp4", "a.avi" }, Rows(main));
+				Assert.Contains(c + ": the file is already in the list.", messages.Single());
 			}
 		}
 

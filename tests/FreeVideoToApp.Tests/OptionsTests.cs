@@ -61,6 +61,18 @@ namespace FreeVideoToApp.Tests
 				Assert.Equal(BorderStyle.None, TestApp.Get<SkinListView>(main, "JZoBREdmKA").BorderStyle);
 				Assert.False(TestApp.Get<Label>(main, "EmIBtgJpA4").Visible);
 				Assert.Equal("Flat", Stored("CurrentTheme"));
+
+				// Another language alone leaves the links that the theme hides hidden.
+				TestApp.OnModal<OptionsForm>(form =>
+				{
+					ComboBox languages = TestApp.Find<ComboBox>(form, "languageCombo");
+					languages.SelectedItem = languages.Items.Cast<ComboBoxItem<string>>().Single(i => i.Value == "en");
+					TestApp.Find<Button>(form, "removableButton").PerformClick();
+					return true;
+				});
+				TestApp.Call(main, "Main_OnActivated", null, EventArgs.Empty);
+				Assert.Equal("Video", TestApp.Get<ComboBox>(main, "f6MWbhpl43").Items[0]);
+				Assert.False(TestApp.Get<Label>(main, "EmIBtgJpA4").Visible);
 			}
 		}
 
@@ -138,7 +150,7 @@ namespace FreeVideoToApp.Tests
 			File.WriteAllText(UserPresets, "<Presets><Preset>");
 			using (Main main = TestApp.Start(false))
 				Assert.Equal(3, TestApp.Get<ComboBox>(main, "f6MWbhpl43").Items.Count);
-			Assert.Equal("<Presets><Preset>", File.ReadAllText(Path.ChangeExtension(UserPresets, ".corrupted.xml")));
+			Assert.Equal("<Presets><Preset>", File.ReadAllText(Path.ChangeExtension(UserPresets, ".corrupted (1).xml")));
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace FreeVideoToApp
 		{
 			if(Log.IsTraceEnabled)Log.Trace("Start");
 
-			dfJBOht5Ys.RemoveLastProcessString();
+			progressDlg.RemoveLastProcessString();
 			this.Text = GetAppTitleWithVersion();
 
 			// A cancelled run only clears the progress dialog; no sound, log result or completion
@@ -65,14 +65,14 @@ namespace FreeVideoToApp
 
 			if(Log.IsTraceEnabled)Log.Trace("Conversion complete");
 
-			VSrBMtYWOf.DoAction(Defs.ACT.OnAllItemsComplete.ToString(), null, new Point(GetSrcFileInfo().VideoWidth, GetSrcFileInfo().VideoHeight), null);
+			appExtender.DoAction(Defs.ACT.OnAllItemsComplete.ToString(), null, new Point(GetSrcFileInfo().VideoWidth, GetSrcFileInfo().VideoHeight), null);
 
 			if(Log.IsTraceEnabled) Log.Trace("Closing app");
 
-			VSrBMtYWOf.DoAction(Defs.ACT.PostConvert.ToString(), this, GetOnConvertStatus(), errorCnt);
+			appExtender.DoAction(Defs.ACT.PostConvert.ToString(), this, GetOnConvertStatus(), errorCnt);
 
 			// check if the computer must be shut down
-			if(Wy6BlNERdc.Get(OptionsForm.ConvertShutdown_PN, 0) == 1)
+			if(optionsProps.Get(OptionsForm.ConvertShutdown_PN, 0) == 1)
 			{
 				ProgressForm.HideAndClear();
 
@@ -90,7 +90,7 @@ namespace FreeVideoToApp
 			{
 				ProgressForm.AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
 			}
-			else if(errorCnt < JZoBREdmKA.Items.Count)
+			else if(errorCnt < lvFiles.Items.Count)
 			{
 				ProgressForm.AddProcessString(
 					PRGSTR_CompleteWithErrors,
@@ -109,7 +109,7 @@ namespace FreeVideoToApp
 
 			ProgressForm.DisplayMode = ProgressDisplayMode.Completed;
 
-			if(q)
+			if(hideProgressWhenDone)
 			{
 				ProgressForm.HideAndClear();
 
@@ -130,42 +130,42 @@ namespace FreeVideoToApp
 			}
 			else
 			{
-				muGBSAfGBE = 0;
-				yT1BpUkoNS = maxProgress;
+				playlistTimerElapsed = 0;
+				playlistTimerDelay = maxProgress;
 
-				dJiW22LPCe.Enabled = true;
+				timerITunesPlaylistProcesser.Enabled = true;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void LoadCategoriesAndPresets()
 		{
-			int categoryIndex = f6MWbhpl43.SelectedIndex;
+			int categoryIndex = cmbCategory.SelectedIndex;
 
-			f6MWbhpl43.Items.Clear();
+			cmbCategory.Items.Clear();
 
-			foreach (string category in RdjBwxNrbt.Categories)
+			foreach (string category in presetCollection.Categories)
 			{
-				string localizedName = t.GetString(category);
-				f6MWbhpl43.Items.Add(string.IsNullOrEmpty(localizedName) ? category : localizedName);
+				string localizedName = localResourceManager.GetString(category);
+				cmbCategory.Items.Add(string.IsNullOrEmpty(localizedName) ? category : localizedName);
 			}
 
 			// -1 means nothing is selected yet, as on first load, so the saved index is tried; its
 			// fallback is the current -1 itself.
 			if(categoryIndex == -1)
 			{
-				categoryIndex = u.Get<int>(LastCategoryIndex_PN, f6MWbhpl43.SelectedIndex);
+				categoryIndex = appProps.Get<int>(LastCategoryIndex_PN, cmbCategory.SelectedIndex);
 			}
 
 			// A saved index can point past a shorter list, e.g. 7 when only 5 categories load;
 			// both cases go to the default category.
-			if(categoryIndex >= f6MWbhpl43.Items.Count || categoryIndex == -1)
+			if(categoryIndex >= cmbCategory.Items.Count || categoryIndex == -1)
 			{
-				f6MWbhpl43.SelectedIndex = LoadCategory(RdjBwxNrbt.DefaultCategory);
+				cmbCategory.SelectedIndex = LoadCategory(presetCollection.DefaultCategory);
 			}
 			else
 			{
-				f6MWbhpl43.SelectedIndex = categoryIndex;
+				cmbCategory.SelectedIndex = categoryIndex;
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace FreeVideoToApp
 		{
 			// An index past the end wraps to the first category rather than failing; -1 still
 			// means no category and leaves the presets as they are.
-			if(categoryIndex >= RdjBwxNrbt.Categories.Count)
+			if(categoryIndex >= presetCollection.Categories.Count)
 			{
 				categoryIndex = 0;
 			}
@@ -184,11 +184,11 @@ namespace FreeVideoToApp
 				return;
 			}
 
-			int presetIndex = ab.SelectedIndex;
+			int presetIndex = cmbPreset.SelectedIndex;
 
-			IList<Preset> presets = RdjBwxNrbt.Presets;
+			IList<Preset> presets = presetCollection.Presets;
 			List<Preset> uiPresets = new List<Preset>();
-			string category = RdjBwxNrbt.Categories[categoryIndex];
+			string category = presetCollection.Categories[categoryIndex];
 			foreach (Preset preset in presets)
 			{
 				if( category == preset.Category)
@@ -197,31 +197,31 @@ namespace FreeVideoToApp
 				}
 			}
 		
-			ab.SetItems(GuiLib.CreateCustomItemsList(uiPresets));
+			cmbPreset.SetItems(GuiLib.CreateCustomItemsList(uiPresets));
 
 			// The old preset position is kept by number, not by preset, so after a category change
 			// it picks whatever preset now sits there.
-			if(presetIndex < ab.Items.Count && presetIndex != -1)
+			if(presetIndex < cmbPreset.Items.Count && presetIndex != -1)
 			{
-				ab.SelectedIndex = presetIndex;
+				cmbPreset.SelectedIndex = presetIndex;
 			}
-			else if(ab.Items.Count > 0)
+			else if(cmbPreset.Items.Count > 0)
 			{
 				// With no usable current position, the saved preset index is used, then the first
 				// item; an empty list leaves the selection alone.
-				int lastPresetIndex = u.Get<int>(LastPresetIndex_PN, 0);
+				int lastPresetIndex = appProps.Get<int>(LastPresetIndex_PN, 0);
 
-				if(lastPresetIndex != -1 && lastPresetIndex < ab.Items.Count)
+				if(lastPresetIndex != -1 && lastPresetIndex < cmbPreset.Items.Count)
 				{
-					ab.SelectedIndex = lastPresetIndex;
+					cmbPreset.SelectedIndex = lastPresetIndex;
 				}
 				else
 				{
-					ab.SelectedIndex = 0;
+					cmbPreset.SelectedIndex = 0;
 				}
 			}
 
-			ab.Refresh();
+			cmbPreset.Refresh();
 		}
 
 		/// <summary>
@@ -231,14 +231,14 @@ namespace FreeVideoToApp
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		int LoadCategory(string category)
 		{
-			string s = t.GetString(category);
+			string s = localResourceManager.GetString(category);
 
 			if(!string.IsNullOrEmpty(s))
 			{
 				category = s;
 			}
 
-			return f6MWbhpl43.Items.IndexOf(category);
+			return cmbCategory.Items.IndexOf(category);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -248,10 +248,10 @@ namespace FreeVideoToApp
 			{
 				Assembly assembly = typeof(Main).Assembly;
 
-				a1NWwNR1am.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button1.png"));
-				X0JWKafkZF.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button2.png"));
-				yhFWq3DMF5.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button3.png"));
-				ac.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button4.png"));
+				btnMoveUp.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button1.png"));
+				btnMoveDown.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button2.png"));
+				btnEditPresets.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button3.png"));
+				btnOptions.Image = new Bitmap(assembly.GetManifestResourceStream("FreeVideoToApp.Images.Button4.png"));
 			}
 			catch
 			{
@@ -259,34 +259,34 @@ namespace FreeVideoToApp
 
 			if(!FormattingFunctions.IsTrueValue(propman[DvsMain.App_TagsEditingEnabled_EN]))
 			{
-				bkdBHUZu4n.Visible = false;
+				btnTags.Visible = false;
 			}
 
-			x.Filter = GetInputFileFilter();
+			openFileDialog.Filter = GetInputFileFilter();
 
 			// An empty filter falls back to all video formats so the open dialog always has one.
-			if(string.IsNullOrEmpty(x.Filter))
+			if(string.IsNullOrEmpty(openFileDialog.Filter))
 			{
-				x.Filter = VideoDefs.AllVideoFormatsFileDialogFilter;
+				openFileDialog.Filter = VideoDefs.AllVideoFormatsFileDialogFilter;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void InitFormats()
 		{
-			tw5BxG3Z1c = NativeMethods.IsThemeActive() == 0;
+			visualStylesDisabled = NativeMethods.IsThemeActive() == 0;
 
-			f6MWbhpl43.Items.Clear();
+			cmbCategory.Items.Clear();
 
-			foreach (string category in RdjBwxNrbt.Categories)
+			foreach (string category in presetCollection.Categories)
 			{
-				string localizedName = t.GetString(category);
-				f6MWbhpl43.Items.Add(string.IsNullOrEmpty(localizedName) ? category : localizedName);
+				string localizedName = localResourceManager.GetString(category);
+				cmbCategory.Items.Add(string.IsNullOrEmpty(localizedName) ? category : localizedName);
 			}
 
 			// The handler is attached only after the list is filled, so filling it does not raise
 			// it.
-			f6MWbhpl43.SelectedIndexChanged += new EventHandler(onCategorySelectedIndexChanged);
+			cmbCategory.SelectedIndexChanged += new EventHandler(onCategorySelectedIndexChanged);
 
 			LoadCategoriesAndPresets();
 		}

@@ -32,7 +32,7 @@ namespace FreeVideoToApp
 			{
 				// A failure reading the playlist setting leaves the flag false, so the default is
 				// to delete.
-				bDontDelete = (UseItunesPlaylist() && Wy6BlNERdc.GetInt(OptionsForm.SaveiTunesPlaylist_PN) == 1);
+				bDontDelete = (UseItunesPlaylist() && optionsProps.GetInt(OptionsForm.SaveiTunesPlaylist_PN) == 1);
 			}
 			catch (Exception) { }
 
@@ -44,11 +44,11 @@ namespace FreeVideoToApp
             // flag.
             bDontDelete &= ((bMP3Target || bMP4Target) && bNeedItunesCommentMod);
             // The progress window hides itself after a run whose files go to the playlist.
-            q = bDontDelete;
+            hideProgressWhenDone = bDontDelete;
 
-            dfJBOht5Ys = ProgressForm;
-            dfJBOht5Ys.SetProgress(1);
-            dfJBOht5Ys.SetTotalProgress(1);
+            progressDlg = ProgressForm;
+            progressDlg.SetProgress(1);
+            progressDlg.SetTotalProgress(1);
 
             Preset preset = ConversionOptions;
             if (Log.IsInfoEnabled)
@@ -65,10 +65,10 @@ namespace FreeVideoToApp
 			{
 				// With no preset selected this returns null. Callers that read Extension from the
 				// result need a selection first.
-				if (ab.GetObjectAt(ab.SelectedIndex) == null)
+				if (cmbPreset.GetObjectAt(cmbPreset.SelectedIndex) == null)
 					return null;
 				else
-					return (ab.GetObjectAt(ab.SelectedIndex) as CustomListItem<CustomListItemRow>).Object as Preset;
+					return (cmbPreset.GetObjectAt(cmbPreset.SelectedIndex) as CustomListItem<CustomListItemRow>).Object as Preset;
 			}
 		}
 
@@ -83,9 +83,9 @@ namespace FreeVideoToApp
         {
             ConversionItem item;
             if (selected)
-                item = (ConversionItem)JZoBREdmKA.SelectedItems[i].Tag;
+                item = (ConversionItem)lvFiles.SelectedItems[i].Tag;
             else
-                item = (ConversionItem)JZoBREdmKA.Items[i].Tag;
+                item = (ConversionItem)lvFiles.Items[i].Tag;
 
             ModifyConversionItem(item);
             // Only the disk is checked here, under the preset's extension that the name gets below,
@@ -111,11 +111,11 @@ namespace FreeVideoToApp
 
         private void UpdateConversionItems(IList<ConversionItem> items)
         {
-            for (int i = 0; i < JZoBREdmKA.SelectedItems.Count; ++i)
+            for (int i = 0; i < lvFiles.SelectedItems.Count; ++i)
             {
                 // Items are matched to selected rows by position, so the list must come from the
                 // selected rows in the same order and hold at least as many entries.
-                JZoBREdmKA.SelectedItems[i].Tag = items[i];
+                lvFiles.SelectedItems[i].Tag = items[i];
             }
         }
 
@@ -128,7 +128,7 @@ namespace FreeVideoToApp
 
             if (selected)
             {
-                for (int i = 0; i < JZoBREdmKA.SelectedItems.Count; ++i)
+                for (int i = 0; i < lvFiles.SelectedItems.Count; ++i)
                 {
                     items.Add(GetConversionItem(i, preset.Extension, selected, addedNames));
                     // The name is recorded only after GetConversionItem has settled it, so the
@@ -138,7 +138,7 @@ namespace FreeVideoToApp
             }
             else
             {
-                for (int i = 0; i < JZoBREdmKA.Items.Count; ++i)
+                for (int i = 0; i < lvFiles.Items.Count; ++i)
                 {
                     items.Add(GetConversionItem(i, preset.Extension, selected, addedNames));
                     addedNames.Add(Path.GetFileNameWithoutExtension(items[i].OutFileName));
@@ -151,7 +151,7 @@ namespace FreeVideoToApp
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddFileToList(string fileName)
         {
-            foreach (ListViewItem e in JZoBREdmKA.Items)
+            foreach (ListViewItem e in lvFiles.Items)
             {
                 // Duplicates are found by a case-insensitive compare against each row's text,
                 // which is the full path given when the row was added.
@@ -160,7 +160,7 @@ namespace FreeVideoToApp
             }
 
             AVConv.Open(fileName);
-            double time = C9VBKBKKE6.Duration;
+            double time = converter.Duration;
 
             ConversionInfo cinfo = new ConversionInfo();
             // The track index, duration and frame rate are each read on a best-effort basis. A
@@ -189,7 +189,7 @@ namespace FreeVideoToApp
             // and a placeholder is shown instead.
             string durs = (time == -1) ? @"--:--:--" : new TimeSpan((long)(time * 10000000)).ToString().Substring(0, 8);
 
-            ListViewItem litm = JZoBREdmKA.Items.Add(fileName);
+            ListViewItem litm = lvFiles.Items.Add(fileName);
             litm.SubItems.Add(durs);
 
             cinfo.Extension = GetOutFileExtension();
@@ -232,31 +232,31 @@ namespace FreeVideoToApp
             }
 
             litm.Tag = new ConversionItem(fileName, Path.GetFileNameWithoutExtension(fileName), cinfo, track);
-            YtIB1jYrmm = litm.Index;
+            currentFileIndex = litm.Index;
 
             if (Log.IsTraceEnabled)
                 Log.Trace(@"Can't attach the player");
 
-            VSrBMtYWOf.DoAction(ACT.AddItem.ToString(), this, null, null);
+            appExtender.DoAction(ACT.AddItem.ToString(), this, null, null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool UseItunesPlaylist()
         {
-            // The result is worked out once and kept in s. If EnableG throws, false is stored, so
-            // the call is not retried.
-            if (s == null)
+            // The result is worked out once and kept in iTunesInstalled. If IsITunesInstalled
+            // throws, false is stored, so the call is not retried.
+            if (iTunesInstalled == null)
             {
-                s = false;
+                iTunesInstalled = false;
                 try
                 {
-                    s = IsITunesInstalled();
+                    iTunesInstalled = IsITunesInstalled();
                 }
                 catch
                 {
                 }
             }
-            return (bool)s;
+            return (bool)iTunesInstalled;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -272,42 +272,42 @@ namespace FreeVideoToApp
         ConversionItem GetSelectedConversionItem()
         {
             // Only a single selection yields an item. Zero or several selected rows give null.
-            if (JZoBREdmKA.SelectedItems.Count != 1)
+            if (lvFiles.SelectedItems.Count != 1)
                 return null;
 
-            return (ConversionItem)JZoBREdmKA.SelectedItems[0].Tag;
+            return (ConversionItem)lvFiles.SelectedItems[0].Tag;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void UpdateCategories(Preset preset)
         {
-            int index = ab.IndexOf(preset);
+            int index = cmbPreset.IndexOf(preset);
             // The preset is not in the current category's list, so the category holding it is
             // selected first and the index looked up again.
             if (index == -1)
             {
-                int pidx = RdjBwxNrbt.Presets.IndexOf(preset);
+                int pidx = presetCollection.Presets.IndexOf(preset);
                 // A preset unknown to the preset list leaves the selection unchanged.
                 if (pidx == -1)
                     return;
 
-                f6MWbhpl43.SelectedIndex = LoadCategory(preset.Category);
-                index = ab.IndexOf(preset);
+                cmbCategory.SelectedIndex = LoadCategory(preset.Category);
+                index = cmbPreset.IndexOf(preset);
             }
 
-            ab.SelectedIndex = index;
-            ab.Refresh();
+            cmbPreset.SelectedIndex = index;
+            cmbPreset.Refresh();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            if (VLXBr0UhPh.ShowDialog() != DialogResult.OK)
+            if (folderBrowserDialog.ShowDialog() != DialogResult.OK)
                 return;
 
-            KJABZZmUOn.Text = VLXBr0UhPh.SelectedPath;
-            KJABZZmUOn.Visible = true;
-            KJABZZmUOn.Focus();
+            txtOutputFolder.Text = folderBrowserDialog.SelectedPath;
+            txtOutputFolder.Visible = true;
+            txtOutputFolder.Focus();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -28,7 +28,7 @@ namespace FreeVideoToApp
 
 			// The extension is asked first; a non-null true result means it took over the whole
 			// conversion and nothing below runs. Null or false falls through to the built-in path.
-			object handled = this.VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.OnMainAction.ToString(), this, GetMainActionItems(), null);
+			object handled = this.appExtender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.OnMainAction.ToString(), this, GetMainActionItems(), null);
 			if (handled != null && (bool)handled)
 			{
 				if (Log.IsInfoEnabled)
@@ -38,18 +38,18 @@ namespace FreeVideoToApp
 
 			PrepareConversion(GetOwnerWindow());
 
-			if (JZoBREdmKA.SelectedItems.Count > 1)
+			if (lvFiles.SelectedItems.Count > 1)
 				ProgressForm.DisplayMode = ProgressDisplayMode.ProgressDetailed;
 			else
 				ProgressForm.DisplayMode = ProgressDisplayMode.ProgressSimple;
 
-			this.JmeBLLMD0p = UpdateConversionItems(false);
+			this.conversionItems = UpdateConversionItems(false);
 
 			//log conversion data
 			StringBuilder sb = new StringBuilder();
 			if (Log.IsDebugEnabled)
 				Log.Debug("===============Files to be converted:");
-			foreach (ConversionItem conversionItem in this.JmeBLLMD0p)
+			foreach (ConversionItem conversionItem in this.conversionItems)
 			{
 				sb.Remove(0, sb.Length);
 				sb.AppendFormat("===============File: {0}\r\n", conversionItem.OutFileName);
@@ -70,29 +70,29 @@ namespace FreeVideoToApp
                 Log.Trace("about to extend ItemsToConvert");
 			// Extensions may add, drop or change items here, so the display mode is chosen again
 			// below from the final list rather than from the selection.
-			this.VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.OnCreateConversionItems.ToString(), this, this.JmeBLLMD0p, null);
+			this.appExtender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.OnCreateConversionItems.ToString(), this, this.conversionItems, null);
 
-			if (this.JmeBLLMD0p.Count > 1)
+			if (this.conversionItems.Count > 1)
 				ProgressForm.DisplayMode = ProgressDisplayMode.ProgressDetailed;
 			else
 				ProgressForm.DisplayMode = ProgressDisplayMode.ProgressSimple;
-			StartConvert(this.JmeBLLMD0p);
+			StartConvert(this.conversionItems);
 			ProgressForm.ShowProgressForm(GetOwnerWindow());
 
 			// The field only holds the list while conversion is being set up; it is cleared once
 			// the progress window has been shown.
-			this.JmeBLLMD0p = null;
+			this.conversionItems = null;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ButtonAddFile_Click(object sender, EventArgs e)
 		{
-			this.x.Multiselect = true;
-			this.x.RestoreDirectory = true;
+			this.openFileDialog.Multiselect = true;
+			this.openFileDialog.RestoreDirectory = true;
 
 			StringBuilder sb = new StringBuilder();
 
-			if (this.x.ShowDialog() == DialogResult.OK)
+			if (this.openFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				this.UseWaitCursor = true;
 				this.Update();
@@ -101,13 +101,13 @@ namespace FreeVideoToApp
 				// Redraw is suspended only for large batches: more than 10 picked files, or a list
 				// that would exceed 10 items. It is re-enabled below whether or not the dialog was
 				// confirmed.
-				if (this.x.FileNames.Length > 10 || this.x.FileNames.Length + JZoBREdmKA.ViewItems.Count > 10)
-					JZoBREdmKA.SetRedraw(false);
+				if (this.openFileDialog.FileNames.Length > 10 || this.openFileDialog.FileNames.Length + lvFiles.ViewItems.Count > 10)
+					lvFiles.SetRedraw(false);
 
 				int i=0;
-				while (i<this.x.FileNames.Length)
+				while (i<this.openFileDialog.FileNames.Length)
 				{
-					string filename = this.x.FileNames[i];
+					string filename = this.openFileDialog.FileNames[i];
 					// A failure on one file is recorded and the loop moves on, so the rest of the
 					// selection is still added and all failures are reported in one message.
 					try
@@ -138,16 +138,16 @@ namespace FreeVideoToApp
 				}
 			}
 
-			JZoBREdmKA.SetRedraw(true);
+			lvFiles.SetRedraw(true);
 
-			if (JZoBREdmKA.ViewItems.Count > 0)
+			if (lvFiles.ViewItems.Count > 0)
 			{
-				JZoBREdmKA.SelectedItems.Clear();
-				JZoBREdmKA.ViewItems[JZoBREdmKA.ViewItems.Count-1].Selected = true;
-				JZoBREdmKA.Select();
-				JZoBREdmKA.ViewItems[JZoBREdmKA.ViewItems.Count-1].Focused = true;
-				JZoBREdmKA.EnsureVisible(JZoBREdmKA.ViewItems.Count-1);
-				hQTB6Z37qQ.AdjustOnFilesChange();
+				lvFiles.SelectedItems.Clear();
+				lvFiles.ViewItems[lvFiles.ViewItems.Count-1].Selected = true;
+				lvFiles.Select();
+				lvFiles.ViewItems[lvFiles.ViewItems.Count-1].Focused = true;
+				lvFiles.EnsureVisible(lvFiles.ViewItems.Count-1);
+				layoutAdjuster.AdjustOnFilesChange();
 			}
 
 			Cursor.Current = Cursors.Default;
@@ -161,59 +161,59 @@ namespace FreeVideoToApp
 
 			if (Log.IsTraceEnabled)
 				Log.Trace("ButtonAddFile_Click(): files have been added");
-			this.VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.ItemsChanged.ToString(), this, null, null);
+			this.appExtender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.ItemsChanged.ToString(), this, null, null);
 		}
 
 		void MenuItemRemove_Click(object sender, EventArgs e)
 		{
-			JZoBREdmKA.HideToolTips();
+			lvFiles.HideToolTips();
 
-			int selectedCount = JZoBREdmKA.SelectedItems.Count;
+			int selectedCount = lvFiles.SelectedItems.Count;
 			if (selectedCount < 1)
 				return;
 
 			// Removing item 0 of the selection each pass shrinks SelectedItems, so index 0 always
 			// points at the next item to remove. The first index is kept to reselect a nearby item
 			// afterwards.
-			int index = JZoBREdmKA.SelectedItems[0].Index;
+			int index = lvFiles.SelectedItems[0].Index;
 			for (int i = 0; i < selectedCount; i++)
 			{
 				//stop the player if it plays the file being removed
-				if (this.tEJBJ3RVOl.FileName == (string)GetItemFilePath(JZoBREdmKA.SelectedItems[0]))
-					buttonPlayFile_OnClick(HJqWaV9vI2, new EventArgs());
-				JZoBREdmKA.SelectedItems[0].Remove();
+				if (this.audioPlayer.FileName == (string)GetItemFilePath(lvFiles.SelectedItems[0]))
+					buttonPlayFile_OnClick(btnPlay, new EventArgs());
+				lvFiles.SelectedItems[0].Remove();
 			}
 
-			if (JZoBREdmKA.Focused && JZoBREdmKA.FocusedItem != null)
+			if (lvFiles.Focused && lvFiles.FocusedItem != null)
 			{
-				JZoBREdmKA.FocusedItem.Selected = true;
-				JZoBREdmKA.FocusedItem.EnsureVisible();
+				lvFiles.FocusedItem.Selected = true;
+				lvFiles.FocusedItem.EnsureVisible();
 			}
-			else if (JZoBREdmKA.ViewItems.Count != 0)
+			else if (lvFiles.ViewItems.Count != 0)
 			{
 				// If the removed items were at the end, the saved index is clamped to the new last
 				// item. For example, 5 items with index 4 removed leaves 4 items, so index becomes
 				// 3.
-				if (index >= JZoBREdmKA.ViewItems.Count)
-					index = JZoBREdmKA.ViewItems.Count - 1;
-				JZoBREdmKA.ViewItems[index].Focused = true;
-				JZoBREdmKA.ViewItems[index].Selected = true;
+				if (index >= lvFiles.ViewItems.Count)
+					index = lvFiles.ViewItems.Count - 1;
+				lvFiles.ViewItems[index].Focused = true;
+				lvFiles.ViewItems[index].Selected = true;
 			}
 
-			JZoBREdmKA.Select();
-			JZoBREdmKA.Invalidate();
-			hQTB6Z37qQ.AdjustOnFilesChange();
+			lvFiles.Select();
+			lvFiles.Invalidate();
+			layoutAdjuster.AdjustOnFilesChange();
 			UpdateSelectedIndex();
 
 			if (Log.IsTraceEnabled)
 				Log.Trace("MenuItemRemove_Click()");
-			this.VSrBMtYWOf.DoAction(Defs.ACT.ItemsChanged.ToString(), this, null, null);
+			this.appExtender.DoAction(Defs.ACT.ItemsChanged.ToString(), this, null, null);
 		}
 
 		void MenuItemClear_Click(object sender, EventArgs e)
 		{
-			JZoBREdmKA.ViewItems.Clear();
-			hQTB6Z37qQ.AdjustOnFilesChange();
+			lvFiles.ViewItems.Clear();
+			layoutAdjuster.AdjustOnFilesChange();
 			UpdateSelectedIndex();
 		}
 
@@ -238,10 +238,10 @@ namespace FreeVideoToApp
 		{
 			// -1 means no single selection; an index is stored only when exactly one item is
 			// selected.
-			this.YtIB1jYrmm = -1;
-			int count = JZoBREdmKA.ViewItems.Count;
-			if (count != 0 && JZoBREdmKA.SelectedItems.Count == 1)
-				this.YtIB1jYrmm = JZoBREdmKA.SelectedItems[0].Index;
+			this.currentFileIndex = -1;
+			int count = lvFiles.ViewItems.Count;
+			if (count != 0 && lvFiles.SelectedItems.Count == 1)
+				this.currentFileIndex = lvFiles.SelectedItems[0].Index;
 			RefreshButtons();
 		}
 
@@ -249,17 +249,17 @@ namespace FreeVideoToApp
 		{
 			// The timer is stopped and disposed on its first tick, so this handler runs once per
 			// timer.
-			this.ad.Stop();
-			this.ad.Dispose();
+			this.playTimer.Stop();
+			this.playTimer.Dispose();
 
 			//refresh
-			JZoBREdmKA.Refresh(false);
+			lvFiles.Refresh(false);
 
 			//stop
-			if (this.tEJBJ3RVOl.IsOpen)
+			if (this.audioPlayer.IsOpen)
 			{
-				this.tEJBJ3RVOl.Close();
-				HJqWaV9vI2.Image = PlayIcon;
+				this.audioPlayer.Close();
+				btnPlay.Image = PlayIcon;
 			}
 		}
 

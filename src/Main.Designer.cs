@@ -16,12 +16,12 @@ namespace FreeVideoToApp
 
 		private void InitializeComponent()
 		{
-			this.y86B5sLsoj = new System.ComponentModel.Container();
+			this.components = new System.ComponentModel.Container();
 			this.lblFiles = new Label();
-			this.JZoBREdmKA = new DVDVideoSoft.Controls.SkinListView();
+			this.lvFiles = new DVDVideoSoft.Controls.SkinListView();
 			this.columnFile = new ColumnHeader();
 			this.columnDetails = new ColumnHeader();
-			this.contextMenu = new ContextMenuStrip(this.y86B5sLsoj);
+			this.contextMenu = new ContextMenuStrip(this.components);
 			this.menuItem1 = new ToolStripMenuItem();
 			this.menuItem2 = new ToolStripMenuItem();
 			this.menuSeparator1 = new ToolStripSeparator();
@@ -39,30 +39,30 @@ namespace FreeVideoToApp
 			this.menuSeparator5 = new ToolStripSeparator();
 			this.menuItem9 = new ToolStripMenuItem();
 			this.btnAddFiles = new Button();
-			this.NoDBsLkVEA = new Button();
-			this.v = new Button();
-			this.a1NWwNR1am = new Button();
-			this.X0JWKafkZF = new Button();
-			this.HJqWaV9vI2 = new Button();
-			this.bkdBHUZu4n = new Button();
+			this.btnRemove = new Button();
+			this.btnClear = new Button();
+			this.btnMoveUp = new Button();
+			this.btnMoveDown = new Button();
+			this.btnPlay = new Button();
+			this.btnTags = new Button();
 			this.lblOutputFolder = new Label();
-			this.KJABZZmUOn = new TextBox();
+			this.txtOutputFolder = new TextBox();
 			this.btnBrowse = new Button();
 			this.btnOpenOutputFolder = new Button();
-			this.f6MWbhpl43 = new ComboBox();
-			this.ab = new DVDVideoSoft.Controls.DoubleCombo();
-			this.yhFWq3DMF5 = new Button();
+			this.cmbCategory = new ComboBox();
+			this.cmbPreset = new DVDVideoSoft.Controls.DoubleCombo();
+			this.btnEditPresets = new Button();
 			this.btnConvert = new Button();
-			this.ac = new Button();
-			this.EmIBtgJpA4 = new Label();
-			this.FlBWNHPBQL = new Label();
-			this.VLXBr0UhPh = new FolderBrowserDialog();
-			this.x = new OpenFileDialog();
-			this.Y54WEQj836 = new SaveFileDialog();
-			this.cxvWdwH9rq = new OpenFileDialog();
-			this.ad = new Timer(this.y86B5sLsoj);
-			this.dJiW22LPCe = new Timer(this.y86B5sLsoj);
-			this.toolTip2 = new ToolTip(this.y86B5sLsoj);
+			this.btnOptions = new Button();
+			this.lblDonate = new Label();
+			this.lblCheckForUpdates = new Label();
+			this.folderBrowserDialog = new FolderBrowserDialog();
+			this.openFileDialog = new OpenFileDialog();
+			this.saveListDialog = new SaveFileDialog();
+			this.openListDialog = new OpenFileDialog();
+			this.playTimer = new Timer(this.components);
+			this.timerITunesPlaylistProcesser = new Timer(this.components);
+			this.toolTip2 = new ToolTip(this.components);
 			this.tbThreads = new TextBox();
 			this.cbThreads = new DVDVideoSoft.Controls.DoubleCombo();
 			this.pnPriority = new Panel();
@@ -77,20 +77,20 @@ namespace FreeVideoToApp
 			this.lblFiles.Location = new Point(12, 12);
 			this.lblFiles.Text = "Files to convert:";
 			//
-			// JZoBREdmKA: the file list
+			// lvFiles: the file list
 			//
-			this.JZoBREdmKA.AllowDrop = true;
-			this.JZoBREdmKA.Columns.AddRange(new ColumnHeader[] { this.columnFile, this.columnDetails });
-			this.JZoBREdmKA.ContextMenuStrip = this.contextMenu;
-			this.JZoBREdmKA.HideSelection = false;
-			this.JZoBREdmKA.Location = new Point(12, 32);
-			this.JZoBREdmKA.Name = "JZoBREdmKA";
-			this.JZoBREdmKA.Size = new Size(500, 220);
-			this.JZoBREdmKA.DragDrop += new DragEventHandler(this.filesListView_DragDrop);
-			this.JZoBREdmKA.DragEnter += new DragEventHandler(this.filesListView_DragEnter);
-			this.JZoBREdmKA.MouseDown += new MouseEventHandler(this.listViewPayload_OnMouseDown);
-			this.JZoBREdmKA.KeyDown += new KeyEventHandler(this.listViewPayload_OnKeyDown);
-			this.JZoBREdmKA.SelectedIndexChanged += new System.EventHandler(this.lvFilesList_SelectedIndexChanged);
+			this.lvFiles.AllowDrop = true;
+			this.lvFiles.Columns.AddRange(new ColumnHeader[] { this.columnFile, this.columnDetails });
+			this.lvFiles.ContextMenuStrip = this.contextMenu;
+			this.lvFiles.HideSelection = false;
+			this.lvFiles.Location = new Point(12, 32);
+			this.lvFiles.Name = "lvFiles";
+			this.lvFiles.Size = new Size(500, 220);
+			this.lvFiles.DragDrop += new DragEventHandler(this.filesListView_DragDrop);
+			this.lvFiles.DragEnter += new DragEventHandler(this.filesListView_DragEnter);
+			this.lvFiles.MouseDown += new MouseEventHandler(this.listViewPayload_OnMouseDown);
+			this.lvFiles.KeyDown += new KeyEventHandler(this.listViewPayload_OnKeyDown);
+			this.lvFiles.SelectedIndexChanged += new System.EventHandler(this.lvFilesList_SelectedIndexChanged);
 			this.columnFile.Text = "File";
 			this.columnDetails.Text = "Duration";
 			//
@@ -129,45 +129,45 @@ namespace FreeVideoToApp
 			this.btnAddFiles.Size = new Size(100, 26);
 			this.btnAddFiles.Text = "Add files...";
 			this.btnAddFiles.Click += new System.EventHandler(this.ButtonAddFile_Click);
-			this.NoDBsLkVEA.Location = new Point(522, 62);
-			this.NoDBsLkVEA.Size = new Size(100, 26);
-			this.NoDBsLkVEA.Text = "Remove";
-			this.NoDBsLkVEA.Click += new System.EventHandler(this.MenuItemRemove_Click);
-			this.v.Location = new Point(522, 92);
-			this.v.Size = new Size(100, 26);
-			this.v.Text = "Clear";
-			this.v.Click += new System.EventHandler(this.MenuItemClear_Click);
-			this.a1NWwNR1am.Location = new Point(522, 122);
-			this.a1NWwNR1am.Size = new Size(100, 26);
-			this.a1NWwNR1am.Text = "Up";
-			this.a1NWwNR1am.TextImageRelation = TextImageRelation.ImageBeforeText;
-			this.a1NWwNR1am.Click += new System.EventHandler(this.doMoveUpSelectedItems);
-			this.X0JWKafkZF.Location = new Point(522, 152);
-			this.X0JWKafkZF.Size = new Size(100, 26);
-			this.X0JWKafkZF.Text = "Down";
-			this.X0JWKafkZF.TextImageRelation = TextImageRelation.ImageBeforeText;
-			this.X0JWKafkZF.Click += new System.EventHandler(this.doMoveDownSelectedItems);
-			this.HJqWaV9vI2.Location = new Point(522, 192);
-			this.HJqWaV9vI2.Size = new Size(100, 26);
-			this.HJqWaV9vI2.Text = "Play";
-			this.HJqWaV9vI2.TextImageRelation = TextImageRelation.ImageBeforeText;
-			this.HJqWaV9vI2.Click += new System.EventHandler(this.buttonPlayFile_OnClick);
-			this.bkdBHUZu4n.Location = new Point(522, 222);
-			this.bkdBHUZu4n.Size = new Size(100, 26);
-			this.bkdBHUZu4n.Text = "Tags...";
-			this.bkdBHUZu4n.Click += new System.EventHandler(this.buttonTags_Click);
+			this.btnRemove.Location = new Point(522, 62);
+			this.btnRemove.Size = new Size(100, 26);
+			this.btnRemove.Text = "Remove";
+			this.btnRemove.Click += new System.EventHandler(this.MenuItemRemove_Click);
+			this.btnClear.Location = new Point(522, 92);
+			this.btnClear.Size = new Size(100, 26);
+			this.btnClear.Text = "Clear";
+			this.btnClear.Click += new System.EventHandler(this.MenuItemClear_Click);
+			this.btnMoveUp.Location = new Point(522, 122);
+			this.btnMoveUp.Size = new Size(100, 26);
+			this.btnMoveUp.Text = "Up";
+			this.btnMoveUp.TextImageRelation = TextImageRelation.ImageBeforeText;
+			this.btnMoveUp.Click += new System.EventHandler(this.doMoveUpSelectedItems);
+			this.btnMoveDown.Location = new Point(522, 152);
+			this.btnMoveDown.Size = new Size(100, 26);
+			this.btnMoveDown.Text = "Down";
+			this.btnMoveDown.TextImageRelation = TextImageRelation.ImageBeforeText;
+			this.btnMoveDown.Click += new System.EventHandler(this.doMoveDownSelectedItems);
+			this.btnPlay.Location = new Point(522, 192);
+			this.btnPlay.Size = new Size(100, 26);
+			this.btnPlay.Text = "Play";
+			this.btnPlay.TextImageRelation = TextImageRelation.ImageBeforeText;
+			this.btnPlay.Click += new System.EventHandler(this.buttonPlayFile_OnClick);
+			this.btnTags.Location = new Point(522, 222);
+			this.btnTags.Size = new Size(100, 26);
+			this.btnTags.Text = "Tags...";
+			this.btnTags.Click += new System.EventHandler(this.buttonTags_Click);
 			//
 			// the output folder
 			//
 			this.lblOutputFolder.AutoSize = true;
 			this.lblOutputFolder.Location = new Point(12, 266);
 			this.lblOutputFolder.Text = "Output folder:";
-			this.KJABZZmUOn.Location = new Point(12, 286);
-			this.KJABZZmUOn.Name = "KJABZZmUOn";
-			this.KJABZZmUOn.Size = new Size(394, 23);
-			this.KJABZZmUOn.Validating += new System.ComponentModel.CancelEventHandler(this.textBoxOutput_Validating);
-			this.KJABZZmUOn.KeyDown += new KeyEventHandler(this.outputTextBox_KeyDown);
-			this.KJABZZmUOn.TextChanged += new System.EventHandler(this.txtOutputFolder_TextChanged);
+			this.txtOutputFolder.Location = new Point(12, 286);
+			this.txtOutputFolder.Name = "txtOutputFolder";
+			this.txtOutputFolder.Size = new Size(394, 23);
+			this.txtOutputFolder.Validating += new System.ComponentModel.CancelEventHandler(this.textBoxOutput_Validating);
+			this.txtOutputFolder.KeyDown += new KeyEventHandler(this.outputTextBox_KeyDown);
+			this.txtOutputFolder.TextChanged += new System.EventHandler(this.txtOutputFolder_TextChanged);
 			this.btnBrowse.Location = new Point(412, 284);
 			this.btnBrowse.Size = new Size(100, 26);
 			this.btnBrowse.Text = "Browse...";
@@ -179,53 +179,53 @@ namespace FreeVideoToApp
 			//
 			// category, preset and the main actions
 			//
-			this.f6MWbhpl43.DropDownStyle = ComboBoxStyle.DropDownList;
-			this.f6MWbhpl43.Location = new Point(12, 328);
-			this.f6MWbhpl43.Size = new Size(150, 23);
-			this.ab.Location = new Point(170, 322);
-			this.ab.Size = new Size(342, 36);
-			this.yhFWq3DMF5.Location = new Point(522, 326);
-			this.yhFWq3DMF5.Size = new Size(100, 26);
-			this.yhFWq3DMF5.Text = "Presets...";
-			this.yhFWq3DMF5.TextImageRelation = TextImageRelation.ImageBeforeText;
-			this.yhFWq3DMF5.Click += new System.EventHandler(this.buttonEdit_Click);
+			this.cmbCategory.DropDownStyle = ComboBoxStyle.DropDownList;
+			this.cmbCategory.Location = new Point(12, 328);
+			this.cmbCategory.Size = new Size(150, 23);
+			this.cmbPreset.Location = new Point(170, 322);
+			this.cmbPreset.Size = new Size(342, 36);
+			this.btnEditPresets.Location = new Point(522, 326);
+			this.btnEditPresets.Size = new Size(100, 26);
+			this.btnEditPresets.Text = "Presets...";
+			this.btnEditPresets.TextImageRelation = TextImageRelation.ImageBeforeText;
+			this.btnEditPresets.Click += new System.EventHandler(this.buttonEdit_Click);
 			this.btnConvert.Font = new Font(this.Font, FontStyle.Bold);
 			this.btnConvert.Location = new Point(12, 372);
 			this.btnConvert.Size = new Size(150, 32);
 			this.btnConvert.Text = "Convert";
 			this.btnConvert.Click += new System.EventHandler(this.ButtonConvert_Click);
-			this.ac.Location = new Point(522, 374);
-			this.ac.Size = new Size(100, 26);
-			this.ac.Text = "Options...";
-			this.ac.TextImageRelation = TextImageRelation.ImageBeforeText;
-			this.ac.Click += new System.EventHandler(this.Main_OnActivated);
+			this.btnOptions.Location = new Point(522, 374);
+			this.btnOptions.Size = new Size(100, 26);
+			this.btnOptions.Text = "Options...";
+			this.btnOptions.TextImageRelation = TextImageRelation.ImageBeforeText;
+			this.btnOptions.Click += new System.EventHandler(this.Main_OnActivated);
 			//
 			// the two web links
 			//
-			this.EmIBtgJpA4.AutoSize = true;
-			this.EmIBtgJpA4.Cursor = Cursors.Hand;
-			this.EmIBtgJpA4.ForeColor = Color.Blue;
-			this.EmIBtgJpA4.Font = new Font(this.Font, FontStyle.Underline);
-			this.EmIBtgJpA4.Location = new Point(190, 382);
-			this.EmIBtgJpA4.Text = "Donate";
-			this.EmIBtgJpA4.Click += new System.EventHandler(this.PayPalBuyNow_Click);
-			this.FlBWNHPBQL.AutoSize = true;
-			this.FlBWNHPBQL.Cursor = Cursors.Hand;
-			this.FlBWNHPBQL.ForeColor = Color.Blue;
-			this.FlBWNHPBQL.Font = new Font(this.Font, FontStyle.Underline);
-			this.FlBWNHPBQL.Location = new Point(280, 382);
-			this.FlBWNHPBQL.Text = "Check for updates";
-			this.FlBWNHPBQL.Click += new System.EventHandler(this.CheckForUpdates);
+			this.lblDonate.AutoSize = true;
+			this.lblDonate.Cursor = Cursors.Hand;
+			this.lblDonate.ForeColor = Color.Blue;
+			this.lblDonate.Font = new Font(this.Font, FontStyle.Underline);
+			this.lblDonate.Location = new Point(190, 382);
+			this.lblDonate.Text = "Donate";
+			this.lblDonate.Click += new System.EventHandler(this.PayPalBuyNow_Click);
+			this.lblCheckForUpdates.AutoSize = true;
+			this.lblCheckForUpdates.Cursor = Cursors.Hand;
+			this.lblCheckForUpdates.ForeColor = Color.Blue;
+			this.lblCheckForUpdates.Font = new Font(this.Font, FontStyle.Underline);
+			this.lblCheckForUpdates.Location = new Point(280, 382);
+			this.lblCheckForUpdates.Text = "Check for updates";
+			this.lblCheckForUpdates.Click += new System.EventHandler(this.CheckForUpdates);
 			//
 			// dialogs and timers
 			//
-			this.Y54WEQj836.Filter = "Text files|*.txt|All files|*.*";
-			this.Y54WEQj836.DefaultExt = "txt";
-			this.cxvWdwH9rq.Filter = "Text files|*.txt|All files|*.*";
-			this.ad.Interval = 1000;
-			this.ad.Tick += new System.EventHandler(this.Timer_Tick);
-			this.dJiW22LPCe.Interval = 100;
-			this.dJiW22LPCe.Tick += new System.EventHandler(this.timerITunesPlaylistProcesser_Tick);
+			this.saveListDialog.Filter = "Text files|*.txt|All files|*.*";
+			this.saveListDialog.DefaultExt = "txt";
+			this.openListDialog.Filter = "Text files|*.txt|All files|*.*";
+			this.playTimer.Interval = 1000;
+			this.playTimer.Tick += new System.EventHandler(this.Timer_Tick);
+			this.timerITunesPlaylistProcesser.Interval = 100;
+			this.timerITunesPlaylistProcesser.Tick += new System.EventHandler(this.timerITunesPlaylistProcesser_Tick);
 			this.toolTip2.SetToolTip(this.btnConvert, "Convert every file of the list with the chosen preset");
 			this.tbThreads.Name = "tbThreads";
 			this.cbThreads.Name = "cbThreads";
@@ -238,9 +238,9 @@ namespace FreeVideoToApp
 			this.AutoScaleMode = AutoScaleMode.Font;
 			this.ClientSize = new Size(634, 416);
 			this.Controls.AddRange(new Control[] {
-				this.lblFiles, this.JZoBREdmKA, this.btnAddFiles, this.NoDBsLkVEA, this.v, this.a1NWwNR1am, this.X0JWKafkZF,
-				this.HJqWaV9vI2, this.bkdBHUZu4n, this.lblOutputFolder, this.KJABZZmUOn, this.btnBrowse, this.btnOpenOutputFolder,
-				this.f6MWbhpl43, this.ab, this.yhFWq3DMF5, this.btnConvert, this.ac, this.EmIBtgJpA4, this.FlBWNHPBQL });
+				this.lblFiles, this.lvFiles, this.btnAddFiles, this.btnRemove, this.btnClear, this.btnMoveUp, this.btnMoveDown,
+				this.btnPlay, this.btnTags, this.lblOutputFolder, this.txtOutputFolder, this.btnBrowse, this.btnOpenOutputFolder,
+				this.cmbCategory, this.cmbPreset, this.btnEditPresets, this.btnConvert, this.btnOptions, this.lblDonate, this.lblCheckForUpdates });
 			this.FormBorderStyle = FormBorderStyle.FixedSingle;
 			this.MaximizeBox = false;
 			this.Name = "Main";

@@ -32,62 +32,62 @@ namespace FreeVideoToApp {
 
 			// Both indexes are captured before the editor runs, because clearing and refilling the
 			// category list below resets the selection.
-			int currentPresetIndex = f6MWbhpl43.SelectedIndex;
-			int currentItemIndex = ab.SelectedIndex;
+			int currentPresetIndex = cmbCategory.SelectedIndex;
+			int currentItemIndex = cmbPreset.SelectedIndex;
 
-			xCDB3XagkG.Set((string)presetEditor.VideoFormatsPN, VSrBMtYWOf.SupportedVideoFormats);
-			xCDB3XagkG.Set((string)presetEditor.VideoCodecsPN, VSrBMtYWOf.SupportedVideoCodecs);
+			presetEditorProps.Set((string)presetEditor.VideoFormatsPN, appExtender.SupportedVideoFormats);
+			presetEditorProps.Set((string)presetEditor.VideoCodecsPN, appExtender.SupportedVideoCodecs);
 
 			// The extender is published only when a real one is loaded and is never replaced once
 			// the key is present.
-			if (false == (VSrBMtYWOf is DummyExtender) && false == xCDB3XagkG.ContainsKey((string)presetEditor.AppExtenderPN)) {
-				xCDB3XagkG.Set((string)presetEditor.AppExtenderPN, VSrBMtYWOf);
+			if (false == (appExtender is DummyExtender) && false == presetEditorProps.ContainsKey((string)presetEditor.AppExtenderPN)) {
+				presetEditorProps.Set((string)presetEditor.AppExtenderPN, appExtender);
 			}
 
-			xCDB3XagkG.Set((string)presetEditor.VideoExtensionsPN, VSrBMtYWOf.VideoExtensions);
+			presetEditorProps.Set((string)presetEditor.VideoExtensionsPN, appExtender.VideoExtensions);
 
-			presetEditor.Presets = RdjBwxNrbt;
+			presetEditor.Presets = presetCollection;
 
 			Preset selectedPreset;
 
-			if (null != ab.SelectedItem) {
-				CustomListItem<CustomListItemRow> listItem = ab.SelectedItem as CustomListItem<CustomListItemRow>;
+			if (null != cmbPreset.SelectedItem) {
+				CustomListItem<CustomListItemRow> listItem = cmbPreset.SelectedItem as CustomListItem<CustomListItemRow>;
 				selectedPreset = listItem.Object as Preset;
 			} else {
 				selectedPreset = new Preset();
 			}
 
-			if (presetEditor.ShowModal(this, this.xCDB3XagkG, selectedPreset, out preset)) {
-				this.RdjBwxNrbt = (PresetCollection)presetEditor.Presets;
-				RdjBwxNrbt.Save();
+			if (presetEditor.ShowModal(this, this.presetEditorProps, selectedPreset, out preset)) {
+				this.presetCollection = (PresetCollection)presetEditor.Presets;
+				presetCollection.Save();
 
-				RememberCategoryIndex(f6MWbhpl43.SelectedIndex);
+				RememberCategoryIndex(cmbCategory.SelectedIndex);
 
-				f6MWbhpl43.Items.Clear();
+				cmbCategory.Items.Clear();
 
-				foreach (string category in RdjBwxNrbt.Categories) {
-					f6MWbhpl43.Items.Add(category);
+				foreach (string category in presetCollection.Categories) {
+					cmbCategory.Items.Add(category);
 				}
 
 				// The edit can remove categories, so an index past the new end falls back to the
 				// first category.
-				if (currentPresetIndex >= f6MWbhpl43.Items.Count) {
+				if (currentPresetIndex >= cmbCategory.Items.Count) {
 					currentPresetIndex = 0;
 				}
 
 				PrepareCategorySelection();
-				f6MWbhpl43.SelectedIndex = currentPresetIndex;
+				cmbCategory.SelectedIndex = currentPresetIndex;
 
 				// Index 0 takes the else branch too, which yields the same result: 0 when items
 				// exist, otherwise -1 to clear the selection.
-				if (currentItemIndex < ab.Items.Count && currentItemIndex > 0) {
-					ab.SelectedIndex = currentItemIndex;
+				if (currentItemIndex < cmbPreset.Items.Count && currentItemIndex > 0) {
+					cmbPreset.SelectedIndex = currentItemIndex;
 				} else {
-					ab.SelectedIndex = ab.Items.Count > 0 ? 0 : -1;
+					cmbPreset.SelectedIndex = cmbPreset.Items.Count > 0 ? 0 : -1;
 				}
 
-				ab.Refresh();
-				f6MWbhpl43.Refresh();
+				cmbPreset.Refresh();
+				cmbCategory.Refresh();
 			}
 
 			// A preset from the editor is applied even when the dialog was not accepted.
@@ -99,9 +99,9 @@ namespace FreeVideoToApp {
 		void timerITunesPlaylistProcesser_Tick(object sender, EventArgs e) {
 			// Adds the timer interval on each tick, so the playlist is processed once the
 			// accumulated time exceeds the threshold.
-			muGBSAfGBE += (sender as Timer).Interval;
+			playlistTimerElapsed += (sender as Timer).Interval;
 	
-			if (muGBSAfGBE > yT1BpUkoNS) {
+			if (playlistTimerElapsed > playlistTimerDelay) {
 				ProcessITunesPlaylist();
 			}
 		}
@@ -116,15 +116,15 @@ namespace FreeVideoToApp {
 			string iTunesPlaylistEnabled = propman[iTunesPlaylistEnabled_PN];
 
 			if (string.IsNullOrEmpty(iTunesPlaylistEnabled) || iTunesPlaylistEnabled == Bits.GetString(4200) || iTunesPlaylistEnabled == Bits.GetString(4214)) {
-				Wy6BlNERdc.Set(OptionsForm.ITunesInstalled_PN, false);
+				optionsProps.Set(OptionsForm.ITunesInstalled_PN, false);
 			} else {
-				Wy6BlNERdc.Set(OptionsForm.ITunesInstalled_PN, IsITunesInstalled());
+				optionsProps.Set(OptionsForm.ITunesInstalled_PN, IsITunesInstalled());
 			}
 
-			Wy6BlNERdc.Set(PN.AvailableThemes.ToString(), this.availableThemes);
-			Wy6BlNERdc.Set(PN.CurrentTheme.ToString(), null != this.themeLoader ? this.themeLoader.Name : "");
-			Wy6BlNERdc.Set(PN.CurrentCulture.ToString(), this.locMgr.CurrentCulture);
-			Wy6BlNERdc.Set(PN.VersionStr.ToString(), this.versionStr);
+			optionsProps.Set(PN.AvailableThemes.ToString(), this.availableThemes);
+			optionsProps.Set(PN.CurrentTheme.ToString(), null != this.themeLoader ? this.themeLoader.Name : "");
+			optionsProps.Set(PN.CurrentCulture.ToString(), this.locMgr.CurrentCulture);
+			optionsProps.Set(PN.VersionStr.ToString(), this.versionStr);
 
 			_ = OptionsDialog;
 
@@ -134,17 +134,17 @@ namespace FreeVideoToApp {
 
 			// The before and after actions always fire as a pair, whether the dialog is accepted
 			// or cancelled; settings are written to the registry only on OK.
-			VSrBMtYWOf.DoAction(ACT.BeforeConfigurationChanged.ToString(), this, u, null);
+			appExtender.DoAction(ACT.BeforeConfigurationChanged.ToString(), this, appProps, null);
 
-			if (DialogResult.OK == OptionsDialog.ShowModal(Wy6BlNERdc)) {
-				((IPropsSaveToHelper)Wy6BlNERdc).SaveTo(new RegistryPropsWriter(appRegKey));
+			if (DialogResult.OK == OptionsDialog.ShowModal(optionsProps)) {
+				((IPropsSaveToHelper)optionsProps).SaveTo(new RegistryPropsWriter(appRegKey));
 			}
 
 			if(Log.IsTraceEnabled) {
 				Log.Trace(Bits.GetString(4326));
 			}
 
-			VSrBMtYWOf.DoAction(ACT.ConfigurationChanged.ToString(), this, u, null);
+			appExtender.DoAction(ACT.ConfigurationChanged.ToString(), this, appProps, null);
 
 			if(Log.IsDebugEnabled) {
 				Log.Debug(Bits.GetString(4420));
@@ -161,10 +161,10 @@ namespace FreeVideoToApp {
 		IList<ConversionItem> convItems = UpdateConversionItems(true);
 
 		if (GetQueueForm().ShowModal(this, convItems)) {
-			JmeBLLMD0p = convItems;
+			conversionItems = convItems;
 			StartConvert(convItems);
 			ProgressForm.ShowProgressForm(GetOwnerWindow());
-			JmeBLLMD0p = null;
+			conversionItems = null;
 		}
 	}
 
@@ -203,7 +203,7 @@ namespace FreeVideoToApp {
 
 		#region listViewPayload_OnItemSelectionChanged
 		private void listViewPayload_OnItemSelectionChanged(object sender, EventArgs e) {
-			foreach (ListViewItem item in JZoBREdmKA.Items) {
+			foreach (ListViewItem item in lvFiles.Items) {
 				item.Checked = true;
 			}
 		}
@@ -211,16 +211,16 @@ namespace FreeVideoToApp {
 
 		#region listViewPayload_OnKeyDown
 		private void listViewPayload_OnKeyDown(object sender, EventArgs e) {
-			ad.Stop();
+			playTimer.Stop();
 			UpdateSelectedIndex();
 		}
 		#endregion
 
 		#region listViewPayload_OnMouseDown
 		private void listViewPayload_OnMouseDown(object sender, MouseEventArgs e) {
-			if(0 == JZoBREdmKA.SelectedIndices.Count) {
-				if(JZoBREdmKA.Items.Count > 0) {
-					AddSelectedIndex(JZoBREdmKA.SelectedIndices, JZoBREdmKA.Items.Count - 1);
+			if(0 == lvFiles.SelectedIndices.Count) {
+				if(lvFiles.Items.Count > 0) {
+					AddSelectedIndex(lvFiles.SelectedIndices, lvFiles.Items.Count - 1);
 				}
 			}
 		}
@@ -234,7 +234,7 @@ namespace FreeVideoToApp {
 			ListViewItem listViewItem;
 
 			// Assumes at least one item is selected; with none, indexing SelectedIndices throws.
-			listViewItem = JZoBREdmKA.Items[JZoBREdmKA.SelectedIndices[0]];
+			listViewItem = lvFiles.Items[lvFiles.SelectedIndices[0]];
 			sourceFilePath = (string)GetItemFilePath(listViewItem);
 
 			// Only non-video files count as playable and toggle between play and stop; a video
@@ -243,33 +243,33 @@ namespace FreeVideoToApp {
 			playable = !VideoDefs.IsVideoFormat(sourceFilePath);
 
 			if(playable) {
-				if(tEJBJ3RVOl.IsOpen) {
-					tEJBJ3RVOl.Close();
-					HJqWaV9vI2.Text = DVDVideoSoft.AppFx.Strings.ButtonTextPlay;
+				if(audioPlayer.IsOpen) {
+					audioPlayer.Close();
+					btnPlay.Text = DVDVideoSoft.AppFx.Strings.ButtonTextPlay;
 					return;
 				}
 			} else {
-				if(tEJBJ3RVOl.IsOpen) {
-					tEJBJ3RVOl.Close();
+				if(audioPlayer.IsOpen) {
+					audioPlayer.Close();
 				}
 			}
 
-			tEJBJ3RVOl.Open(sourceFilePath);
+			audioPlayer.Open(sourceFilePath);
 
 			// If the file fails to open, the button is reset to Play so it does not stay showing
 			// Stop.
-			if(false == tEJBJ3RVOl.IsOpen) {
-				HJqWaV9vI2.Text = DVDVideoSoft.AppFx.Strings.ButtonTextPlay;
+			if(false == audioPlayer.IsOpen) {
+				btnPlay.Text = DVDVideoSoft.AppFx.Strings.ButtonTextPlay;
 				return;
 			}
 
-			tEJBJ3RVOl.Play(false);
+			audioPlayer.Play(false);
 			// The player is closed (Timer_Tick) once the file's length has played.
-			ad.Interval = Math.Max(1, (int)(((ConversionInfo)((ConversionItem)listViewItem.Tag).Info).Duration * 1000));
-			StartTimer(ad);
+			playTimer.Interval = Math.Max(1, (int)(((ConversionInfo)((ConversionItem)listViewItem.Tag).Info).Duration * 1000));
+			StartTimer(playTimer);
 
 			if(playable) {
-				HJqWaV9vI2.Text = DVDVideoSoft.AppFx.Strings.ButtonTextStop;
+				btnPlay.Text = DVDVideoSoft.AppFx.Strings.ButtonTextStop;
 			}
 		}
 		#endregion
@@ -290,8 +290,8 @@ namespace FreeVideoToApp {
 		{
 			// The field is disposed only on an explicit dispose, not when called from a finalizer.
 			if (disposing)
-				if (y86B5sLsoj != null)
-					y86B5sLsoj.Dispose();
+				if (components != null)
+					components.Dispose();
 
 			base.Dispose(disposing);
 		}

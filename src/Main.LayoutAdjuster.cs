@@ -18,7 +18,7 @@ namespace FreeVideoToApp
                 base.Init(form);
                 mainForm = form as Main;
                 initialDimensions[mainForm.tbThreads.Name] = mainForm.tbThreads.Width;
-                initialDimensions[mainForm.JZoBREdmKA.Columns[0].ToString()] = mainForm.JZoBREdmKA.Columns[0].Width;
+                initialDimensions[mainForm.lvFiles.Columns[0].ToString()] = mainForm.lvFiles.Columns[0].Width;
                 initialLocations[mainForm.tbThreads.Name] = mainForm.tbThreads.Location;
                 initialDimensions[mainForm.cbThreads.Name] = mainForm.cbThreads.Width;
             }
@@ -49,17 +49,17 @@ namespace FreeVideoToApp
                 {
                     if (support)
                     {
-                        mainForm.JZoBREdmKA.SetBackground(GraphicsUtils.GetBitmapClip((Bitmap)mainForm.BackgroundImage, mainForm.JZoBREdmKA.Location.X, mainForm.JZoBREdmKA.Location.Y, mainForm.JZoBREdmKA.Width, mainForm.JZoBREdmKA.Height));
+                        mainForm.lvFiles.SetBackground(GraphicsUtils.GetBitmapClip((Bitmap)mainForm.BackgroundImage, mainForm.lvFiles.Location.X, mainForm.lvFiles.Location.Y, mainForm.lvFiles.Width, mainForm.lvFiles.Height));
                     }
                     else
                     {
                         // Without visual styles, the clip is taken 2 pixels further left than the
                         // list's own position.
-                        mainForm.JZoBREdmKA.SetBackground(GraphicsUtils.GetBitmapClip((Bitmap)mainForm.BackgroundImage, mainForm.JZoBREdmKA.Location.X - 2, mainForm.JZoBREdmKA.Location.Y, mainForm.JZoBREdmKA.Width, mainForm.JZoBREdmKA.Height));
+                        mainForm.lvFiles.SetBackground(GraphicsUtils.GetBitmapClip((Bitmap)mainForm.BackgroundImage, mainForm.lvFiles.Location.X - 2, mainForm.lvFiles.Location.Y, mainForm.lvFiles.Width, mainForm.lvFiles.Height));
 
                         if (mainForm.BackgroundImage == null)
                         {
-                            mainForm.JZoBREdmKA.Refresh();
+                            mainForm.lvFiles.Refresh();
                         }
                     }
                 }
@@ -94,24 +94,24 @@ namespace FreeVideoToApp
             {
                 Rectangle bounds;
 
-                if (mainForm.JZoBREdmKA.Items.Count > 0)
+                if (mainForm.lvFiles.Items.Count > 0)
                 {
-                    bounds = mainForm.JZoBREdmKA.Items[0].Bounds;
+                    bounds = mainForm.lvFiles.Items[0].Bounds;
 
                     // When the rows are taller than the list, a scrollbar appears. The first
                     // column shrinks by 22 pixels so it fits, and the background image is turned
                     // off. Row height comes from the first item, so all rows are taken to be the
                     // same height.
-                    if (bounds.Height * mainForm.JZoBREdmKA.Items.Count > mainForm.JZoBREdmKA.Height)
+                    if (bounds.Height * mainForm.lvFiles.Items.Count > mainForm.lvFiles.Height)
                     {
-                        mainForm.JZoBREdmKA.DrawBackgroundImage = false;
-                        mainForm.JZoBREdmKA.Columns[0].Width = initialDimensions[mainForm.JZoBREdmKA.Columns[0].ToString()] - 22;
+                        mainForm.lvFiles.DrawBackgroundImage = false;
+                        mainForm.lvFiles.Columns[0].Width = initialDimensions[mainForm.lvFiles.Columns[0].ToString()] - 22;
                         return;
                     }
                 }
 
-                mainForm.JZoBREdmKA.DrawBackgroundImage = true;
-                mainForm.JZoBREdmKA.Columns[0].Width = initialDimensions[mainForm.JZoBREdmKA.Columns[0].ToString()];
+                mainForm.lvFiles.DrawBackgroundImage = true;
+                mainForm.lvFiles.Columns[0].Width = initialDimensions[mainForm.lvFiles.Columns[0].ToString()];
             }
 
             public void AdjustThreadsCombo(bool hidePriority)

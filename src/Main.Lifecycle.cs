@@ -15,50 +15,50 @@ namespace FreeVideoToApp
 		#region Fields
 		#region Private Fields
 		private bool startConversion;
-		private DVDVideoSoft.Utils.PresetCollection RdjBwxNrbt;
-		private DVDVideoSoft.AppFxApi.IAVConverter C9VBKBKKE6;
-		private DVDVideoSoft.AppFxApi.IMediaTagsWriter r;
-		private DVDVideoSoft.AppFxApi.IAppExtender VSrBMtYWOf;
+		private DVDVideoSoft.Utils.PresetCollection presetCollection;
+		private DVDVideoSoft.AppFxApi.IAVConverter converter;
+		private DVDVideoSoft.AppFxApi.IMediaTagsWriter tagsWriter;
+		private DVDVideoSoft.AppFxApi.IAppExtender appExtender;
 		private Interfaces::Boolean isFirstShow; 
 		private System.Object syncObject;
 		private Interfaces::String currentFileName;
 		private System.Resources.ResourceManager resourceManager;
-		private System.Resources.ResourceManager t;
-		private DVDVideoSoft.DialogForms.FormProgress VafBaocLdd;
-		private OptionsForm qToBi3wqds;
-		private DVDVideoSoft.DialogForms.NameFormatForm JrUBVGwvna;
-		private DVDVideoSoft.DialogForms.TagsForm owXBQgnofA;
-		private DVDVideoSoft.PresetEditor.IPresetEditor NLVBYdLmMf;
-		private DVDVideoSoft.Utils.AudioFilePlayer tEJBJ3RVOl;
-		private DVDVideoSoft.AppFxApi.IProgressDlg dfJBOht5Ys;
-		private DVDVideoSoft.Utils.PropsProvider u;
-		private DVDVideoSoft.Utils.PropsProvider Wy6BlNERdc;
+		private System.Resources.ResourceManager localResourceManager;
+		private DVDVideoSoft.DialogForms.FormProgress progressForm;
+		private OptionsForm optionsForm;
+		private DVDVideoSoft.DialogForms.NameFormatForm nameFormatForm;
+		private DVDVideoSoft.DialogForms.TagsForm tagsForm;
+		private DVDVideoSoft.PresetEditor.IPresetEditor presetEditor;
+		private DVDVideoSoft.Utils.AudioFilePlayer audioPlayer;
+		private DVDVideoSoft.AppFxApi.IProgressDlg progressDlg;
+		private DVDVideoSoft.Utils.PropsProvider appProps;
+		private DVDVideoSoft.Utils.PropsProvider optionsProps;
 		private DVDVideoSoft.Utils.PropsProvider nameFormatProps;
-		private DVDVideoSoft.Utils.PropsProvider p7SB0FAH5D;
-		private System.Collections.Generic.IList<DVDVideoSoft.Utils.ConversionItem> JmeBLLMD0p;
-		private FreeVideoToApp.Main.LayoutAdjuster hQTB6Z37qQ;
-		private System.Windows.Forms.ToolTip WYvBnWD683;
+		private DVDVideoSoft.Utils.PropsProvider tagsProps;
+		private System.Collections.Generic.IList<DVDVideoSoft.Utils.ConversionItem> conversionItems;
+		private FreeVideoToApp.Main.LayoutAdjuster layoutAdjuster;
+		private System.Windows.Forms.ToolTip toolTip;
 		private Interfaces::Int32 totalFiles; 
-		private Interfaces::Int32 YtIB1jYrmm; 
+		private Interfaces::Int32 currentFileIndex; 
 		private Interfaces::Int32 convertedFiles; 
 		private Interfaces::Boolean isConverting; 
 		private Interfaces::Boolean isCancelled; 
 		private Interfaces::Int32 failedFiles; 
 		private System.Collections.Generic.IList<System.Windows.Forms.Control> relocatedControls;
-		private System.ComponentModel.IContainer y86B5sLsoj;
-		private System.Windows.Forms.TextBox KJABZZmUOn;
+		private System.ComponentModel.IContainer components;
+		private System.Windows.Forms.TextBox txtOutputFolder;
 		private System.Windows.Forms.Button btnBrowse;
 		private System.Windows.Forms.Button btnOpenOutputFolder;
-		private System.Windows.Forms.FolderBrowserDialog VLXBr0UhPh;
+		private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog;
 		private System.Windows.Forms.Button btnAddFiles;
-		private System.Windows.Forms.OpenFileDialog x;
-		private DVDVideoSoft.Controls.SkinListView JZoBREdmKA;
+		private System.Windows.Forms.OpenFileDialog openFileDialog;
+		private DVDVideoSoft.Controls.SkinListView lvFiles;
 		private System.Windows.Forms.ColumnHeader columnFile;
 		private System.Windows.Forms.ColumnHeader columnDetails;
-		private System.Windows.Forms.Button NoDBsLkVEA;
-		private System.Windows.Forms.Button v;
-		private System.Windows.Forms.Button a1NWwNR1am;
-		private System.Windows.Forms.Button X0JWKafkZF;
+		private System.Windows.Forms.Button btnRemove;
+		private System.Windows.Forms.Button btnClear;
+		private System.Windows.Forms.Button btnMoveUp;
+		private System.Windows.Forms.Button btnMoveDown;
 		private System.Windows.Forms.Label lblFiles;
 		private System.Windows.Forms.Label lblOutputFolder;
 		private System.Windows.Forms.ContextMenuStrip contextMenu;
@@ -69,23 +69,23 @@ namespace FreeVideoToApp
 		private System.Windows.Forms.ToolStripSeparator menuSeparator1;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator2;
 		private System.Windows.Forms.ToolStripMenuItem menuItem5;
-		private System.Windows.Forms.SaveFileDialog Y54WEQj836;
+		private System.Windows.Forms.SaveFileDialog saveListDialog;
 		private System.Windows.Forms.ToolStripMenuItem menuItem6;
-		private System.Windows.Forms.OpenFileDialog cxvWdwH9rq;
+		private System.Windows.Forms.OpenFileDialog openListDialog;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator3;
 		private System.Windows.Forms.ToolStripMenuItem menuItem7;
-		private System.Windows.Forms.ComboBox f6MWbhpl43;
-		private DVDVideoSoft.Controls.DoubleCombo ab;
-		private System.Windows.Forms.Button bkdBHUZu4n;
-		private System.Windows.Forms.Button HJqWaV9vI2;
-		private System.Windows.Forms.Button yhFWq3DMF5;
-		private System.Windows.Forms.Timer ad;
-		private System.Windows.Forms.Button ac;
-		private System.Windows.Forms.Label EmIBtgJpA4;
-		private System.Windows.Forms.Label FlBWNHPBQL;
+		private System.Windows.Forms.ComboBox cmbCategory;
+		private DVDVideoSoft.Controls.DoubleCombo cmbPreset;
+		private System.Windows.Forms.Button btnTags;
+		private System.Windows.Forms.Button btnPlay;
+		private System.Windows.Forms.Button btnEditPresets;
+		private System.Windows.Forms.Timer playTimer;
+		private System.Windows.Forms.Button btnOptions;
+		private System.Windows.Forms.Label lblDonate;
+		private System.Windows.Forms.Label lblCheckForUpdates;
 		private System.Windows.Forms.ToolStripMenuItem menuItem8;
 		private System.Windows.Forms.ToolTip toolTip2;
-		private System.Windows.Forms.Timer dJiW22LPCe;
+		private System.Windows.Forms.Timer timerITunesPlaylistProcesser;
 		private System.Windows.Forms.ToolStripMenuItem menuItem9;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator4;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator5;
@@ -111,7 +111,7 @@ namespace FreeVideoToApp
 			Text = controller.PropMan[App_Title_PN];
 			// Initialisation cannot go on without presets, and the failure is reported as
 			// InitException.
-			if (RdjBwxNrbt == null)
+			if (presetCollection == null)
 				throw new InitException((string)GetInitErrorMessage());
 			if (Log != null)
 				LoadSettings();
@@ -123,25 +123,25 @@ namespace FreeVideoToApp
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void LoadSettings() {
-			VSrBMtYWOf = propman.GetCodeObject(StringTable.Get(276)) as DVDVideoSoft.AppFxApi.IAppExtender;
+			appExtender = propman.GetCodeObject(StringTable.Get(276)) as DVDVideoSoft.AppFxApi.IAppExtender;
 			// A DummyExtender stands in when no add-on loads, so later calls on extender need no
 			// null check.
-			if (VSrBMtYWOf == null)
-				VSrBMtYWOf = new DVDVideoSoft.AppFxApi.DummyExtender();
+			if (appExtender == null)
+				appExtender = new DVDVideoSoft.AppFxApi.DummyExtender();
 			OnExtenderLoaded();
 
-			u = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)u).AddStorableValue(LastPresetIndex_PN, 0);
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)u).AddStorableValue(LastCategoryIndex_PN, 0);
+			appProps = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastPresetIndex_PN, 0);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastCategoryIndex_PN, 0);
 
 			// Only a real add-on is initialised; the dummy gets no Init call.
-			if (!(VSrBMtYWOf is DVDVideoSoft.AppFxApi.DummyExtender)) {
+			if (!(appExtender is DVDVideoSoft.AppFxApi.DummyExtender)) {
 				if (Log.IsTraceEnabled)
 					Log.Trace(StringTable.Get(302));
-				VSrBMtYWOf.Init(Log, this, locMgr, u, appRegKey);
+				appExtender.Init(Log, this, locMgr, appProps, appRegKey);
 			}
 
-			KJABZZmUOn.Tag = true;
+			txtOutputFolder.Tag = true;
 			// The stored folder, or the profile folder when none is stored, is given the ending
 			// checked below before it is shown.
 			Interfaces::String outputFolder = registry.GetValue(LastOutputFolder_PN, appPersonalProfileDir);
@@ -150,15 +150,15 @@ namespace FreeVideoToApp
 			// When nothing is stored yet, the profile folder is put into appProps so a value
 			// exists to save on exit.
 			if (!registry.IsValueExists(LastOutputFolder_PN))
-				u.Set(LastOutputFolder_PN, appPersonalProfileDir);
-			KJABZZmUOn.Text = outputFolder;
-			txtOutputFolder_TextChanged(KJABZZmUOn, new System.EventArgs());
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)u).AddStorableValue(LastOutputFolder_PN, GetLastOutFolder());
+				appProps.Set(LastOutputFolder_PN, appPersonalProfileDir);
+			txtOutputFolder.Text = outputFolder;
+			txtOutputFolder_TextChanged(txtOutputFolder, new System.EventArgs());
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).AddStorableValue(LastOutputFolder_PN, GetLastOutFolder());
 
-			Wy6BlNERdc = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)Wy6BlNERdc).AddStorableValue(OptionsForm.SaveiTunesPlaylist_PN, 1);
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)Wy6BlNERdc).AddStorableValue(OptionsForm.ConvertShutdown_PN, 0);
-			((DVDVideoSoft.Utils.IPropsSaveToHelper)Wy6BlNERdc).AddStorableValue(DVDVideoSoft.AppFxApi.Defs.PN.CurrentTheme.ToString(), DvsMain.DefaultThemeId);
+			optionsProps = new DVDVideoSoft.Utils.PropsProvider(new DVDVideoSoft.Utils.RegistryPropsReader(appRegKey));
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(OptionsForm.SaveiTunesPlaylist_PN, 1);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(OptionsForm.ConvertShutdown_PN, 0);
+			((DVDVideoSoft.Utils.IPropsSaveToHelper)optionsProps).AddStorableValue(DVDVideoSoft.AppFxApi.Defs.PN.CurrentTheme.ToString(), DvsMain.DefaultThemeId);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -168,21 +168,21 @@ namespace FreeVideoToApp
 			locMgr.ApplyCultureForAll(null);
 			if (Log.IsTraceEnabled)
 				Log.Trace(StringTable.Get(392));
-			VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.ModifyForm.ToString(), this, null, DVDVideoSoft.Utils.NativeMethods.IsThemeActive() != 0);
+			appExtender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.ModifyForm.ToString(), this, null, DVDVideoSoft.Utils.NativeMethods.IsThemeActive() != 0);
 
 			// The details column gets 1.3 times the measured text width, for example 100 px
 			// becomes 130 px.
-			using (System.Drawing.Graphics graphics = JZoBREdmKA.CreateGraphics())
-				JZoBREdmKA.Columns[1].Width = (int)(graphics.MeasureString(StringTable.Get(466), JZoBREdmKA.Font).Width * 1.3);
+			using (System.Drawing.Graphics graphics = lvFiles.CreateGraphics())
+				lvFiles.Columns[1].Width = (int)(graphics.MeasureString(StringTable.Get(466), lvFiles.Font).Width * 1.3);
 			// The file column takes the rest, less 4 px; a 500 px list with a 130 px details
 			// column leaves 366 px.
-			JZoBREdmKA.Columns[0].Width = JZoBREdmKA.Width - JZoBREdmKA.Columns[1].Width - 4;
+			lvFiles.Columns[0].Width = lvFiles.Width - lvFiles.Columns[1].Width - 4;
 
 			// Layout is set up once, and Adjust runs only if Init succeeded.
-			if (!hQTB6Z37qQ.Initialized) {
-				hQTB6Z37qQ.Init(this);
-				if (hQTB6Z37qQ.Initialized)
-					hQTB6Z37qQ.Adjust(themeLoader.IsBorderless, true);
+			if (!layoutAdjuster.Initialized) {
+				layoutAdjuster.Init(this);
+				if (layoutAdjuster.Initialized)
+					layoutAdjuster.Adjust(themeLoader.IsBorderless, true);
 			}
 
 			currentTheme = registry.GetValue(DvsMain.CurrentTheme_RN, DvsMain.DefaultThemeId);
@@ -198,7 +198,7 @@ namespace FreeVideoToApp
 			if (ProgressForm != null) {
 				if (Log.IsTraceEnabled)
 					Log.Trace(StringTable.Get(486));
-				VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SetProgressForm.ToString(), this, ProgressForm, null);
+				appExtender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SetProgressForm.ToString(), this, ProgressForm, null);
 			}
 			if (Log.IsTraceEnabled)
 				Log.Trace(StringTable.Get(570));
@@ -236,12 +236,12 @@ namespace FreeVideoToApp
 				catch {
 				}
 			}
-			if (JZoBREdmKA.Items.Count > 0)
-				JZoBREdmKA.Items[JZoBREdmKA.Items.Count - 1].Selected = true;
-			hQTB6Z37qQ.AdjustOnFilesChange();
+			if (lvFiles.Items.Count > 0)
+				lvFiles.Items[lvFiles.Items.Count - 1].Selected = true;
+			layoutAdjuster.AdjustOnFilesChange();
 			// The handler is called with null sender and event args, so it must not rely on
 			// either.
-			if (startConversion && JZoBREdmKA.Items.Count > 0)
+			if (startConversion && lvFiles.Items.Count > 0)
 				ButtonConvert_Click(null, null);
 		}
 
@@ -249,14 +249,14 @@ namespace FreeVideoToApp
 		protected override void OnFormClosing(System.Object sender, System.Windows.Forms.FormClosingEventArgs e) {
 			if (Log.IsTraceEnabled)
 				Log.Trace(StringTable.Get(600));
-			VSrBMtYWOf.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SaveState.ToString(), null, null, null);
+			appExtender.DoAction(DVDVideoSoft.AppFxApi.Defs.ACT.SaveState.ToString(), null, null, null);
 			// The handler runs on the current text before the settings are written.
-			txtOutputFolder_TextChanged(KJABZZmUOn, new System.EventArgs());
-			if (u != null) {
+			txtOutputFolder_TextChanged(txtOutputFolder, new System.EventArgs());
+			if (appProps != null) {
 				// SelectedIndex is -1 when nothing is selected, and that value is stored as is.
-				u.Set(LastCategoryIndex_PN, f6MWbhpl43.SelectedIndex);
-				u.Set(LastPresetIndex_PN, ab.SelectedIndex);
-				((DVDVideoSoft.Utils.IPropsSaveToHelper)u).SaveTo(new DVDVideoSoft.Utils.RegistryPropsWriter(appRegKey));
+				appProps.Set(LastCategoryIndex_PN, cmbCategory.SelectedIndex);
+				appProps.Set(LastPresetIndex_PN, cmbPreset.SelectedIndex);
+				((DVDVideoSoft.Utils.IPropsSaveToHelper)appProps).SaveTo(new DVDVideoSoft.Utils.RegistryPropsWriter(appRegKey));
 			}
 			showOfferScreen = false;
 			// The base handler runs last, after the state has been saved.
@@ -269,10 +269,10 @@ namespace FreeVideoToApp
 			// call.
 			if (relocatedControls == null) {
 				relocatedControls = new System.Collections.Generic.List<System.Windows.Forms.Control>();
-				relocatedControls.Add(KJABZZmUOn);
+				relocatedControls.Add(txtOutputFolder);
 				relocatedControls.Add(lblOutputFolder);
-				if (VSrBMtYWOf != null) {
-					System.Collections.Generic.IList<System.Windows.Forms.Control> extenderControls = VSrBMtYWOf.Get(DVDVideoSoft.AppFxApi.Defs.PN.RelocatedControls.ToString()) as System.Collections.Generic.IList<System.Windows.Forms.Control>;
+				if (appExtender != null) {
+					System.Collections.Generic.IList<System.Windows.Forms.Control> extenderControls = appExtender.Get(DVDVideoSoft.AppFxApi.Defs.PN.RelocatedControls.ToString()) as System.Collections.Generic.IList<System.Windows.Forms.Control>;
 					// An add-on that returns no list, or another type, adds no controls.
 					if (extenderControls != null) 
 						foreach (System.Windows.Forms.Control control in extenderControls) 

@@ -38,15 +38,15 @@ namespace FreeVideoToApp
         {
             int i;
             StringBuilder buf = new StringBuilder();
-            for (i = 0; i < JZoBREdmKA.Items.Count; i++)
+            for (i = 0; i < lvFiles.Items.Count; i++)
             {
                 // Entries are joined with "\n" and no newline follows the last one. doImportFile
                 // reads the file back line by line, so an export imports as the same list.
-                buf.AppendFormat("{0}{1}", (i > 0)?"\n":"", JZoBREdmKA.Items[i].Text);
+                buf.AppendFormat("{0}{1}", (i > 0)?"\n":"", lvFiles.Items[i].Text);
             }
-            if (Y54WEQj836.ShowDialog(this) == DialogResult.OK)
+            if (saveListDialog.ShowDialog(this) == DialogResult.OK)
             {
-                StreamWriter sw = new StreamWriter(Y54WEQj836.FileName);
+                StreamWriter sw = new StreamWriter(saveListDialog.FileName);
                 sw.Write(buf.ToString());
                 sw.Close();
             }
@@ -56,11 +56,11 @@ namespace FreeVideoToApp
         private void doImportFile(object sender, EventArgs e)
         {
             StringBuilder errors = new StringBuilder();
-            if (cxvWdwH9rq.ShowDialog(this) == DialogResult.OK)
+            if (openListDialog.ShowDialog(this) == DialogResult.OK)
             {
                 // Importing replaces the current list instead of appending to it.
                 MenuItemClear_Click(sender, e);
-                TextReader reader = new StreamReader(cxvWdwH9rq.FileName);
+                TextReader reader = new StreamReader(openListDialog.FileName);
                 string s;
                 using (reader)
                 while ((s = reader.ReadLine()) != null)
@@ -92,7 +92,7 @@ namespace FreeVideoToApp
                 // read.
                 if (errors.Length > 0)
                 {
-                    VSrBMtYWOf.ShowMessageDialog(this, global::FreeVideoToApp.FrameworkLocalization.ResourceManager.GetString("operationMessageBoxCaption"), errors.ToString());
+                    appExtender.ShowMessageDialog(this, global::FreeVideoToApp.FrameworkLocalization.ResourceManager.GetString("operationMessageBoxCaption"), errors.ToString());
                 }
             }
         }
@@ -100,43 +100,43 @@ namespace FreeVideoToApp
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void textBoxOutput_Validating(object sender, CancelEventArgs e)
         {
-            string lastOutputDir = u.GetString(LastOutputFolder_PN);
+            string lastOutputDir = appProps.GetString(LastOutputFolder_PN);
             try
             {
                 // Path.IsPathRooted is called only as a probe: on .NET Framework it throws
                 // ArgumentException for illegal path characters, which sends the box back to the
                 // last saved folder.
-                Path.IsPathRooted(KJABZZmUOn.Text);
+                Path.IsPathRooted(txtOutputFolder.Text);
             }
             catch (ArgumentException ex)
             {
                 if (Log.IsErrorEnabled)
-                    Log.Error("Invalid path, falling back. " + ex + " Current: " + KJABZZmUOn.Text);
+                    Log.Error("Invalid path, falling back. " + ex + " Current: " + txtOutputFolder.Text);
 
-                KJABZZmUOn.Text = lastOutputDir;
-                KJABZZmUOn.Modified = false;
+                txtOutputFolder.Text = lastOutputDir;
+                txtOutputFolder.Modified = false;
                 return;
             }
 
-            if (KJABZZmUOn.Text == "" || !Path.IsPathRooted(KJABZZmUOn.Text))
+            if (txtOutputFolder.Text == "" || !Path.IsPathRooted(txtOutputFolder.Text))
             {
-                KJABZZmUOn.Text = lastOutputDir;
-                KJABZZmUOn.Modified = false;
+                txtOutputFolder.Text = lastOutputDir;
+                txtOutputFolder.Modified = false;
                 return;
             }
 
             // Only text the user has edited goes on to directory creation. Modified is set by the
             // KeyDown handler, and the fallbacks above clear it.
-            if (!KJABZZmUOn.Modified)
+            if (!txtOutputFolder.Modified)
                 return;
 
-            // The folder is saved to the registry and to u only when it exists or could be
+            // The folder is saved to the registry and to appProps only when it exists or could be
             // created, so a rejected path is never remembered.
-            if (FileUtils.CreateDirectoryWithAlternate(KJABZZmUOn.Text, appPersonalProfileDir))
+            if (FileUtils.CreateDirectoryWithAlternate(txtOutputFolder.Text, appPersonalProfileDir))
             {
-                KJABZZmUOn.Modified = false;
-                registry.SetValueSafe(LastOutputFolder_PN, KJABZZmUOn.Text);
-                u.Set(LastOutputFolder_PN, KJABZZmUOn.Text);
+                txtOutputFolder.Modified = false;
+                registry.SetValueSafe(LastOutputFolder_PN, txtOutputFolder.Text);
+                appProps.Set(LastOutputFolder_PN, txtOutputFolder.Text);
             }
             else
             {
@@ -144,10 +144,10 @@ namespace FreeVideoToApp
                 // the box either way so the user can correct the path.
                 if (Directory.Exists(appPersonalProfileDir))
                 {
-                    u.Set(LastOutputFolder_PN, appPersonalProfileDir);
-                    KJABZZmUOn.Text = appPersonalProfileDir;
+                    appProps.Set(LastOutputFolder_PN, appPersonalProfileDir);
+                    txtOutputFolder.Text = appPersonalProfileDir;
                 }
-                KJABZZmUOn.Focus();
+                txtOutputFolder.Focus();
             }
         }
 
@@ -158,7 +158,7 @@ namespace FreeVideoToApp
             // a directory check on leave.
             if (e.KeyCode != Keys.Tab)
             {
-                KJABZZmUOn.Modified = true;
+                txtOutputFolder.Modified = true;
             }
         }
 
@@ -167,7 +167,7 @@ namespace FreeVideoToApp
         {
             LoadCategory((sender as ComboBox).SelectedIndex);
             // The index is saved so the same category can be selected again later.
-            u.Set(LastCategoryIndex_PN, (sender as ComboBox).SelectedIndex);
+            appProps.Set(LastCategoryIndex_PN, (sender as ComboBox).SelectedIndex);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -175,7 +175,7 @@ namespace FreeVideoToApp
         {
             if (Log.IsTraceEnabled)
                 Log.Trace("Mode changed");
-            VSrBMtYWOf.DoAction(Defs.ACT.CheckButtonsState.ToString(), null, null, null);
+            appExtender.DoAction(Defs.ACT.CheckButtonsState.ToString(), null, null, null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -195,7 +195,7 @@ namespace FreeVideoToApp
             {
                 // The extension is lowercased before the lookup, so Filter must hold lowercase
                 // extensions. Dropped files with other extensions are skipped without any message.
-                if (x.Filter.Contains(Path.GetExtension(files[i]).ToLower()))
+                if (openFileDialog.Filter.Contains(Path.GetExtension(files[i]).ToLower()))
                 {
                     // A file that cannot be added is reported after the drop, and the rest are
                     // still added.
@@ -211,10 +211,10 @@ namespace FreeVideoToApp
                 }
             }
 
-            if (JZoBREdmKA.Items.Count > 0)
-                JZoBREdmKA.EnsureVisible(JZoBREdmKA.Items.Count - 1);
+            if (lvFiles.Items.Count > 0)
+                lvFiles.EnsureVisible(lvFiles.Items.Count - 1);
 
-            hQTB6Z37qQ.AdjustOnFilesChange();
+            layoutAdjuster.AdjustOnFilesChange();
             RefreshButtons();
 
             if (errors.Length > 0)
@@ -233,33 +233,33 @@ namespace FreeVideoToApp
         {
             ListViewItem swippedItem;
 
-            JZoBREdmKA.BeginUpdate();
+            lvFiles.BeginUpdate();
             // SelectedIndices is in ascending order, so checking the first one is enough. If the
             // top row is selected, nothing moves and the block stays together.
-            if (JZoBREdmKA.SelectedIndices.Count != 0 && JZoBREdmKA.SelectedIndices[0] < 1)
+            if (lvFiles.SelectedIndices.Count != 0 && lvFiles.SelectedIndices[0] < 1)
             {
-                JZoBREdmKA.EndUpdate();
-                JZoBREdmKA.Focus();
+                lvFiles.EndUpdate();
+                lvFiles.Focus();
                 return;
             }
 
             // Going upward in ascending order lets each item take the slot above before the next
             // one moves, so adjacent selections shift as a group.
-            foreach (int i in JZoBREdmKA.SelectedIndices)
+            foreach (int i in lvFiles.SelectedIndices)
             {
                 // Clones are swapped in because the same ListViewItem cannot sit in two positions
                 // at once while the swap is in progress.
-                swippedItem = JZoBREdmKA.Items[i].Clone() as ListViewItem;
-                JZoBREdmKA.Items[i] = JZoBREdmKA.Items[i - 1].Clone() as ListViewItem;
-                JZoBREdmKA.Items[i - 1] = swippedItem;
-                JZoBREdmKA.Focus();
-                JZoBREdmKA.Items[i].Selected = false;
-                JZoBREdmKA.Items[i - 1].Focused = true;
-                JZoBREdmKA.Items[i - 1].Selected = true;
-                JZoBREdmKA.Items[i - 1].EnsureVisible();
+                swippedItem = lvFiles.Items[i].Clone() as ListViewItem;
+                lvFiles.Items[i] = lvFiles.Items[i - 1].Clone() as ListViewItem;
+                lvFiles.Items[i - 1] = swippedItem;
+                lvFiles.Focus();
+                lvFiles.Items[i].Selected = false;
+                lvFiles.Items[i - 1].Focused = true;
+                lvFiles.Items[i - 1].Selected = true;
+                lvFiles.Items[i - 1].EnsureVisible();
             }
 
-            JZoBREdmKA.EndUpdate();
+            lvFiles.EndUpdate();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -268,14 +268,14 @@ namespace FreeVideoToApp
             int selectedCount, index;
             ListViewItem swippedItem;
 
-            JZoBREdmKA.BeginUpdate();
-            selectedCount = JZoBREdmKA.SelectedIndices.Count;
+            lvFiles.BeginUpdate();
+            selectedCount = lvFiles.SelectedIndices.Count;
             // If the last selected index is the final row, nothing can move down, so the whole
             // move is cancelled.
-            if (selectedCount != 0 && JZoBREdmKA.SelectedIndices[selectedCount - 1] > JZoBREdmKA.Items.Count - 2)
+            if (selectedCount != 0 && lvFiles.SelectedIndices[selectedCount - 1] > lvFiles.Items.Count - 2)
             {
-                JZoBREdmKA.EndUpdate();
-                JZoBREdmKA.Focus();
+                lvFiles.EndUpdate();
+                lvFiles.Focus();
                 return;
             }
 
@@ -283,18 +283,18 @@ namespace FreeVideoToApp
             // back up by the item below it.
             for (int i = selectedCount - 1; i >= 0; --i)
             {
-                index = JZoBREdmKA.SelectedIndices[i];
-                swippedItem = JZoBREdmKA.Items[index].Clone() as ListViewItem;
-                JZoBREdmKA.Items[index] = JZoBREdmKA.Items[index + 1].Clone() as ListViewItem;
-                JZoBREdmKA.Items[index + 1] = swippedItem;
-                JZoBREdmKA.Focus();
-                JZoBREdmKA.Items[index].Selected = false;
-                JZoBREdmKA.Items[index + 1].Focused = true;
-                JZoBREdmKA.Items[index + 1].Selected = true;
-                JZoBREdmKA.Items[index + 1].EnsureVisible();
+                index = lvFiles.SelectedIndices[i];
+                swippedItem = lvFiles.Items[index].Clone() as ListViewItem;
+                lvFiles.Items[index] = lvFiles.Items[index + 1].Clone() as ListViewItem;
+                lvFiles.Items[index + 1] = swippedItem;
+                lvFiles.Focus();
+                lvFiles.Items[index].Selected = false;
+                lvFiles.Items[index + 1].Focused = true;
+                lvFiles.Items[index + 1].Selected = true;
+                lvFiles.Items[index + 1].EnsureVisible();
             }
 
-            JZoBREdmKA.EndUpdate();
+            lvFiles.EndUpdate();
         }
 
         #endregion

@@ -10,33 +10,33 @@ namespace FreeVideoToApp
 {
 	public sealed partial class Main : DvsMain
 	{
-		private bool tw5BxG3Z1c;
-		private bool hsVB9AtCLC;
-		private bool q;
-		private bool? s;
-		private int muGBSAfGBE;
-		private int yT1BpUkoNS;
+		private bool visualStylesDisabled;
+		private bool presetsRestored;
+		private bool hideProgressWhenDone;
+		private bool? iTunesInstalled;
+		private int playlistTimerElapsed;
+		private int playlistTimerDelay;
 		// Milliseconds the converter's thread waits when a file reaches 100 %, so that it can be seen.
-		private int rbvBU3maSu = 200;
-		private EventHandler ai;
-		private PropsProvider xCDB3XagkG;
+		private int completedItemPause = 200;
+		private EventHandler cancelHandler;
+		private PropsProvider presetEditorProps;
 
 		public Main()
 		{
 			InitializeComponent();
 			isFirstShow = true;
-			hQTB6Z37qQ = new LayoutAdjuster();
-			tEJBJ3RVOl = new AudioFilePlayer();
-			t = FrameworkLocalization.ResourceManager;
-			ai = delegate { Cancel(); };
+			layoutAdjuster = new LayoutAdjuster();
+			audioPlayer = new AudioFilePlayer();
+			localResourceManager = FrameworkLocalization.ResourceManager;
+			cancelHandler = delegate { Cancel(); };
 		}
 
 		private void txtOutputFolder_TextChanged(object sender, EventArgs e)
 		{
 			// Text that the program puts in the box (start, Browse) is the folder that conversion
 			// uses; typed text is checked when the box is left.
-			if (GetControlTag(sender) != null && !KJABZZmUOn.Modified)
-				u.Set(LastOutputFolder_PN, KJABZZmUOn.Text);
+			if (GetControlTag(sender) != null && !txtOutputFolder.Modified)
+				appProps.Set(LastOutputFolder_PN, txtOutputFolder.Text);
 		}
 
 		private void lvFilesList_SelectedIndexChanged(object sender, EventArgs e)
@@ -81,7 +81,7 @@ namespace FreeVideoToApp
 
 		private object GetMainActionItems()
 		{
-			return JZoBREdmKA.Items;
+			return lvFiles.Items;
 		}
 
 		private object GetOnConvertStatus()
@@ -91,18 +91,18 @@ namespace FreeVideoToApp
 
 		private ConversionInfo GetSrcFileInfo()
 		{
-			return JmeBLLMD0p != null && JmeBLLMD0p.Count > 0 ? (ConversionInfo)JmeBLLMD0p[0].Info : new ConversionInfo();
+			return conversionItems != null && conversionItems.Count > 0 ? (ConversionInfo)conversionItems[0].Info : new ConversionInfo();
 		}
 
 		private void RememberCategoryIndex(int categoryIndex)
 		{
-			u.Set(LastCategoryIndex_PN, categoryIndex);
+			appProps.Set(LastCategoryIndex_PN, categoryIndex);
 		}
 
 		private void PrepareCategorySelection()
 		{
 			// With no category selected, selecting one always refills the presets from the new list.
-			f6MWbhpl43.SelectedIndex = -1;
+			cmbCategory.SelectedIndex = -1;
 		}
 
 		private bool IsITunesInstalled()
@@ -112,7 +112,7 @@ namespace FreeVideoToApp
 
 		private void ProcessITunesPlaylist()
 		{
-			dJiW22LPCe.Enabled = false;
+			timerITunesPlaylistProcesser.Enabled = false;
 			foreach (string file in AVConv.KeptFiles)
 			{
 				if (Log.IsInfoEnabled)
@@ -121,7 +121,7 @@ namespace FreeVideoToApp
 			}
 		}
 
-		private string jPharXhGX()
+		private string GetTempFolder()
 		{
 			return Path.GetTempPath();
 		}
@@ -131,27 +131,27 @@ namespace FreeVideoToApp
 			return ((ConversionItem)((ListViewItem)item).Tag).FileName;
 		}
 
-		internal static void uwCOKTWONErPmad5bv(object form, object handler)
+		internal static void AddShownHandler(object form, object handler)
 		{
 			((Form)form).Shown += (EventHandler)handler;
 		}
 
-		internal static void enXx9VBgSHFP8DF8u6(object form, object icon)
+		internal static void SetFormIcon(object form, object icon)
 		{
 			((Form)form).Icon = (System.Drawing.Icon)icon;
 		}
 
-		internal static object jt4kSpSh6EQu3Nw9bP(object form)
+		internal static object GetFormIcon(object form)
 		{
 			return ((Form)form).Icon;
 		}
 
-		internal static void BLADyeVGdeXq7LmVOV(object milliseconds)
+		internal static void SleepMilliseconds(object milliseconds)
 		{
 			Thread.Sleep((int)milliseconds);
 		}
 
-		internal static void ap(object form, object text)
+		internal static void SetFormText(object form, object text)
 		{
 			((Form)form).Text = (string)text;
 		}

@@ -58,35 +58,35 @@ namespace FreeVideoToApp
 
 			this.Text = this.GetAppTitleWithVersion();
 
-			if ( this.hQTB6Z37qQ.Initialized )
-				this.hQTB6Z37qQ.HideCategories = this.RdjBwxNrbt.Categories.Count == 1 && this.RdjBwxNrbt.Categories[0] == "Default";
+			if ( this.layoutAdjuster.Initialized )
+				this.layoutAdjuster.HideCategories = this.presetCollection.Categories.Count == 1 && this.presetCollection.Categories[0] == "Default";
 
 			this.SetCaptionBase(this.GetAppTitleWithVersion(), true );
 
 			//--------------------------------------------
 			// refill the presets list without reacting to the selection change:
 
-			this.f6MWbhpl43.SelectedIndexChanged -= new EventHandler(this.onCategorySelectedIndexChanged);
+			this.cmbCategory.SelectedIndexChanged -= new EventHandler(this.onCategorySelectedIndexChanged);
 			// The handler is detached while refilling so the preset selection is not treated as a
 			// user change.
 			this.LoadCategoriesAndPresets();
-			this.f6MWbhpl43.SelectedIndexChanged += new EventHandler(this.onCategorySelectedIndexChanged);
+			this.cmbCategory.SelectedIndexChanged += new EventHandler(this.onCategorySelectedIndexChanged);
 
 			//--------------------------------------------
 			// apply theme:
 
-			if ( this.hQTB6Z37qQ.Initialized )
-				this.hQTB6Z37qQ.IsBorderless = this.themeLoader.IsBorderless;
+			if ( this.layoutAdjuster.Initialized )
+				this.layoutAdjuster.IsBorderless = this.themeLoader.IsBorderless;
 
 			//--------------------------------------------
 			if (Log.IsTraceEnabled)
 				Log.Trace("appextender.DoAction(" + Defs.ACT.OnCultureChanged.ToString() + ")");
-			this.VSrBMtYWOf.DoAction(Defs.ACT.OnCultureChanged.ToString(), this, null, null);
+			this.appExtender.DoAction(Defs.ACT.OnCultureChanged.ToString(), this, null, null);
 
 			//--------------------------------------------
 
-			if ( this.JZoBREdmKA.Items.Count > 0 )
-				this.lvFilesList_SelectedIndexChanged(this.JZoBREdmKA, new EventArgs());
+			if ( this.lvFiles.Items.Count > 0 )
+				this.lvFilesList_SelectedIndexChanged(this.lvFiles, new EventArgs());
 		}
 
 		private void ApplyCulture(string culture)
@@ -100,7 +100,7 @@ namespace FreeVideoToApp
 
 			if (Log.IsTraceEnabled)
 				Log.Trace("appextender.DoAction(" + Defs.ACT.OnCultureChanged.ToString() + ")");
-			this.VSrBMtYWOf.DoAction(Defs.ACT.OnCultureChanged.ToString(), this, null, null);
+			this.appExtender.DoAction(Defs.ACT.OnCultureChanged.ToString(), this, null, null);
 		}
 
 		//////////////////////////////////////////////////////////////////////
@@ -117,7 +117,7 @@ namespace FreeVideoToApp
 
 			if (Log.IsTraceEnabled)
 				Log.Trace("appextender.DoAction(" + Defs.ACT.OnAppThemeChanged.ToString() + ")");
-			this.VSrBMtYWOf.DoAction(Defs.ACT.OnAppThemeChanged.ToString(), this, this.themeLoader, null);
+			this.appExtender.DoAction(Defs.ACT.OnAppThemeChanged.ToString(), this, this.themeLoader, null);
 		}
 
 		public override void SetTheme(bool createBackgrounds)
@@ -126,11 +126,11 @@ namespace FreeVideoToApp
 			if ( !this.themeLoader.Loaded )
 				return;
 
-			this.JZoBREdmKA.BorderStyle = this.themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
-			this.KJABZZmUOn.BorderStyle = this.themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
+			this.lvFiles.BorderStyle = this.themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
+			this.txtOutputFolder.BorderStyle = this.themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
 
-			if ( this.hQTB6Z37qQ.Initialized )
-				this.hQTB6Z37qQ.Adjust(this.themeLoader.IsBorderless, true);
+			if ( this.layoutAdjuster.Initialized )
+				this.layoutAdjuster.Adjust(this.themeLoader.IsBorderless, true);
 
 			// Border styles are set before the base call so the base theme work sees the final
 			// borders.
@@ -142,7 +142,7 @@ namespace FreeVideoToApp
 		private void UpdateLinkLabelsVisibility(bool adjustHeader)
 		{
 			if ( adjustHeader )
-				this.hQTB6Z37qQ.Adjust(this.themeLoader.IsBorderless, adjustHeader);
+				this.layoutAdjuster.Adjust(this.themeLoader.IsBorderless, adjustHeader);
 
 			string showLinks = null;
 
@@ -151,11 +151,11 @@ namespace FreeVideoToApp
 
 			// Links are shown unless the theme's "ShowLinks" property is set to a false value; a
 			// missing or empty property counts as show.
-			this.EmIBtgJpA4.Visible = String.IsNullOrEmpty(showLinks) || !FormattingFunctions.IsFalseValue(showLinks);
-			this.FlBWNHPBQL.Visible = this.EmIBtgJpA4.Visible;
+			this.lblDonate.Visible = String.IsNullOrEmpty(showLinks) || !FormattingFunctions.IsFalseValue(showLinks);
+			this.lblCheckForUpdates.Visible = this.lblDonate.Visible;
 
 			if ( adjustHeader )
-				this.hQTB6Z37qQ.Invalidate();
+				this.layoutAdjuster.Invalidate();
 		}
 
 		//////////////////////////////////////////////////////////////////////
@@ -168,7 +168,7 @@ namespace FreeVideoToApp
 			string	filePath;
 			string	appFilePath;
 
-			this.RdjBwxNrbt = new PresetCollection();
+			this.presetCollection = new PresetCollection();
 
 			fileName = this.GetProfileXmlFileName();
 			filePath = Path.Combine(this.appRoamingDir, fileName);
@@ -192,16 +192,16 @@ namespace FreeVideoToApp
 
 			try
 			{
-				this.RdjBwxNrbt.Load(filePath);
+				this.presetCollection.Load(filePath);
 			}
 			catch ( Exception )
 			{
 				// Only one recovery attempt per run: if the restored default file also fails to
 				// load, give up instead of recursing forever.
-				if ( this.hsVB9AtCLC )
+				if ( this.presetsRestored )
 					return false;
 
-				this.hsVB9AtCLC = true;
+				this.presetsRestored = true;
 
 				// put the damaged file aside and start again from the default one
 				string backupPath = Path.GetDirectoryName(filePath) + Path.DirectorySeparatorChar.ToString() + Path.GetFileNameWithoutExtension(filePath) + ".corrupted" + Path.GetExtension(filePath);
@@ -222,34 +222,34 @@ namespace FreeVideoToApp
 
 		private void RefreshButtons()
 		{
-			this.NoDBsLkVEA.Enabled = this.JZoBREdmKA.SelectedIndices.Count > 0;
+			this.btnRemove.Enabled = this.lvFiles.SelectedIndices.Count > 0;
 
 			// With no real extender, this button simply follows the selection state; otherwise the
 			// extender decides.
-			if ( this.VSrBMtYWOf is DummyExtender )
-				this.bkdBHUZu4n.Enabled = this.NoDBsLkVEA.Enabled;
+			if ( this.appExtender is DummyExtender )
+				this.btnTags.Enabled = this.btnRemove.Enabled;
 			else
 			{
 				if ( Log.IsTraceEnabled )
 					Log.Trace("appextender.DoAction(" + Defs.ACT.CheckButtonsState.ToString() + ")");
-				this.VSrBMtYWOf.DoAction(Defs.ACT.CheckButtonsState.ToString(), null, null, null);
+				this.appExtender.DoAction(Defs.ACT.CheckButtonsState.ToString(), null, null, null);
 			}
 
-			this.v.Enabled = this.JZoBREdmKA.Items.Count > 0;
+			this.btnClear.Enabled = this.lvFiles.Items.Count > 0;
 
 			// Reordering needs a selection and at least two items.
-			this.X0JWKafkZF.Enabled = this.JZoBREdmKA.SelectedIndices.Count != 0 && this.JZoBREdmKA.Items.Count > 1;
+			this.btnMoveDown.Enabled = this.lvFiles.SelectedIndices.Count != 0 && this.lvFiles.Items.Count > 1;
 			// Moving down is disabled if any selected item is already last, because the whole
 			// selection moves together.
-			foreach ( int index in this.JZoBREdmKA.SelectedIndices )
-				if ( index == this.JZoBREdmKA.Items.Count - 1 )
-					this.X0JWKafkZF.Enabled = false;
+			foreach ( int index in this.lvFiles.SelectedIndices )
+				if ( index == this.lvFiles.Items.Count - 1 )
+					this.btnMoveDown.Enabled = false;
 
-			this.a1NWwNR1am.Enabled = this.JZoBREdmKA.SelectedIndices.Count != 0 && this.JZoBREdmKA.Items.Count > 1;
+			this.btnMoveUp.Enabled = this.lvFiles.SelectedIndices.Count != 0 && this.lvFiles.Items.Count > 1;
 			// Moving up is disabled if any selected item is already first, for the same reason.
-			foreach ( int index in this.JZoBREdmKA.SelectedIndices )
+			foreach ( int index in this.lvFiles.SelectedIndices )
 				if ( index == 0 )
-					this.a1NWwNR1am.Enabled = false;
+					this.btnMoveUp.Enabled = false;
 		}
 
 		//////////////////////////////////////////////////////////////////////
@@ -260,11 +260,11 @@ namespace FreeVideoToApp
 		{
 			// Falls back to the personal profile folder when no settings object exists or no
 			// folder has been remembered yet.
-			if ( this.u == null ||
-			     String.IsNullOrEmpty(this.u.GetString(LastOutputFolder_PN)) )
+			if ( this.appProps == null ||
+			     String.IsNullOrEmpty(this.appProps.GetString(LastOutputFolder_PN)) )
 				return this.appPersonalProfileDir;
 			// The stored path gets one separator at its end.
-			return this.u.GetString(LastOutputFolder_PN) + (this.u.GetString(LastOutputFolder_PN).EndsWith(Path.DirectorySeparatorChar.ToString()) ? "" : Path.DirectorySeparatorChar.ToString());
+			return this.appProps.GetString(LastOutputFolder_PN) + (this.appProps.GetString(LastOutputFolder_PN).EndsWith(Path.DirectorySeparatorChar.ToString()) ? "" : Path.DirectorySeparatorChar.ToString());
 		}
 
 		private void Cancel()
@@ -274,7 +274,7 @@ namespace FreeVideoToApp
 			if (Log.IsTraceEnabled)
 				Log.Trace("Cancelling.");
 
-			this.VSrBMtYWOf.DoAction(Defs.ACT.OnProcessingCancelled.ToString(), this, null, null);
+			this.appExtender.DoAction(Defs.ACT.OnProcessingCancelled.ToString(), this, null, null);
 		}
 
 		//////////////////////////////////////////////////////////////////////

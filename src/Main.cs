@@ -18,44 +18,44 @@ namespace FreeVideoToApp {
 		private IAVConverter AVConv {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get {
-				if(C9VBKBKKE6 == null) {
-					C9VBKBKKE6 = new DVDVideoSoft.AVConverter.AVConverter(Log);
+				if(converter == null) {
+					converter = new DVDVideoSoft.AVConverter.AVConverter(Log);
 
 					// TagWriter returns null when the tag writer failed to initialize, so the
 					// converter is initialized with a possibly null tag writer.
-					C9VBKBKKE6.Init(TagWriter, propman, false);
+					converter.Init(TagWriter, propman, false);
 
-					C9VBKBKKE6.ProgressChanged += this.OnConverterProgressChanged;
-					C9VBKBKKE6.Complete += this.OnWorkerCompleted;
-					C9VBKBKKE6.ItemProcessed += this.OnItemProcessed;
-					C9VBKBKKE6.ProceedToNextItem += this.OnProceedToNextItem;
+					converter.ProgressChanged += this.OnConverterProgressChanged;
+					converter.Complete += this.OnWorkerCompleted;
+					converter.ItemProcessed += this.OnItemProcessed;
+					converter.ProceedToNextItem += this.OnProceedToNextItem;
 
 					// The progress form is created here if it does not exist yet, and the
 					// converter's readiness handler is attached to it.
-					uwCOKTWONErPmad5bv(ProgressForm, new System.EventHandler(C9VBKBKKE6.ClientIsReadyToReceiveNotifications));
+					AddShownHandler(ProgressForm, new System.EventHandler(converter.ClientIsReadyToReceiveNotifications));
 				}
 				// The temp path is reapplied on every access, not only on creation, so a change
 				// made after the converter exists still takes effect on its next use.
-				C9VBKBKKE6.SetTempPath(jPharXhGX());
-				return C9VBKBKKE6;
+				converter.SetTempPath(GetTempFolder());
+				return converter;
 			}
 		}
 
 		private IMediaTagsWriter TagWriter {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get {
-				if(r == null) {
-					r = new DVDVideoSoft.AVConverter.MediaTagsWriter();
-					r.Init(propman);
+				if(tagsWriter == null) {
+					tagsWriter = new DVDVideoSoft.AVConverter.MediaTagsWriter();
+					tagsWriter.Init(propman);
 
-					if(r.Initialized)
-						r.SetLogger(Log);
+					if(tagsWriter.Initialized)
+						tagsWriter.SetLogger(Log);
 				}
 
 				// A writer that failed Init is kept in the field and never retried; every later
 				// access returns null.
-				if(r.Initialized)
-					return r;
+				if(tagsWriter.Initialized)
+					return tagsWriter;
 
 				return null;
 			}
@@ -64,60 +64,60 @@ namespace FreeVideoToApp {
 		private FormProgress ProgressForm {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get {
-				if(VafBaocLdd == null) {
-					VafBaocLdd = new FormProgress(this.ai, this);
-					VafBaocLdd.ShowProgressInCaption = false;
+				if(progressForm == null) {
+					progressForm = new FormProgress(this.cancelHandler, this);
+					progressForm.ShowProgressInCaption = false;
 
-					enXx9VBgSHFP8DF8u6(VafBaocLdd, jt4kSpSh6EQu3Nw9bP(this));
-					locMgr.Add(VafBaocLdd);
+					SetFormIcon(progressForm, GetFormIcon(this));
+					locMgr.Add(progressForm);
 				}
-				return VafBaocLdd;
+				return progressForm;
 			}
 		}
 
 		private OptionsForm OptionsDialog {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get {
-				if(qToBi3wqds == null) {
-					qToBi3wqds = new OptionsForm(this);
-					enXx9VBgSHFP8DF8u6(qToBi3wqds, jt4kSpSh6EQu3Nw9bP(this));
-					qToBi3wqds.CultureChanged += this.ApplyCulture;
-					qToBi3wqds.AppThemeChanged += this.ApplyTheme;
-					qToBi3wqds.CheckUpdatesClicked += this.CheckForUpdates;
+				if(optionsForm == null) {
+					optionsForm = new OptionsForm(this);
+					SetFormIcon(optionsForm, GetFormIcon(this));
+					optionsForm.CultureChanged += this.ApplyCulture;
+					optionsForm.AppThemeChanged += this.ApplyTheme;
+					optionsForm.CheckUpdatesClicked += this.CheckForUpdates;
 					Log.Trace("creating options form object");
 
-					VSrBMtYWOf.DoAction(Defs.ACT.ModifyOptionsForm.ToString(), qToBi3wqds, null, null);
-					locMgr.Add(qToBi3wqds);
+					appExtender.DoAction(Defs.ACT.ModifyOptionsForm.ToString(), optionsForm, null, null);
+					locMgr.Add(optionsForm);
 				}
-				return qToBi3wqds;
+				return optionsForm;
 			}
 		}
 
 		private NameFormatForm NameFormatDialog {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get {
-				if(JrUBVGwvna == null) {
-					JrUBVGwvna = new NameFormatForm(Localizer.Loc_Texts[661], appRegKey, false);
-					enXx9VBgSHFP8DF8u6(JrUBVGwvna, jt4kSpSh6EQu3Nw9bP(this));
-					locMgr.Add(JrUBVGwvna);
+				if(nameFormatForm == null) {
+					nameFormatForm = new NameFormatForm(Localizer.Loc_Texts[661], appRegKey, false);
+					SetFormIcon(nameFormatForm, GetFormIcon(this));
+					locMgr.Add(nameFormatForm);
 				}
-				return JrUBVGwvna;
+				return nameFormatForm;
 			}
 		}
 
 		private TagsForm TagsDialog {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get {
-				if(owXBQgnofA == null) {
-					owXBQgnofA = new TagsForm(Log);
+				if(tagsForm == null) {
+					tagsForm = new TagsForm(Log);
 
-					enXx9VBgSHFP8DF8u6(owXBQgnofA, jt4kSpSh6EQu3Nw9bP(this));
-					locMgr.Add(owXBQgnofA);
+					SetFormIcon(tagsForm, GetFormIcon(this));
+					locMgr.Add(tagsForm);
 
 					// The props provider is created only together with the first TagsDialog.
-					p7SB0FAH5D = new DVDVideoSoft.Utils.PropsProvider(new RegistryPropsReader(appRegKey));
+					tagsProps = new DVDVideoSoft.Utils.PropsProvider(new RegistryPropsReader(appRegKey));
 				}
-				return owXBQgnofA;
+				return tagsForm;
 			}
 		}
 
@@ -127,19 +127,19 @@ namespace FreeVideoToApp {
 				// Unlike the other dialogs, this is not cached. Each access fetches the object
 				// again, subscribes its theme handler again and adds it to locMgr again, so
 				// repeated calls add duplicate subscriptions and registrations.
-				NLVBYdLmMf = propman.GetCodeObject(Main.PresetEditor_PN) as DVDVideoSoft.PresetEditor.IPresetEditor;
+				presetEditor = propman.GetCodeObject(Main.PresetEditor_PN) as DVDVideoSoft.PresetEditor.IPresetEditor;
 
-				if(NLVBYdLmMf != null) {
-					systemThemeChangedEvent += (NLVBYdLmMf as ILocalizable).OnSystemThemeChanged;
-					locMgr.Add((ILocalizable)NLVBYdLmMf);
+				if(presetEditor != null) {
+					systemThemeChangedEvent += (presetEditor as ILocalizable).OnSystemThemeChanged;
+					locMgr.Add((ILocalizable)presetEditor);
 
-					enXx9VBgSHFP8DF8u6(NLVBYdLmMf, jt4kSpSh6EQu3Nw9bP(this));
+					SetFormIcon(presetEditor, GetFormIcon(this));
 				}
 
-				xCDB3XagkG = new DVDVideoSoft.Utils.PropsProvider(new RegistryPropsReader(appRegKey));
-				WYvBnWD683 = new System.Windows.Forms.ToolTip(y86B5sLsoj);
+				presetEditorProps = new DVDVideoSoft.Utils.PropsProvider(new RegistryPropsReader(appRegKey));
+				toolTip = new System.Windows.Forms.ToolTip(components);
 
-				return NLVBYdLmMf;
+				return presetEditor;
 			}
 		}
 
@@ -147,12 +147,12 @@ namespace FreeVideoToApp {
 		public override void OnSystemThemeChanged(bool visualStylesEnabled) {
 			base.OnSystemThemeChanged(visualStylesEnabled);
 
-			ab.AdjustTheme();
+			cmbPreset.AdjustTheme();
 			UpdateLinkLabelsVisibility(true);
 
 			// This flag holds the inverse of the base class's visualStylesEnabled, which is read
 			// after base.OnSystemThemeChanged has run.
-			tw5BxG3Z1c = !this.visualStylesEnabled;
+			visualStylesDisabled = !this.visualStylesEnabled;
 
 			SetTheme(false);
 		}
@@ -162,7 +162,7 @@ namespace FreeVideoToApp {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get {
 				bool b = false;
-				IEnumerator e = (JZoBREdmKA.Items.GetEnumerator());
+				IEnumerator e = (lvFiles.Items.GetEnumerator());
 				try {
 					while(e.MoveNext()) {
 						ListViewItem i = (ListViewItem)(e.Current);
@@ -198,17 +198,17 @@ namespace FreeVideoToApp {
 				Log.Trace(MyStrings.Loc_Texts[796]);
 
 			// The last argument is true when the item ended with an error.
-			VSrBMtYWOf.DoAction(Defs.ACT.OnItemComplete.ToString(), null, JmeBLLMD0p[o.Index], (o.State as DVDVideoSoft.Utils.BasicErrorInfo) != null);
+			appExtender.DoAction(Defs.ACT.OnItemComplete.ToString(), null, conversionItems[o.Index], (o.State as DVDVideoSoft.Utils.BasicErrorInfo) != null);
 
 			DVDVideoSoft.Utils.BasicErrorInfo errorInfo = o.State as DVDVideoSoft.Utils.BasicErrorInfo;
 			if(errorInfo != null) {
-				dfJBOht5Ys.RemoveLastProcessString();
+				progressDlg.RemoveLastProcessString();
 				// Two strings are dropped: the in-progress marker and the line naming the current
 				// file, which OnProceedToNextItem added. Both are replaced by an error-colored
 				// line and a fresh in-progress marker, so the list keeps its two-line tail.
-				dfJBOht5Ys.RemoveLastProcessString();
+				progressDlg.RemoveLastProcessString();
 
-				StringBuilder err_msg = new StringBuilder(JmeBLLMD0p[o.Index].FileName);
+				StringBuilder err_msg = new StringBuilder(conversionItems[o.Index].FileName);
 				DVDVideoSoft.AppFxApi.MediaConvertionException MediaConvertionException = errorInfo.Exc as DVDVideoSoft.AppFxApi.MediaConvertionException;
 
 				if(MediaConvertionException != null) {
@@ -219,8 +219,8 @@ namespace FreeVideoToApp {
 						err_msg.AppendFormat(MyStrings.Loc_Texts[878], MyStrings.Loc_Texts[894]);
 				}
 
-				dfJBOht5Ys.AddProcessString(new DVDVideoSoft.AppFxApi.ProcessingString(err_msg.ToString(), dfJBOht5Ys.GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Error)));
-				dfJBOht5Ys.AddProcessString(new DVDVideoSoft.AppFxApi.ProcessingString(DVDVideoSoft.AppFxApi.ProcessingString.StringKind.InProgress));
+				progressDlg.AddProcessString(new DVDVideoSoft.AppFxApi.ProcessingString(err_msg.ToString(), progressDlg.GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Error)));
+				progressDlg.AddProcessString(new DVDVideoSoft.AppFxApi.ProcessingString(DVDVideoSoft.AppFxApi.ProcessingString.StringKind.InProgress));
 			}
 
 			if(Log.IsTraceEnabled)
@@ -238,12 +238,12 @@ namespace FreeVideoToApp {
 			// handled.
 			if(this.InvokeRequired) {
 				if(state.IsTotal)
-					dfJBOht5Ys.SetTotalProgress((int)(state.Value));
+					progressDlg.SetTotalProgress((int)(state.Value));
 				else
-					dfJBOht5Ys.SetProgress((int)(state.Value));
+					progressDlg.SetProgress((int)(state.Value));
 
 				if(o.ProgressPercentage == 100)
-					BLADyeVGdeXq7LmVOV(rbvBU3maSu);
+					SleepMilliseconds(completedItemPause);
 
 				var handler = new System.EventHandler<System.ComponentModel.ProgressChangedEventArgs>(this.OnConverterProgressChanged);
 				object[] args = new object[] { e, o};
@@ -257,7 +257,7 @@ namespace FreeVideoToApp {
 				StringBuilder err_msg = new StringBuilder();
 				err_msg.AppendFormat(MyStrings.Loc_Texts[766], state.Value, GetAppTitleWithVersion());
 
-				ap(this, err_msg.ToString());
+				SetFormText(this, err_msg.ToString());
 			}
 		}
 
@@ -275,10 +275,10 @@ namespace FreeVideoToApp {
 			// Only the trailing in-progress marker is removed here, so the previous file's line
 			// stays in the list. The new file's name and a new marker are then appended, and
 			// progress is reset to 1 for the next item.
-			dfJBOht5Ys.RemoveLastProcessString();
-			dfJBOht5Ys.SetProgress(1);
-			dfJBOht5Ys.AddProcessString(new DVDVideoSoft.AppFxApi.ProcessingString(JmeBLLMD0p[e.Value].FileName, dfJBOht5Ys.GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Current)));
-			dfJBOht5Ys.AddProcessString(new DVDVideoSoft.AppFxApi.ProcessingString(DVDVideoSoft.AppFxApi.ProcessingString.StringKind.InProgress));
+			progressDlg.RemoveLastProcessString();
+			progressDlg.SetProgress(1);
+			progressDlg.AddProcessString(new DVDVideoSoft.AppFxApi.ProcessingString(conversionItems[e.Value].FileName, progressDlg.GetColor(DVDVideoSoft.AppFxApi.ProgressColorKind.Current)));
+			progressDlg.AddProcessString(new DVDVideoSoft.AppFxApi.ProcessingString(DVDVideoSoft.AppFxApi.ProcessingString.StringKind.InProgress));
 		}
 
 	}

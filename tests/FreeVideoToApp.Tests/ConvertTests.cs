@@ -16,9 +16,9 @@ namespace FreeVideoToApp.Tests
 		static Main StartInto(string outDir, int category, int preset)
 		{
 			Main main = TestApp.Start();
-			TestApp.Get<TextBox>(main, "KJABZZmUOn").Text = outDir;
-			TestApp.Get<ComboBox>(main, "f6MWbhpl43").SelectedIndex = category;
-			TestApp.Get<ComboBox>(main, "ab").SelectedIndex = preset;
+			TestApp.Get<TextBox>(main, "txtOutputFolder").Text = outDir;
+			TestApp.Get<ComboBox>(main, "cmbCategory").SelectedIndex = category;
+			TestApp.Get<ComboBox>(main, "cmbPreset").SelectedIndex = preset;
 			return main;
 		}
 
@@ -43,8 +43,8 @@ namespace FreeVideoToApp.Tests
 				Assert.Equal("Success", lines.Last());
 				Assert.Equal(Functions.FinishSound.Success, Functions.LastFinishSound);
 
-				TestApp.Get<ComboBox>(main, "f6MWbhpl43").SelectedIndex = 1;
-				TestApp.Get<ComboBox>(main, "ab").SelectedIndex = 0;
+				TestApp.Get<ComboBox>(main, "cmbCategory").SelectedIndex = 1;
+				TestApp.Get<ComboBox>(main, "cmbPreset").SelectedIndex = 0;
 				TestApp.Call(main, "MenuItemClear_Click", null, EventArgs.Empty);
 				main.AddFileToList(TestApp.Clip("b.avi"));
 				TestApp.Convert(main, "ButtonConvert_Click");
@@ -91,7 +91,7 @@ namespace FreeVideoToApp.Tests
 				});
 				TestApp.Call(main, "ButtonConvert_Click", null, EventArgs.Empty);
 				Assert.True(cancelled);
-				Assert.False(TestApp.Get<FormProgress>(main, "VafBaocLdd").Visible);
+				Assert.False(TestApp.Get<FormProgress>(main, "progressForm").Visible);
 				Assert.Empty(Directory.GetFiles(outDir));
 			}
 		}
@@ -102,7 +102,7 @@ namespace FreeVideoToApp.Tests
 			using (Main main = StartInto(Path.Combine(TestApp.Home, "out-shutdown"), 1, 0))
 			{
 				main.AddFileToList(TestApp.Clip("a.avi"));
-				TestApp.Get<PropsProvider>(main, "Wy6BlNERdc").Set(OptionsForm.ConvertShutdown_PN, 1);
+				TestApp.Get<PropsProvider>(main, "optionsProps").Set(OptionsForm.ConvertShutdown_PN, 1);
 				int before = Functions.ShutdownRequests;
 				TestApp.Call(main, "ButtonConvert_Click", null, EventArgs.Empty);
 				Assert.Equal(before + 1, Functions.ShutdownRequests);

@@ -16,9 +16,9 @@ namespace FreeVideoToApp.Tests
 		{
 			Main main = TestApp.Start();
 			Directory.CreateDirectory(outDir);
-			TestApp.Get<TextBox>(main, "KJABZZmUOn").Text = outDir;
-			TestApp.Get<ComboBox>(main, "f6MWbhpl43").SelectedIndex = category;
-			TestApp.Get<ComboBox>(main, "ab").SelectedIndex = preset;
+			TestApp.Get<TextBox>(main, "txtOutputFolder").Text = outDir;
+			TestApp.Get<ComboBox>(main, "cmbCategory").SelectedIndex = category;
+			TestApp.Get<ComboBox>(main, "cmbPreset").SelectedIndex = preset;
 			foreach (string clip in clips)
 				main.AddFileToList(TestApp.Clip(clip));
 			return main;
@@ -26,7 +26,7 @@ namespace FreeVideoToApp.Tests
 
 		static void Select(Main main, int row)
 		{
-			TestApp.Get<SkinListView>(main, "JZoBREdmKA").Items[row].Selected = true;
+			TestApp.Get<SkinListView>(main, "lvFiles").Items[row].Selected = true;
 			Application.DoEvents();
 		}
 
@@ -44,8 +44,8 @@ namespace FreeVideoToApp.Tests
 		{
 			using (Main main = StartWith(TestApp.Home, 0, 0, "s.mp3"))
 			{
-				Button play = TestApp.Get<Button>(main, "HJqWaV9vI2");
-				AudioFilePlayer player = TestApp.Get<AudioFilePlayer>(main, "tEJBJ3RVOl");
+				Button play = TestApp.Get<Button>(main, "btnPlay");
+				AudioFilePlayer player = TestApp.Get<AudioFilePlayer>(main, "audioPlayer");
 				Select(main, 0);
 				TestApp.Call(main, "buttonPlayFile_OnClick", play, EventArgs.Empty);
 				Assert.True(player.IsOpen);

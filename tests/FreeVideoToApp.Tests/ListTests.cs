@@ -13,12 +13,12 @@ namespace FreeVideoToApp.Tests
 	{
 		static string[] Rows(Main main)
 		{
-			return TestApp.Get<SkinListView>(main, "JZoBREdmKA").Items.Cast<ListViewItem>().Select(i => Path.GetFileName(i.Text)).ToArray();
+			return TestApp.Get<SkinListView>(main, "lvFiles").Items.Cast<ListViewItem>().Select(i => Path.GetFileName(i.Text)).ToArray();
 		}
 
 		static void Select(Main main, params int[] rows)
 		{
-			SkinListView list = TestApp.Get<SkinListView>(main, "JZoBREdmKA");
+			SkinListView list = TestApp.Get<SkinListView>(main, "lvFiles");
 			list.SelectedItems.Clear();
 			foreach (int row in rows)
 				list.Items[row].Selected = true;
@@ -33,11 +33,11 @@ namespace FreeVideoToApp.Tests
 			File.WriteAllText(bad, "not a video");
 			using (Main main = TestApp.Start())
 			{
-				OpenFileDialog dialog = TestApp.Get<OpenFileDialog>(main, "x");
+				OpenFileDialog dialog = TestApp.Get<OpenFileDialog>(main, "openFileDialog");
 				TestApp.AnswerFileDialog(dialog, a, b);
 				TestApp.Call(main, "ButtonAddFile_Click", null, EventArgs.Empty);
 				Assert.Equal(new[] { "a.avi", "b.avi" }, Rows(main));
-				Assert.Equal("00:00:01", TestApp.Get<SkinListView>(main, "JZoBREdmKA").Items[1].SubItems[1].Text);
+				Assert.Equal("00:00:01", TestApp.Get<SkinListView>(main, "lvFiles").Items[1].SubItems[1].Text);
 
 				TestApp.AnswerFileDialog(dialog, a, bad);
 				var messages = TestApp.AnswerMessageBox();
@@ -72,8 +72,8 @@ namespace FreeVideoToApp.Tests
 			{
 				foreach (string name in new[] { "a.avi", "b.avi", "c.mp4", "d.avi" })
 					main.AddFileToList(TestApp.Clip(name));
-				Button remove = TestApp.Get<Button>(main, "NoDBsLkVEA"), clear = TestApp.Get<Button>(main, "v");
-				Button up = TestApp.Get<Button>(main, "a1NWwNR1am"), down = TestApp.Get<Button>(main, "X0JWKafkZF");
+				Button remove = TestApp.Get<Button>(main, "btnRemove"), clear = TestApp.Get<Button>(main, "btnClear");
+				Button up = TestApp.Get<Button>(main, "btnMoveUp"), down = TestApp.Get<Button>(main, "btnMoveDown");
 
 				Select(main, 3);
 				Assert.True(remove.Enabled && up.Enabled && !down.Enabled);
@@ -103,16 +103,16 @@ namespace FreeVideoToApp.Tests
 			{
 				main.AddFileToList(TestApp.Clip("b.avi"));
 				main.AddFileToList(TestApp.Clip("a.avi"));
-				TestApp.AnswerFileDialog(TestApp.Get<SaveFileDialog>(main, "Y54WEQj836"), list);
+				TestApp.AnswerFileDialog(TestApp.Get<SaveFileDialog>(main, "saveListDialog"), list);
 				TestApp.Call(main, "doExportImport", null, EventArgs.Empty);
 				TestApp.Call(main, "MenuItemClear_Click", null, EventArgs.Empty);
 
-				TestApp.AnswerFileDialog(TestApp.Get<OpenFileDialog>(main, "cxvWdwH9rq"), list);
+				TestApp.AnswerFileDialog(TestApp.Get<OpenFileDialog>(main, "openListDialog"), list);
 				TestApp.Call(main, "doImportFile", null, EventArgs.Empty);
 				Assert.Equal(new[] { "b.avi", "a.avi" }, Rows(main));
 
 				File.AppendAllText(list, "\n" + TestApp.Clip("b.avi"));
-				TestApp.AnswerFileDialog(TestApp.Get<OpenFileDialog>(main, "cxvWdwH9rq"), list);
+				TestApp.AnswerFileDialog(TestApp.Get<OpenFileDialog>(main, "openListDialog"), list);
 				var messages = TestApp.AnswerMessageBox();
 				TestApp.Call(main, "doImportFile", null, EventArgs.Empty);
 				Assert.Equal(new[] { "b.avi", "a.avi" }, Rows(main));
@@ -125,7 +125,7 @@ namespace FreeVideoToApp.Tests
 		{
 			using (Main main = TestApp.Start())
 			{
-				TextBox box = TestApp.Get<TextBox>(main, "KJABZZmUOn");
+				TextBox box = TestApp.Get<TextBox>(main, "txtOutputFolder");
 				string last = box.Text;
 				box.Modified = true;
 				box.Text = "relative/folder";
@@ -152,12 +152,12 @@ namespace FreeVideoToApp.Tests
 			string chosen = Path.Combine(TestApp.Home, "browsed");
 			Directory.CreateDirectory(chosen);
 			Main main = TestApp.Start();
-			FolderBrowserDialog dialog = TestApp.Get<FolderBrowserDialog>(main, "VLXBr0UhPh");
+			FolderBrowserDialog dialog = TestApp.Get<FolderBrowserDialog>(main, "folderBrowserDialog");
 			TestApp.OnModal<Form>(form => { dialog.SelectedPath = chosen; form.DialogResult = DialogResult.OK; return true; }, "DialogForm");
 			TestApp.Call(main, "btnBrowse_Click", null, EventArgs.Empty);
 			Assert.Equal(chosen + "/", TestApp.Call(main, "GetLastOutFolder"));
 			main = TestApp.Restart(main);
-			Assert.Equal(chosen, TestApp.Get<TextBox>(main, "KJABZZmUOn").Text.TrimEnd('/'));
+			Assert.Equal(chosen, TestApp.Get<TextBox>(main, "txtOutputFolder").Text.TrimEnd('/'));
 			main.Close();
 		}
 	}

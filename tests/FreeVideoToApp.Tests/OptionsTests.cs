@@ -30,7 +30,7 @@ namespace FreeVideoToApp.Tests
 			Assert.Equal(1, Stored(OptionsForm.ConvertShutdown_PN));
 
 			main = TestApp.Restart(main);
-			Assert.Equal(1, TestApp.Get<PropsProvider>(main, "Wy6BlNERdc").Get(OptionsForm.ConvertShutdown_PN, 0));
+			Assert.Equal(1, TestApp.Get<PropsProvider>(main, "optionsProps").Get(OptionsForm.ConvertShutdown_PN, 0));
 			TestApp.OnModal<OptionsForm>(form =>
 			{
 				Assert.True(TestApp.Find<CheckBox>(form, "shutdowCheckBox").Checked);
@@ -57,9 +57,9 @@ namespace FreeVideoToApp.Tests
 					return true;
 				});
 				TestApp.Call(main, "Main_OnActivated", null, EventArgs.Empty);
-				Assert.Equal(new[] { "Film", "Ton", "Geräte" }, TestApp.Get<ComboBox>(main, "f6MWbhpl43").Items.Cast<string>());
-				Assert.Equal(BorderStyle.None, TestApp.Get<SkinListView>(main, "JZoBREdmKA").BorderStyle);
-				Assert.False(TestApp.Get<Label>(main, "EmIBtgJpA4").Visible);
+				Assert.Equal(new[] { "Film", "Ton", "Geräte" }, TestApp.Get<ComboBox>(main, "cmbCategory").Items.Cast<string>());
+				Assert.Equal(BorderStyle.None, TestApp.Get<SkinListView>(main, "lvFiles").BorderStyle);
+				Assert.False(TestApp.Get<Label>(main, "lblDonate").Visible);
 				Assert.Equal("Flat", Stored("CurrentTheme"));
 
 				// Another language alone leaves the links that the theme hides hidden.
@@ -71,8 +71,8 @@ namespace FreeVideoToApp.Tests
 					return true;
 				});
 				TestApp.Call(main, "Main_OnActivated", null, EventArgs.Empty);
-				Assert.Equal("Video", TestApp.Get<ComboBox>(main, "f6MWbhpl43").Items[0]);
-				Assert.False(TestApp.Get<Label>(main, "EmIBtgJpA4").Visible);
+				Assert.Equal("Video", TestApp.Get<ComboBox>(main, "cmbCategory").Items[0]);
+				Assert.False(TestApp.Get<Label>(main, "lblDonate").Visible);
 			}
 		}
 
@@ -115,12 +115,12 @@ namespace FreeVideoToApp.Tests
 				return true;
 			});
 			TestApp.Call(main, "buttonEdit_Click", null, EventArgs.Empty);
-			Assert.Equal("Audio", TestApp.Get<ComboBox>(main, "f6MWbhpl43").SelectedItem);
-			Assert.Equal("WAV", TestApp.Get<ComboBox>(main, "ab").SelectedItem.ToString());
+			Assert.Equal("Audio", TestApp.Get<ComboBox>(main, "cmbCategory").SelectedItem);
+			Assert.Equal("WAV", TestApp.Get<ComboBox>(main, "cmbPreset").SelectedItem.ToString());
 
 			main = TestApp.Restart(main);
-			TestApp.Get<ComboBox>(main, "f6MWbhpl43").SelectedIndex = 1;
-			Assert.Contains("WAV", TestApp.Get<ComboBox>(main, "ab").Items.Cast<object>().Select(i => i.ToString()));
+			TestApp.Get<ComboBox>(main, "cmbCategory").SelectedIndex = 1;
+			Assert.Contains("WAV", TestApp.Get<ComboBox>(main, "cmbPreset").Items.Cast<object>().Select(i => i.ToString()));
 			main.Close();
 		}
 
@@ -139,7 +139,7 @@ namespace FreeVideoToApp.Tests
 				});
 				TestApp.Call(main, "buttonEdit_Click", null, EventArgs.Empty);
 				Assert.Equal(before, File.ReadAllText(UserPresets));
-				Assert.Equal("MP4 (H.264, AAC)", TestApp.Get<ComboBox>(main, "ab").SelectedItem.ToString());
+				Assert.Equal("MP4 (H.264, AAC)", TestApp.Get<ComboBox>(main, "cmbPreset").SelectedItem.ToString());
 			}
 		}
 
@@ -149,7 +149,7 @@ namespace FreeVideoToApp.Tests
 			TestApp.Start().Close();
 			File.WriteAllText(UserPresets, "<Presets><Preset>");
 			using (Main main = TestApp.Start(false))
-				Assert.Equal(3, TestApp.Get<ComboBox>(main, "f6MWbhpl43").Items.Count);
+				Assert.Equal(3, TestApp.Get<ComboBox>(main, "cmbCategory").Items.Count);
 			Assert.Equal("<Presets><Preset>", File.ReadAllText(Path.ChangeExtension(UserPresets, ".corrupted (1).xml")));
 		}
 	}

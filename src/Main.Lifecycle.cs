@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DVDVideoSoft.AppFx;
 using DVDVideoSoft.AppFxApi;
 using DVDVideoSoft.Utils;
-using Interfaces = System;
 namespace FreeVideoToApp
 {
 
@@ -19,9 +18,9 @@ namespace FreeVideoToApp
 		private DVDVideoSoft.AppFxApi.IAVConverter converter;
 		private DVDVideoSoft.AppFxApi.IMediaTagsWriter tagsWriter;
 		private DVDVideoSoft.AppFxApi.IAppExtender appExtender;
-		private Interfaces::Boolean isFirstShow; 
+		private bool isFirstShow; 
 		private System.Object syncObject;
-		private Interfaces::String currentFileName;
+		private string currentFileName;
 		private System.Resources.ResourceManager resourceManager;
 		private System.Resources.ResourceManager localResourceManager;
 		private DVDVideoSoft.DialogForms.FormProgress progressForm;
@@ -38,12 +37,12 @@ namespace FreeVideoToApp
 		private System.Collections.Generic.IList<DVDVideoSoft.Utils.ConversionItem> conversionItems;
 		private FreeVideoToApp.Main.LayoutAdjuster layoutAdjuster;
 		private System.Windows.Forms.ToolTip toolTip;
-		private Interfaces::Int32 totalFiles; 
-		private Interfaces::Int32 currentFileIndex; 
-		private Interfaces::Int32 convertedFiles; 
-		private Interfaces::Boolean isConverting; 
-		private Interfaces::Boolean isCancelled; 
-		private Interfaces::Int32 failedFiles; 
+		private int totalFiles; 
+		private int currentFileIndex; 
+		private int convertedFiles; 
+		private bool isConverting; 
+		private bool isCancelled; 
+		private int failedFiles; 
 		private System.Collections.Generic.IList<System.Windows.Forms.Control> relocatedControls;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.TextBox txtOutputFolder;
@@ -93,17 +92,17 @@ namespace FreeVideoToApp
 		private System.Windows.Forms.ToolStripMenuItem menuItem11;
 		#endregion
 		#region Public Fields
-		public static readonly Interfaces::String iTunesPlaylistEnabled_PN;
-		public static readonly Interfaces::String LastOutputFolder_PN;
-		public static readonly Interfaces::String LastPresetIndex_PN;
-		public static readonly Interfaces::String LastCategoryIndex_PN;
+		public static readonly string iTunesPlaylistEnabled_PN;
+		public static readonly string LastOutputFolder_PN;
+		public static readonly string LastPresetIndex_PN;
+		public static readonly string LastCategoryIndex_PN;
 		#endregion
 		#endregion
 		#region Methods
 		#region Private Methods
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void Init(Interfaces::Boolean configurationRequired) {
+		public override void Init(bool configurationRequired) {
 			if (Log.IsTraceEnabled)
 				Log.Trace(StringTable.Get(236));
 			base.Init(configurationRequired);
@@ -144,7 +143,7 @@ namespace FreeVideoToApp
 			txtOutputFolder.Tag = true;
 			// The stored folder, or the profile folder when none is stored, is given the ending
 			// checked below before it is shown.
-			Interfaces::String outputFolder = registry.GetValue(LastOutputFolder_PN, appPersonalProfileDir);
+			string outputFolder = registry.GetValue(LastOutputFolder_PN, appPersonalProfileDir);
 			if (!outputFolder.EndsWith(StringTable.Get(350)))
 				outputFolder = outputFolder + StringTable.Get(356);
 			// When nothing is stored yet, the profile folder is put into appProps so a value
@@ -205,8 +204,8 @@ namespace FreeVideoToApp
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void GetCommandLineFiles(System.Collections.Generic.IList<Interfaces::String> files) {
-			System.Collections.Generic.List<Interfaces::String> args = new System.Collections.Generic.List<Interfaces::String>();
+		private void GetCommandLineFiles(System.Collections.Generic.IList<string> files) {
+			System.Collections.Generic.List<string> args = new System.Collections.Generic.List<string>();
 			args.InsertRange(0, System.Environment.GetCommandLineArgs());
 			files.Clear();
 			// Element 0 of GetCommandLineArgs is the program path, so only the entries from index
@@ -222,13 +221,13 @@ namespace FreeVideoToApp
 				return;
 			isFirstShow = false;
 
-			System.Collections.Generic.List<Interfaces::String> files = new System.Collections.Generic.List<Interfaces::String>();
+			System.Collections.Generic.List<string> files = new System.Collections.Generic.List<string>();
 			GetCommandLineFiles(files);
 			// Conversion starts only when files were given and at least one of them was added.
 			startConversion = files.Count > 0;
 			// A file that cannot be added is skipped silently, and the files after it are still
 			// added.
-			foreach (Interfaces::String file in files) {
+			foreach (string file in files) {
 				try {
 					if (File.Exists(file))
 						AddFileToList(file);

@@ -14,7 +14,6 @@ using Defs = DVDVideoSoft.AppFxApi.Defs;
 using DVDVideoSoft.PresetEditor;
 using DVDVideoSoft.AVConverter;
 using DVDVideoSoft.Utils;
-using SS = System.StringSplitOptions;
 using DVDVideoSoft.Controls;
 using FreeVideoToApp;
 

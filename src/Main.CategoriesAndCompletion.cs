@@ -80,7 +80,7 @@ namespace FreeVideoToApp
 
 				Functions.Shutdown(false, true);
 
-				SetMaxProgress(50);
+				StartPlaylistTimer(50);
 				return;
 			}
 
@@ -115,23 +115,23 @@ namespace FreeVideoToApp
 
 				if(Log.IsTraceEnabled)Log.Trace("Progress hidden");
 
-				SetMaxProgress(0);
+				StartPlaylistTimer(0);
 			}
 
 			if(Log.IsTraceEnabled) Log.Trace("End");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void SetMaxProgress(int maxProgress)
+		void StartPlaylistTimer(int delay)
 		{
 			if(InvokeRequired)
 			{
-				Invoke(new VoidIntDelegate(SetMaxProgress), new object[] {maxProgress});
+				Invoke(new VoidIntDelegate(StartPlaylistTimer), new object[] {delay});
 			}
 			else
 			{
 				playlistTimerElapsed = 0;
-				playlistTimerDelay = maxProgress;
+				playlistTimerDelay = delay;
 
 				timerITunesPlaylistProcesser.Enabled = true;
 			}

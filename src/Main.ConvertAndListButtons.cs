@@ -224,7 +224,7 @@ namespace FreeVideoToApp
 				return;
 
 			// The track items stand in the menu in the order of the file's audio tracks.
-			int trackId = menuItem2.DropDownItems.IndexOf((ToolStripItem)sender);
+			int trackId = menuItemAudioTrack.DropDownItems.IndexOf((ToolStripItem)sender);
 			ConversionInfo info = (ConversionInfo)conversionItem.Info;
 			info.SelectedAudioTrackIds[0] = trackId;
 			(sender as ToolStripMenuItem).Checked = true;

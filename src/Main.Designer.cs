@@ -22,22 +22,22 @@ namespace FreeVideoToApp
 			this.columnFile = new ColumnHeader();
 			this.columnDetails = new ColumnHeader();
 			this.contextMenu = new ContextMenuStrip(this.components);
-			this.menuItem1 = new ToolStripMenuItem();
-			this.menuItem2 = new ToolStripMenuItem();
+			this.menuItemPlay = new ToolStripMenuItem();
+			this.menuItemAudioTrack = new ToolStripMenuItem();
 			this.menuSeparator1 = new ToolStripSeparator();
-			this.menuItem3 = new ToolStripMenuItem();
-			this.menuItem4 = new ToolStripMenuItem();
+			this.menuItemRemove = new ToolStripMenuItem();
+			this.menuItemClear = new ToolStripMenuItem();
 			this.menuSeparator2 = new ToolStripSeparator();
-			this.menuItem5 = new ToolStripMenuItem();
-			this.menuItem6 = new ToolStripMenuItem();
+			this.menuItemExportList = new ToolStripMenuItem();
+			this.menuItemImportList = new ToolStripMenuItem();
 			this.menuSeparator3 = new ToolStripSeparator();
-			this.menuItem7 = new ToolStripMenuItem();
-			this.menuItem8 = new ToolStripMenuItem();
-			this.menuItem10 = new ToolStripMenuItem();
+			this.menuItemConvertSelected = new ToolStripMenuItem();
+			this.menuItemNameFormat = new ToolStripMenuItem();
+			this.menuItemTags = new ToolStripMenuItem();
 			this.menuSeparator4 = new ToolStripSeparator();
-			this.menuItem11 = new ToolStripMenuItem();
+			this.menuItemOptions = new ToolStripMenuItem();
 			this.menuSeparator5 = new ToolStripSeparator();
-			this.menuItem9 = new ToolStripMenuItem();
+			this.menuItemCheckForUpdates = new ToolStripMenuItem();
 			this.btnAddFiles = new Button();
 			this.btnRemove = new Button();
 			this.btnClear = new Button();
@@ -97,31 +97,31 @@ namespace FreeVideoToApp
 			// contextMenu
 			//
 			this.contextMenu.Items.AddRange(new ToolStripItem[] {
-				this.menuItem1, this.menuItem2, this.menuSeparator1, this.menuItem3, this.menuItem4, this.menuSeparator2,
-				this.menuItem5, this.menuItem6, this.menuSeparator3, this.menuItem7, this.menuItem8, this.menuItem10,
-				this.menuSeparator4, this.menuItem11, this.menuSeparator5, this.menuItem9 });
-			this.menuItem1.Text = "Play / Stop";
-			this.menuItem1.Click += new System.EventHandler(this.buttonPlayFile_OnClick);
+				this.menuItemPlay, this.menuItemAudioTrack, this.menuSeparator1, this.menuItemRemove, this.menuItemClear, this.menuSeparator2,
+				this.menuItemExportList, this.menuItemImportList, this.menuSeparator3, this.menuItemConvertSelected, this.menuItemNameFormat, this.menuItemTags,
+				this.menuSeparator4, this.menuItemOptions, this.menuSeparator5, this.menuItemCheckForUpdates });
+			this.menuItemPlay.Text = "Play / Stop";
+			this.menuItemPlay.Click += new System.EventHandler(this.buttonPlayFile_OnClick);
 			this.contextMenu.Opening += new System.ComponentModel.CancelEventHandler(this.contextMenu_Opening);
-			this.menuItem2.Text = "Audio track";
-			this.menuItem3.Text = "Remove";
-			this.menuItem3.Click += new System.EventHandler(this.MenuItemRemove_Click);
-			this.menuItem4.Text = "Clear";
-			this.menuItem4.Click += new System.EventHandler(this.MenuItemClear_Click);
-			this.menuItem5.Text = "Export list...";
-			this.menuItem5.Click += new System.EventHandler(this.doExportImport);
-			this.menuItem6.Text = "Import list...";
-			this.menuItem6.Click += new System.EventHandler(this.doImportFile);
-			this.menuItem7.Text = "Convert selected...";
-			this.menuItem7.Click += new System.EventHandler(this.buttonConvert_Click);
-			this.menuItem8.Text = "Output name format...";
-			this.menuItem8.Click += new System.EventHandler(this.menuItemNameFormat_Click);
-			this.menuItem10.Text = "Tags...";
-			this.menuItem10.Click += new System.EventHandler(this.buttonTags_Click);
-			this.menuItem11.Text = "Options...";
-			this.menuItem11.Click += new System.EventHandler(this.Main_OnActivated);
-			this.menuItem9.Text = "Check for updates";
-			this.menuItem9.Click += new System.EventHandler(this.CheckForUpdates);
+			this.menuItemAudioTrack.Text = "Audio track";
+			this.menuItemRemove.Text = "Remove";
+			this.menuItemRemove.Click += new System.EventHandler(this.MenuItemRemove_Click);
+			this.menuItemClear.Text = "Clear";
+			this.menuItemClear.Click += new System.EventHandler(this.MenuItemClear_Click);
+			this.menuItemExportList.Text = "Export list...";
+			this.menuItemExportList.Click += new System.EventHandler(this.doExportFile);
+			this.menuItemImportList.Text = "Import list...";
+			this.menuItemImportList.Click += new System.EventHandler(this.doImportFile);
+			this.menuItemConvertSelected.Text = "Convert selected...";
+			this.menuItemConvertSelected.Click += new System.EventHandler(this.buttonConvertSelected_Click);
+			this.menuItemNameFormat.Text = "Output name format...";
+			this.menuItemNameFormat.Click += new System.EventHandler(this.menuItemNameFormat_Click);
+			this.menuItemTags.Text = "Tags...";
+			this.menuItemTags.Click += new System.EventHandler(this.buttonTags_Click);
+			this.menuItemOptions.Text = "Options...";
+			this.menuItemOptions.Click += new System.EventHandler(this.buttonOptions_Click);
+			this.menuItemCheckForUpdates.Text = "Check for updates";
+			this.menuItemCheckForUpdates.Click += new System.EventHandler(this.CheckForUpdates);
 			//
 			// the list's buttons
 			//
@@ -198,7 +198,7 @@ namespace FreeVideoToApp
 			this.btnOptions.Size = new Size(100, 26);
 			this.btnOptions.Text = "Options...";
 			this.btnOptions.TextImageRelation = TextImageRelation.ImageBeforeText;
-			this.btnOptions.Click += new System.EventHandler(this.Main_OnActivated);
+			this.btnOptions.Click += new System.EventHandler(this.buttonOptions_Click);
 			//
 			// the two web links
 			//

@@ -106,7 +106,7 @@ namespace FreeVideoToApp {
 			}
 		}
 
-		void Main_OnActivated(object sender, EventArgs e) {
+		void buttonOptions_Click(object sender, EventArgs e) {
 			if(Log.IsDebugEnabled) {
 				Log.Debug(Bits.GetString(4152));
 			}
@@ -157,7 +157,7 @@ namespace FreeVideoToApp {
 		GetSaveFileDialog().ShowDialog(this);
 	}
 
-	void buttonConvert_Click(object sender, EventArgs e) {
+	void buttonConvertSelected_Click(object sender, EventArgs e) {
 		IList<ConversionItem> convItems = UpdateConversionItems(true);
 
 		if (GetQueueForm().ShowModal(this, convItems)) {

@@ -61,18 +61,18 @@ namespace FreeVideoToApp
 		private System.Windows.Forms.Label lblFiles;
 		private System.Windows.Forms.Label lblOutputFolder;
 		private System.Windows.Forms.ContextMenuStrip contextMenu;
-		private System.Windows.Forms.ToolStripMenuItem menuItem1;
-		private System.Windows.Forms.ToolStripMenuItem menuItem2;
-		private System.Windows.Forms.ToolStripMenuItem menuItem3;
-		private System.Windows.Forms.ToolStripMenuItem menuItem4;
+		private System.Windows.Forms.ToolStripMenuItem menuItemPlay;
+		private System.Windows.Forms.ToolStripMenuItem menuItemAudioTrack;
+		private System.Windows.Forms.ToolStripMenuItem menuItemRemove;
+		private System.Windows.Forms.ToolStripMenuItem menuItemClear;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator1;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator2;
-		private System.Windows.Forms.ToolStripMenuItem menuItem5;
+		private System.Windows.Forms.ToolStripMenuItem menuItemExportList;
 		private System.Windows.Forms.SaveFileDialog saveListDialog;
-		private System.Windows.Forms.ToolStripMenuItem menuItem6;
+		private System.Windows.Forms.ToolStripMenuItem menuItemImportList;
 		private System.Windows.Forms.OpenFileDialog openListDialog;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator3;
-		private System.Windows.Forms.ToolStripMenuItem menuItem7;
+		private System.Windows.Forms.ToolStripMenuItem menuItemConvertSelected;
 		private System.Windows.Forms.ComboBox cmbCategory;
 		private DVDVideoSoft.Controls.DoubleCombo cmbPreset;
 		private System.Windows.Forms.Button btnTags;
@@ -82,14 +82,14 @@ namespace FreeVideoToApp
 		private System.Windows.Forms.Button btnOptions;
 		private System.Windows.Forms.Label lblDonate;
 		private System.Windows.Forms.Label lblCheckForUpdates;
-		private System.Windows.Forms.ToolStripMenuItem menuItem8;
+		private System.Windows.Forms.ToolStripMenuItem menuItemNameFormat;
 		private System.Windows.Forms.ToolTip toolTip2;
 		private System.Windows.Forms.Timer timerITunesPlaylistProcesser;
-		private System.Windows.Forms.ToolStripMenuItem menuItem9;
+		private System.Windows.Forms.ToolStripMenuItem menuItemCheckForUpdates;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator4;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator5;
-		private System.Windows.Forms.ToolStripMenuItem menuItem10;
-		private System.Windows.Forms.ToolStripMenuItem menuItem11;
+		private System.Windows.Forms.ToolStripMenuItem menuItemTags;
+		private System.Windows.Forms.ToolStripMenuItem menuItemOptions;
 		#endregion
 		#region Public Fields
 		public static readonly string iTunesPlaylistEnabled_PN;

@@ -34,7 +34,7 @@ namespace FreeVideoToApp
         #region Handlers
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void doExportImport(object sender, EventArgs e)
+        private void doExportFile(object sender, EventArgs e)
         {
             int i;
             StringBuilder buf = new StringBuilder();
@@ -231,7 +231,7 @@ namespace FreeVideoToApp
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void doMoveUpSelectedItems(object sender, EventArgs e)
         {
-            ListViewItem swippedItem;
+            ListViewItem swappedItem;
 
             lvFiles.BeginUpdate();
             // SelectedIndices is in ascending order, so checking the first one is enough. If the
@@ -249,9 +249,9 @@ namespace FreeVideoToApp
             {
                 // Clones are swapped in because the same ListViewItem cannot sit in two positions
                 // at once while the swap is in progress.
-                swippedItem = lvFiles.Items[i].Clone() as ListViewItem;
+                swappedItem = lvFiles.Items[i].Clone() as ListViewItem;
                 lvFiles.Items[i] = lvFiles.Items[i - 1].Clone() as ListViewItem;
-                lvFiles.Items[i - 1] = swippedItem;
+                lvFiles.Items[i - 1] = swappedItem;
                 lvFiles.Focus();
                 lvFiles.Items[i].Selected = false;
                 lvFiles.Items[i - 1].Focused = true;
@@ -266,7 +266,7 @@ namespace FreeVideoToApp
         private void doMoveDownSelectedItems(object sender, EventArgs e)
         {
             int selectedCount, index;
-            ListViewItem swippedItem;
+            ListViewItem swappedItem;
 
             lvFiles.BeginUpdate();
             selectedCount = lvFiles.SelectedIndices.Count;
@@ -284,9 +284,9 @@ namespace FreeVideoToApp
             for (int i = selectedCount - 1; i >= 0; --i)
             {
                 index = lvFiles.SelectedIndices[i];
-                swippedItem = lvFiles.Items[index].Clone() as ListViewItem;
+                swappedItem = lvFiles.Items[index].Clone() as ListViewItem;
                 lvFiles.Items[index] = lvFiles.Items[index + 1].Clone() as ListViewItem;
-                lvFiles.Items[index + 1] = swippedItem;
+                lvFiles.Items[index + 1] = swappedItem;
                 lvFiles.Focus();
                 lvFiles.Items[index].Selected = false;
                 lvFiles.Items[index + 1].Focused = true;

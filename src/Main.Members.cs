@@ -54,18 +54,18 @@ namespace FreeVideoToApp
 		private void contextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// One item a track of the selected file; the checked one is the track that is converted.
-			menuItem2.DropDownItems.Clear();
+			menuItemAudioTrack.DropDownItems.Clear();
 			ConversionItem item = GetSelectedConversionItem();
 			TrackSet tracks = item == null ? null : item.TrackSet as TrackSet;
-			menuItem2.Enabled = tracks != null && tracks.Tracks.Count > 0;
-			if (!menuItem2.Enabled)
+			menuItemAudioTrack.Enabled = tracks != null && tracks.Tracks.Count > 0;
+			if (!menuItemAudioTrack.Enabled)
 				return;
 			ConversionInfo info = (ConversionInfo)item.Info;
 			foreach (string track in tracks.Tracks)
 			{
 				ToolStripMenuItem trackItem = new ToolStripMenuItem(track, null, AudioTrackMenuItem_Click);
-				trackItem.Checked = info.SelectedAudioTrackIds.Count > 0 && info.SelectedAudioTrackIds[0] == menuItem2.DropDownItems.Count;
-				menuItem2.DropDownItems.Add(trackItem);
+				trackItem.Checked = info.SelectedAudioTrackIds.Count > 0 && info.SelectedAudioTrackIds[0] == menuItemAudioTrack.DropDownItems.Count;
+				menuItemAudioTrack.DropDownItems.Add(trackItem);
 			}
 		}
 

@@ -27,16 +27,16 @@ namespace FreeVideoToApp
 		#region Controls
 
 		private System.ComponentModel.IContainer components; // необходимая переменная конструктора.
-		private CheckBox shutdowCheckBox;
-		private Button removableButton;
-		private Button mediaManagerButton;
-		private Label sortLabel;
-		private Label iTunesLabel;
+		private CheckBox shutdownCheckBox;
+		private Button okButton;
+		private Button checkUpdatesButton;
+		private Label shutdownSeparator;
+		private Label iTunesSeparator;
 		private CheckBox iTunesCheckBox;
 		private ComboBox languageCombo;
-		private Label label1;
+		private Label languageLabel;
 		private ComboBox themeCombo;
-		private Label label2;
+		private Label themeLabel;
 		#endregion
 
 		public OptionsForm(DvsMain owner) : base(owner)
@@ -82,7 +82,7 @@ namespace FreeVideoToApp
 			}
 
 			// Stored as 1 or 0; only 1 counts as checked.
-			shutdowCheckBox.Checked = provider.Get(OptionsForm.ConvertShutdown_PN, 0) == 1;
+			shutdownCheckBox.Checked = provider.Get(OptionsForm.ConvertShutdown_PN, 0) == 1;
 			iTunesCheckBox.Enabled = provider.Get(OptionsForm.ITunesInstalled_PN, false);
 
 			// Without iTunes the checkbox keeps its current state, and RememberControlValues still
@@ -95,13 +95,13 @@ namespace FreeVideoToApp
 		public override void RememberControlValues()
 		{
 			provider.Set(Defs.PN.CurrentCulture.ToString(), GetCultureFromCombo());
-			provider.Set(OptionsForm.ConvertShutdown_PN, shutdowCheckBox.Checked ? 1 : 0);
+			provider.Set(OptionsForm.ConvertShutdown_PN, shutdownCheckBox.Checked ? 1 : 0);
 
 			provider.Set(OptionsForm.SaveiTunesPlaylist_PN, iTunesCheckBox.Checked ? 1 : 0);
 			provider.Set(Defs.PN.CurrentTheme.ToString(), GetThemeFromCombo());
 		}
 
-		private void mediaManagerButton_Click(object sender, EventArgs e)
+		private void checkUpdatesButton_Click(object sender, EventArgs e)
 		{
 			OnCheckUpdatesClick();
 		}
@@ -135,37 +135,37 @@ namespace FreeVideoToApp
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OptionsForm));
-			this.shutdowCheckBox = new System.Windows.Forms.CheckBox();
-			this.removableButton = new System.Windows.Forms.Button();
-			this.mediaManagerButton = new System.Windows.Forms.Button();
+			this.shutdownCheckBox = new System.Windows.Forms.CheckBox();
+			this.okButton = new System.Windows.Forms.Button();
+			this.checkUpdatesButton = new System.Windows.Forms.Button();
 			this.languageCombo = new System.Windows.Forms.ComboBox();
-			this.label1 = new System.Windows.Forms.Label();
-			this.sortLabel = new System.Windows.Forms.Label();
-			this.iTunesLabel = new System.Windows.Forms.Label();
+			this.languageLabel = new System.Windows.Forms.Label();
+			this.shutdownSeparator = new System.Windows.Forms.Label();
+			this.iTunesSeparator = new System.Windows.Forms.Label();
 			this.iTunesCheckBox = new System.Windows.Forms.CheckBox();
-			this.label2 = new System.Windows.Forms.Label();
+			this.themeLabel = new System.Windows.Forms.Label();
 			this.themeCombo = new System.Windows.Forms.ComboBox();
 			this.SuspendLayout();
 			// 
-			// shutdowCheckBox
+			// shutdownCheckBox
 			// 
-			resources.ApplyResources(this.shutdowCheckBox, "shutdowCheckBox");
-			this.shutdowCheckBox.Name = "shutdowCheckBox";
-			this.shutdowCheckBox.UseVisualStyleBackColor = true;
+			resources.ApplyResources(this.shutdownCheckBox, "shutdownCheckBox");
+			this.shutdownCheckBox.Name = "shutdownCheckBox";
+			this.shutdownCheckBox.UseVisualStyleBackColor = true;
 			// 
-			// removableButton
+			// okButton
 			// 
-			this.removableButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-			resources.ApplyResources(this.removableButton, "removableButton");
-			this.removableButton.Name = "removableButton";
-			this.removableButton.UseVisualStyleBackColor = true;
+			this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+			resources.ApplyResources(this.okButton, "okButton");
+			this.okButton.Name = "okButton";
+			this.okButton.UseVisualStyleBackColor = true;
 			// 
-			// mediaManagerButton
+			// checkUpdatesButton
 			// 
-			resources.ApplyResources(this.mediaManagerButton, "mediaManagerButton");
-			this.mediaManagerButton.Name = "mediaManagerButton";
-			this.mediaManagerButton.UseVisualStyleBackColor = true;
-			this.mediaManagerButton.Click += new System.EventHandler(this.mediaManagerButton_Click);
+			resources.ApplyResources(this.checkUpdatesButton, "checkUpdatesButton");
+			this.checkUpdatesButton.Name = "checkUpdatesButton";
+			this.checkUpdatesButton.UseVisualStyleBackColor = true;
+			this.checkUpdatesButton.Click += new System.EventHandler(this.checkUpdatesButton_Click);
 			// 
 			// languageCombo
 			// 
@@ -174,22 +174,22 @@ namespace FreeVideoToApp
 			resources.ApplyResources(this.languageCombo, "languageCombo");
 			this.languageCombo.Name = "languageCombo";
 			// 
-			// label1
+			// languageLabel
 			// 
-			resources.ApplyResources(this.label1, "label1");
-			this.label1.Name = "label1";
+			resources.ApplyResources(this.languageLabel, "languageLabel");
+			this.languageLabel.Name = "languageLabel";
 			// 
-			// sortLabel
+			// shutdownSeparator
 			// 
-			this.sortLabel.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-			resources.ApplyResources(this.sortLabel, "sortLabel");
-			this.sortLabel.Name = "sortLabel";
+			this.shutdownSeparator.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+			resources.ApplyResources(this.shutdownSeparator, "shutdownSeparator");
+			this.shutdownSeparator.Name = "shutdownSeparator";
 			// 
-			// iTunesLabel
+			// iTunesSeparator
 			// 
-			this.iTunesLabel.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-			resources.ApplyResources(this.iTunesLabel, "iTunesLabel");
-			this.iTunesLabel.Name = "iTunesLabel";
+			this.iTunesSeparator.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+			resources.ApplyResources(this.iTunesSeparator, "iTunesSeparator");
+			this.iTunesSeparator.Name = "iTunesSeparator";
 			// 
 			// iTunesCheckBox
 			// 
@@ -197,10 +197,10 @@ namespace FreeVideoToApp
 			this.iTunesCheckBox.Name = "iTunesCheckBox";
 			this.iTunesCheckBox.UseVisualStyleBackColor = true;
 			// 
-			// label2
+			// themeLabel
 			// 
-			resources.ApplyResources(this.label2, "label2");
-			this.label2.Name = "label2";
+			resources.ApplyResources(this.themeLabel, "themeLabel");
+			this.themeLabel.Name = "themeLabel";
 			// 
 			// themeCombo
 			// 
@@ -211,20 +211,20 @@ namespace FreeVideoToApp
 			// 
 			// OptionsForm
 			// 
-			this.AcceptButton = this.removableButton;
+			this.AcceptButton = this.okButton;
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.CancelButton = this.removableButton;
-			this.Controls.Add(this.label2);
-			this.Controls.Add(this.label1);
+			this.CancelButton = this.okButton;
+			this.Controls.Add(this.themeLabel);
+			this.Controls.Add(this.languageLabel);
 			this.Controls.Add(this.themeCombo);
 			this.Controls.Add(this.languageCombo);
 			this.Controls.Add(this.iTunesCheckBox);
-			this.Controls.Add(this.iTunesLabel);
-			this.Controls.Add(this.sortLabel);
-			this.Controls.Add(this.mediaManagerButton);
-			this.Controls.Add(this.removableButton);
-			this.Controls.Add(this.shutdowCheckBox);
+			this.Controls.Add(this.iTunesSeparator);
+			this.Controls.Add(this.shutdownSeparator);
+			this.Controls.Add(this.checkUpdatesButton);
+			this.Controls.Add(this.okButton);
+			this.Controls.Add(this.shutdownCheckBox);
 			this.Name = "OptionsForm";
 			this.ShowInTaskbar = false;
 			this.ResumeLayout(false);

@@ -126,7 +126,7 @@ namespace FreeVideoToApp.Tests
 			{
 				Select(main, 1);
 				TestApp.OnModal<QueueForm>(form => { TestApp.Find<Button>(form, "btnCancel").PerformClick(); return true; });
-				TestApp.Call(main, "buttonConvert_Click", null, EventArgs.Empty);
+				TestApp.Call(main, "buttonConvertSelected_Click", null, EventArgs.Empty);
 				Assert.Empty(Directory.GetFiles(outDir));
 
 				File.WriteAllText(Path.Combine(outDir, "b.mp4"), "an earlier output");
@@ -137,7 +137,7 @@ namespace FreeVideoToApp.Tests
 					TestApp.Find<Button>(form, "btnOK").PerformClick();
 					return true;
 				});
-				TestApp.Convert(main, "buttonConvert_Click");
+				TestApp.Convert(main, "buttonConvertSelected_Click");
 				Assert.Equal(new[] { "b (1).mp4", "b.mp4" }, Directory.GetFiles(outDir).Select(Path.GetFileName).OrderBy(n => n));
 				Assert.Equal("an earlier output", File.ReadAllText(Path.Combine(outDir, "b.mp4")));
 			}
@@ -155,7 +155,7 @@ namespace FreeVideoToApp.Tests
 				Select(main, 0);
 				ContextMenuStrip menu = TestApp.Get<ContextMenuStrip>(main, "contextMenu");
 				menu.Show(main, 10, 10);
-				ToolStripMenuItem tracks = TestApp.Get<ToolStripMenuItem>(main, "menuItem2");
+				ToolStripMenuItem tracks = TestApp.Get<ToolStripMenuItem>(main, "menuItemAudioTrack");
 				Assert.Equal(2, tracks.DropDownItems.Count);
 				tracks.DropDownItems[1].PerformClick();
 				menu.Close();

@@ -104,7 +104,7 @@ namespace FreeVideoToApp.Tests
 				main.AddFileToList(TestApp.Clip("b.avi"));
 				main.AddFileToList(TestApp.Clip("a.avi"));
 				TestApp.AnswerFileDialog(TestApp.Get<SaveFileDialog>(main, "saveListDialog"), list);
-				TestApp.Call(main, "doExportImport", null, EventArgs.Empty);
+				TestApp.Call(main, "doExportFile", null, EventArgs.Empty);
 				TestApp.Call(main, "MenuItemClear_Click", null, EventArgs.Empty);
 
 				TestApp.AnswerFileDialog(TestApp.Get<OpenFileDialog>(main, "openListDialog"), list);

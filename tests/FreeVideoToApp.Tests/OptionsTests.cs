@@ -22,23 +22,23 @@ namespace FreeVideoToApp.Tests
 			Main main = TestApp.Start();
 			TestApp.OnModal<OptionsForm>(form =>
 			{
-				TestApp.Find<CheckBox>(form, "shutdowCheckBox").Checked = true;
-				TestApp.Find<Button>(form, "removableButton").PerformClick();
+				TestApp.Find<CheckBox>(form, "shutdownCheckBox").Checked = true;
+				TestApp.Find<Button>(form, "okButton").PerformClick();
 				return true;
 			});
-			TestApp.Call(main, "Main_OnActivated", null, EventArgs.Empty);
+			TestApp.Call(main, "buttonOptions_Click", null, EventArgs.Empty);
 			Assert.Equal(1, Stored(OptionsForm.ConvertShutdown_PN));
 
 			main = TestApp.Restart(main);
 			Assert.Equal(1, TestApp.Get<PropsProvider>(main, "optionsProps").Get(OptionsForm.ConvertShutdown_PN, 0));
 			TestApp.OnModal<OptionsForm>(form =>
 			{
-				Assert.True(TestApp.Find<CheckBox>(form, "shutdowCheckBox").Checked);
-				TestApp.Find<CheckBox>(form, "shutdowCheckBox").Checked = false;
+				Assert.True(TestApp.Find<CheckBox>(form, "shutdownCheckBox").Checked);
+				TestApp.Find<CheckBox>(form, "shutdownCheckBox").Checked = false;
 				form.Close();
 				return true;
 			});
-			TestApp.Call(main, "Main_OnActivated", null, EventArgs.Empty);
+			TestApp.Call(main, "buttonOptions_Click", null, EventArgs.Empty);
 			Assert.Equal(1, Stored(OptionsForm.ConvertShutdown_PN));
 			main.Close();
 		}
@@ -53,10 +53,10 @@ namespace FreeVideoToApp.Tests
 					ComboBox languages = TestApp.Find<ComboBox>(form, "languageCombo");
 					languages.SelectedItem = languages.Items.Cast<ComboBoxItem<string>>().Single(i => i.Value == "de");
 					TestApp.Find<ComboBox>(form, "themeCombo").SelectedItem = "Flat";
-					TestApp.Find<Button>(form, "removableButton").PerformClick();
+					TestApp.Find<Button>(form, "okButton").PerformClick();
 					return true;
 				});
-				TestApp.Call(main, "Main_OnActivated", null, EventArgs.Empty);
+				TestApp.Call(main, "buttonOptions_Click", null, EventArgs.Empty);
 				Assert.Equal(new[] { "Film", "Ton", "Geräte" }, TestApp.Get<ComboBox>(main, "cmbCategory").Items.Cast<string>());
 				Assert.Equal(BorderStyle.None, TestApp.Get<SkinListView>(main, "lvFiles").BorderStyle);
 				Assert.False(TestApp.Get<Label>(main, "lblDonate").Visible);
@@ -67,10 +67,10 @@ namespace FreeVideoToApp.Tests
 				{
 					ComboBox languages = TestApp.Find<ComboBox>(form, "languageCombo");
 					languages.SelectedItem = languages.Items.Cast<ComboBoxItem<string>>().Single(i => i.Value == "en");
-					TestApp.Find<Button>(form, "removableButton").PerformClick();
+					TestApp.Find<Button>(form, "okButton").PerformClick();
 					return true;
 				});
-				TestApp.Call(main, "Main_OnActivated", null, EventArgs.Empty);
+				TestApp.Call(main, "buttonOptions_Click", null, EventArgs.Empty);
 				Assert.Equal("Video", TestApp.Get<ComboBox>(main, "cmbCategory").Items[0]);
 				Assert.False(TestApp.Get<Label>(main, "lblDonate").Visible);
 			}
@@ -85,12 +85,12 @@ namespace FreeVideoToApp.Tests
 				File.WriteAllText(latest, "1.2.0");
 				TestApp.OnModal<OptionsForm>(form =>
 				{
-					TestApp.Find<Button>(form, "mediaManagerButton").PerformClick();
+					TestApp.Find<Button>(form, "checkUpdatesButton").PerformClick();
 					form.Close();
 					return true;
 				});
 				var messages = TestApp.AnswerMessageBox();
-				TestApp.Call(main, "Main_OnActivated", null, EventArgs.Empty);
+				TestApp.Call(main, "buttonOptions_Click", null, EventArgs.Empty);
 				Assert.Equal("A new version 1.2.0 is available.", messages.Single());
 
 				File.WriteAllText(latest, "1.0.0");

@@ -187,7 +187,7 @@ namespace FreeVideoToApp
             // Duration is in seconds, and one second is 10,000,000 ticks. For example, 3725.5
             // seconds gives "01:02:05.5000000", cut to "01:02:05". A value of -1 means unknown,
             // and a placeholder is shown instead.
-            string durs = (time == -1) ? @"--:--:--" : new TimeSpan((long)(time * 10000000)).ToString().Substring(0, 8);
+            string durs = (time == -1) ? @"--:--:--" : new TimeSpan((long)(time * TimeSpan.TicksPerSecond)).ToString().Substring(0, 8);
 
             ListViewItem litm = lvFiles.Items.Add(fileName);
             litm.SubItems.Add(durs);

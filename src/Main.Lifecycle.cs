@@ -111,7 +111,7 @@ namespace FreeVideoToApp
 			// Initialisation cannot go on without presets, and the failure is reported as
 			// InitException.
 			if (presetCollection == null)
-				throw new InitException((string)GetInitErrorMessage());
+				throw new InitException(GetInitErrorMessage());
 			if (Log != null)
 				LoadSettings();
 			InitControls();

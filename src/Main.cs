@@ -184,12 +184,9 @@ namespace FreeVideoToApp {
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void OnItemProcessed(Object e, ItemProcessedEventArgs o) {
 			if(this.InvokeRequired) {
-				var handler = new System.EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed);
-				object[] args = new object[] { e, o};
-
 				// Invoke is synchronous, so the converter's thread waits until the UI has updated
 				// the list for this item.
-				this.Invoke(handler, args);
+				this.Invoke(new System.EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed), e, o);
 
 				return;
 			}
@@ -209,10 +206,10 @@ namespace FreeVideoToApp {
 				progressDlg.RemoveLastProcessString();
 
 				StringBuilder err_msg = new StringBuilder(conversionItems[o.Index].FileName);
-				DVDVideoSoft.AppFxApi.MediaConvertionException MediaConvertionException = errorInfo.Exc as DVDVideoSoft.AppFxApi.MediaConvertionException;
+				DVDVideoSoft.AppFxApi.MediaConvertionException conversionException = errorInfo.Exc as DVDVideoSoft.AppFxApi.MediaConvertionException;
 
-				if(MediaConvertionException != null) {
-					VideoDefs.DVSConverterError code = (VideoDefs.DVSConverterError)(MediaConvertionException.Code);
+				if(conversionException != null) {
+					VideoDefs.DVSConverterError code = (VideoDefs.DVSConverterError)(conversionException.Code);
 
 					// Only INVALID_PRESET adds detail; other errors show just the file name.
 					if(code == VideoDefs.DVSConverterError.INVALID_PRESET)
@@ -245,29 +242,20 @@ namespace FreeVideoToApp {
 				if(o.ProgressPercentage == 100)
 					SleepMilliseconds(completedItemPause);
 
-				var handler = new System.EventHandler<System.ComponentModel.ProgressChangedEventArgs>(this.OnConverterProgressChanged);
-				object[] args = new object[] { e, o};
-
-				this.Invoke(handler, args);
+				this.Invoke(new System.EventHandler<System.ComponentModel.ProgressChangedEventArgs>(this.OnConverterProgressChanged), e, o);
 
 				return;
 			}
 
 			if(state.IsTotal) {
-				StringBuilder err_msg = new StringBuilder();
-				err_msg.AppendFormat(MyStrings.Loc_Texts[766], state.Value, GetAppTitleWithVersion());
-
-				SetFormText(this, err_msg.ToString());
+				SetFormText(this, string.Format(MyStrings.Loc_Texts[766], state.Value, GetAppTitleWithVersion()));
 			}
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void OnProceedToNextItem(object o, DVDVideoSoft.Utils.EventArgs<int> e) {
 			if(this.InvokeRequired) {
-				var handler = new System.EventHandler<DVDVideoSoft.Utils.EventArgs<int>>(this.OnProceedToNextItem);
-				object[] args = new object[] { o, e};
-
-				this.Invoke(handler, args);
+				this.Invoke(new System.EventHandler<DVDVideoSoft.Utils.EventArgs<int>>(this.OnProceedToNextItem), o, e);
 
 				return;
 			}

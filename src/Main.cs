@@ -182,11 +182,11 @@ namespace FreeVideoToApp {
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OnItemProcessed(Object e, ItemProcessedEventArgs o) {
+		private void OnItemProcessed(Object sender, ItemProcessedEventArgs e) {
 			if(this.InvokeRequired) {
 				// Invoke is synchronous, so the converter's thread waits until the UI has updated
 				// the list for this item.
-				this.Invoke(new System.EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed), e, o);
+				this.Invoke(new System.EventHandler<ItemProcessedEventArgs>(this.OnItemProcessed), sender, e);
 
 				return;
 			}
@@ -195,9 +195,9 @@ namespace FreeVideoToApp {
 				Log.Trace(MyStrings.Loc_Texts[796]);
 
 			// The last argument is true when the item ended with an error.
-			appExtender.DoAction(Defs.ACT.OnItemComplete.ToString(), null, conversionItems[o.Index], (o.State as DVDVideoSoft.Utils.BasicErrorInfo) != null);
+			appExtender.DoAction(Defs.ACT.OnItemComplete.ToString(), null, conversionItems[e.Index], (e.State as DVDVideoSoft.Utils.BasicErrorInfo) != null);
 
-			DVDVideoSoft.Utils.BasicErrorInfo errorInfo = o.State as DVDVideoSoft.Utils.BasicErrorInfo;
+			DVDVideoSoft.Utils.BasicErrorInfo errorInfo = e.State as DVDVideoSoft.Utils.BasicErrorInfo;
 			if(errorInfo != null) {
 				progressDlg.RemoveLastProcessString();
 				// Two strings are dropped: the in-progress marker and the line naming the current
@@ -205,7 +205,7 @@ namespace FreeVideoToApp {
 				// line and a fresh in-progress marker, so the list keeps its two-line tail.
 				progressDlg.RemoveLastProcessString();
 
-				StringBuilder err_msg = new StringBuilder(conversionItems[o.Index].FileName);
+				StringBuilder err_msg = new StringBuilder(conversionItems[e.Index].FileName);
 				DVDVideoSoft.AppFxApi.MediaConvertionException conversionException = errorInfo.Exc as DVDVideoSoft.AppFxApi.MediaConvertionException;
 
 				if(conversionException != null) {
@@ -225,10 +225,10 @@ namespace FreeVideoToApp {
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OnConverterProgressChanged(Object e, System.ComponentModel.ProgressChangedEventArgs o) {
+		private void OnConverterProgressChanged(Object sender, System.ComponentModel.ProgressChangedEventArgs e) {
 			// state is dereferenced without a null check, so every ProgressChanged raised by the
 			// converter must carry a ProgressState as UserState.
-			DVDVideoSoft.Utils.ProgressState state = o.UserState as DVDVideoSoft.Utils.ProgressState;
+			DVDVideoSoft.Utils.ProgressState state = e.UserState as DVDVideoSoft.Utils.ProgressState;
 
 			// On a worker thread the progress bars are set directly, before marshalling. The call
 			// is then repeated on the UI thread, where only the total-progress caption text is
@@ -239,10 +239,10 @@ namespace FreeVideoToApp {
 				else
 					progressDlg.SetProgress((int)(state.Value));
 
-				if(o.ProgressPercentage == 100)
+				if(e.ProgressPercentage == 100)
 					SleepMilliseconds(completedItemPause);
 
-				this.Invoke(new System.EventHandler<System.ComponentModel.ProgressChangedEventArgs>(this.OnConverterProgressChanged), e, o);
+				this.Invoke(new System.EventHandler<System.ComponentModel.ProgressChangedEventArgs>(this.OnConverterProgressChanged), sender, e);
 
 				return;
 			}
@@ -253,9 +253,9 @@ namespace FreeVideoToApp {
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OnProceedToNextItem(object o, DVDVideoSoft.Utils.EventArgs<int> e) {
+		private void OnProceedToNextItem(object sender, DVDVideoSoft.Utils.EventArgs<int> e) {
 			if(this.InvokeRequired) {
-				this.Invoke(new System.EventHandler<DVDVideoSoft.Utils.EventArgs<int>>(this.OnProceedToNextItem), o, e);
+				this.Invoke(new System.EventHandler<DVDVideoSoft.Utils.EventArgs<int>>(this.OnProceedToNextItem), sender, e);
 
 				return;
 			}

@@ -36,13 +36,13 @@ namespace FreeVideoToApp
 			}
 			catch (Exception) { }
 
-			bool bNeedItunesCommentMod = false;
-			try { bNeedItunesCommentMod = FormattingFunctions.IsTrueValue(propman[iTunesPlaylistEnabled_PN]); } catch { }
+			bool bPlaylistEnabled = false;
+			try { bPlaylistEnabled = FormattingFunctions.IsTrueValue(propman[iTunesPlaylistEnabled_PN]); } catch { }
 
             // Converted files are kept for the playlist only when the user asked to save it, the
             // target is MP3 or MP4, and the playlist option is on. Any other target clears the
             // flag.
-            bDontDelete &= ((bMP3Target || bMP4Target) && bNeedItunesCommentMod);
+            bDontDelete &= ((bMP3Target || bMP4Target) && bPlaylistEnabled);
             // The progress window hides itself after a run whose files go to the playlist.
             hideProgressWhenDone = bDontDelete;
 

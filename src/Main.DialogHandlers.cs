@@ -32,8 +32,8 @@ namespace FreeVideoToApp {
 
 			// Both indexes are captured before the editor runs, because clearing and refilling the
 			// category list below resets the selection.
-			int currentPresetIndex = cmbCategory.SelectedIndex;
-			int currentItemIndex = cmbPreset.SelectedIndex;
+			int currentCategoryIndex = cmbCategory.SelectedIndex;
+			int currentPresetIndex = cmbPreset.SelectedIndex;
 
 			presetEditorProps.Set((string)presetEditor.VideoFormatsPN, appExtender.SupportedVideoFormats);
 			presetEditorProps.Set((string)presetEditor.VideoCodecsPN, appExtender.SupportedVideoCodecs);
@@ -71,17 +71,17 @@ namespace FreeVideoToApp {
 
 				// The edit can remove categories, so an index past the new end falls back to the
 				// first category.
-				if (currentPresetIndex >= cmbCategory.Items.Count) {
-					currentPresetIndex = 0;
+				if (currentCategoryIndex >= cmbCategory.Items.Count) {
+					currentCategoryIndex = 0;
 				}
 
 				PrepareCategorySelection();
-				cmbCategory.SelectedIndex = currentPresetIndex;
+				cmbCategory.SelectedIndex = currentCategoryIndex;
 
 				// Index 0 takes the else branch too, which yields the same result: 0 when items
 				// exist, otherwise -1 to clear the selection.
-				if (currentItemIndex < cmbPreset.Items.Count && currentItemIndex > 0) {
-					cmbPreset.SelectedIndex = currentItemIndex;
+				if (currentPresetIndex < cmbPreset.Items.Count && currentPresetIndex > 0) {
+					cmbPreset.SelectedIndex = currentPresetIndex;
 				} else {
 					cmbPreset.SelectedIndex = cmbPreset.Items.Count > 0 ? 0 : -1;
 				}

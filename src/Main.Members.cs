@@ -11,7 +11,7 @@ namespace FreeVideoToApp
 	public sealed partial class Main : DvsMain
 	{
 		private bool visualStylesDisabled;
-		private bool presetsRestored;
+		private bool presetsRecoveryTried;
 		private bool hideProgressWhenDone;
 		private bool? iTunesInstalled;
 		private int playlistTimerElapsed;

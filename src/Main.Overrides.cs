@@ -197,10 +197,10 @@ namespace FreeVideoToApp
 			{
 				// Only one recovery attempt per run: if the restored default file also fails to
 				// load, give up instead of recursing forever.
-				if ( this.presetsRestored )
+				if ( this.presetsRecoveryTried )
 					return false;
 
-				this.presetsRestored = true;
+				this.presetsRecoveryTried = true;
 
 				// put the damaged file aside and start again from the default one
 				string backupPath = Path.GetDirectoryName(filePath) + Path.DirectorySeparatorChar.ToString() + Path.GetFileNameWithoutExtension(filePath) + ".corrupted" + Path.GetExtension(filePath);
